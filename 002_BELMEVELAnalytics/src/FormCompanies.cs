@@ -3,16 +3,11 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using XtremeCommandBars;
-using XtremeShortcutBar;
 using XtremeReportControl;
 using XtremePropertyGrid;
-using XtremeSuiteControls;
 using XtremeDockingPane;
 using System.Xml;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Utilities;
-using BELMEVEL.Analytics.Logging;
 
 namespace BELMEVEL.Analytics {
 	/// <summary>

@@ -9,7 +9,6 @@ using XtremeDockingPane;
 using XtremePropertyGrid;
 using XtremeReportControl;
 using BELMEVEL.Analytics.Interfaces;
-using BELMEVEL.Analytics.BusinessObjects;
 using BELMEVEL.Analytics.Classes;
 
 namespace BELMEVEL.Analytics
@@ -871,7 +870,7 @@ namespace BELMEVEL.Analytics
                         AttributeNode = ExportDocument.CreateElement("Diagnostic_Script");
                         // The script goes into a CDATA section so its SQL keeps its characters as
                         // written, such as < and &, without entity escaping.
-                        CDataSection CD = ExportDocument.CreateCDataSection(DiagnosticScript);
+                        XmlCDataSection CD = ExportDocument.CreateCDataSection(DiagnosticScript);
                         AttributeNode.AppendChild(CD);
                         ExportNode.AppendChild(AttributeNode);
                         

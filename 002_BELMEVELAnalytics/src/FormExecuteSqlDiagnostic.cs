@@ -5,11 +5,8 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.BusinessObjects;
 
 #region CodeJock using directives
-using AxXtremeCommandBars;
-using AxXtremeReportControl;
 using XtremeReportControl;
 using XtremeCommandBars;
 #endregion

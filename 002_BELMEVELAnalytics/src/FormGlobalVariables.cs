@@ -7,14 +7,9 @@ using System.Xml;
 
 using XtremeDockingPane;
 using XtremePropertyGrid;
-using XtremeShortcutBar;
-using XtremeCommandBars;
 using XtremeReportControl;
 
-using BELMEVEL.Analytics.BusinessLayer;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Classes.Images;
-using BELMEVEL.Analytics.Classes.Validation;
 
 namespace BELMEVEL.Analytics
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using AxXtremeCommandBars;
-using AxXtremeReportControl;
-using BELMEVEL.Analytics.Business_Objects;
 using BELMEVEL.Analytics.Classes;
 using XtremeCommandBars;
 using XtremeReportControl;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using XtremePropertyGrid;
-using XtremeReportControl;
 using BELMEVEL.Analytics.Classes;
 using System.Linq;
 

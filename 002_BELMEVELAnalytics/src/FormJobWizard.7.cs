@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
 using BELMEVEL.Analytics.Classes;
-using XtremeShortcutBar;
 using System.IO;
-using BELMEVEL.Analytics.Plugins;
 using System.ComponentModel;
-using XtremeReportControl;
 using XtremePropertyGrid;
 
 namespace BELMEVEL.Analytics

@@ -1,10 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using AxXtremeReportControl;
-using BELMEVEL.Analytics.BusinessObjects;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Logging;
 using XtremeReportControl;
 
 namespace BELMEVEL.Analytics

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BELMEVEL.Analytics.Utilities;
 namespace BELMEVEL.Analytics
 {
     public partial class FormJobWizard : System.Windows.Forms.Form

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using AxXtremeCommandBars;
 using AxXtremeReportControl;
-using XtremeCommandBars;
 
 namespace BELMEVEL.Analytics
 {

@@ -5,13 +5,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using XtremeDockingPane;
-using XtremePropertyGrid;
 using XtremeCommandBars;
-using XtremeReportControl;
-using BELMEVEL.Analytics.BusinessObjects;
 using BELMEVEL.Analytics.Classes;
 using System.Xml.Linq;
-using BELMEVEL.Analytics.Logging;
 
 namespace BELMEVEL.Analytics
 {

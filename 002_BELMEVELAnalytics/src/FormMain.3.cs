@@ -1,10 +1,4 @@
-using AxXtremeCommandBars;
-using AxXtremeDockingPane;
-using AxXtremeReportControl;
-using AxXtremeShortcutBar;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.ED203;
-using BELMEVEL.Analytics.Utilities.DataManager;
 using System;
 using System.Windows.Forms;
 using System.Xml;
@@ -271,10 +265,10 @@ namespace BELMEVEL.Analytics
                         EditBook();
                         break;
                     case Commandbar.eEvent.PrintPreview:
-                        PrintCurrent(false);
+                        PrintCurrent(true);
                         break;
                     case Commandbar.eEvent.PrintCurrent:
-                        PrintCurrent(true);
+                        PrintCurrent(false);
                         break;
                     case Commandbar.eEvent.ExitApp:
                         Close();
@@ -742,7 +736,7 @@ namespace BELMEVEL.Analytics
         /// Adds a status bar pane with the given id, text, group break and alignment. The pane is
         /// returned so the caller can set it up further.
         /// </summary>
-        private XtremeCommandBars.StatusBarPane AddStatusPane(int PaneId, string Text, bool BeginGroup, XtremeCommandBars.XTPTextAlignment Alignment)
+        private XtremeCommandBars.StatusBarPane AddStatusPane(int PaneId, string Text, bool BeginGroup = false, XtremeCommandBars.XTPTextAlignment Alignment = default)
         {
             DateTime dateStart = DateTime.Now;
             string MethodName = "AddStatusPane";

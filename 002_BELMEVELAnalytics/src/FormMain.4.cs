@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BELMEVEL.Analytics.Utilities;
 
 namespace BELMEVEL.Analytics
 {
@@ -12,7 +11,6 @@ namespace BELMEVEL.Analytics
     using System.Xml.Linq;
 
     using BELMEVEL.Analytics.AdminTasks;
-    using BELMEVEL.Analytics.BusinessObjects;
     using BELMEVEL.Analytics.Classes;
 
     public partial class FormMain : Form

@@ -3,17 +3,10 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 
-using BELMEVEL.Analytics.Logging;
-using BELMEVEL.Analytics.Utilities;
 using BELMEVEL.Analytics.Interfaces;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.BusinessObjects;
 using BELMEVEL.Analytics.AdminTasks;
-using BELMEVEL.Analytics.Plugins;
 
-using AxXtremeShortcutBar;
-using AxXtremeDockingPane;
-using AxXtremeReportControl;
 
 namespace BELMEVEL.Analytics
 {

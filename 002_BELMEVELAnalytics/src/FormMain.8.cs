@@ -5,10 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using BELMEVEL.Analytics;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Microsoft.Office.Interop.Owc11;
-using BELMEVEL.Analytics.Microsoft.Office.Interop.Owc11.DataPivot;
-using XtremeCommandBars;
-using stdole;
 
 namespace BELMEVEL.Analytics
 {
@@ -100,7 +96,7 @@ namespace BELMEVEL.Analytics
                                         this.ValidSiteSelected = true;
                                         CurrentSite.Description = this.CurrentlySelectedSite;
                                         CurrentSite.SiteId = int.Parse(drTempRow["Site_Id"].ToString());
-                                        CurrentUser.UpdateLoggedIn(true, CurrentUser.LoggedInSite);
+                                        CurrentUser.UpdateLoggedIn(true, CurrentSite.SiteId);
 
                                         CurrentSite.SiteServer = new AnalyticsServer(drTempRow["Server_MachineName"].ToString(), drTempRow["Server_Connection_Method"].ToString(), drTempRow["Server_AdminPort"].ToString(), drTempRow["Server_Port"].ToString(), drTempRow["Server_UseWebService"].ToString());
 
@@ -236,7 +232,7 @@ namespace BELMEVEL.Analytics
             }
             catch (System.Exception exc)
             {
-                if (BELMEVEL.Analytics.Classes.LogClass.LogRequired)
+                if (LogClass.LogRequired)
                     LogClass.WriteMethodException(ClassName, strMethodName, exc.Message, dt1);
 
                 throw exc;

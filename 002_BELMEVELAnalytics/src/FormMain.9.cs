@@ -4,7 +4,6 @@ using System.Security.Principal;
 
 using BELMEVEL.Analytics.Classes;
 using BELMEVEL.Analytics.Interfaces;
-using BELMEVEL.Analytics.Plugins;
 
 namespace BELMEVEL.Analytics
 {

@@ -8,7 +8,6 @@ using BELMEVEL.Analytics.AdminTasks;
 using BELMEVEL.Analytics.Classes;
 using BELMEVEL.Analytics.Interfaces;
 using BELMEVEL.Analytics.Plugins;
-using AxXtremeSuiteControls;
 using XtremeCommandBars;
 using XtremeDockingPane;
 

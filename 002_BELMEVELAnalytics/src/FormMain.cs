@@ -5,11 +5,8 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using BELMEVEL.Analytics.AdminTasks.Classes;
 using BELMEVEL.Analytics.Classes;
 using BELMEVEL.Analytics.Plugins;
-using BELMEVEL.Analytics.AdminTasks.Forms;
-using BELMEVEL.Analytics.AdminTasks.Variables;
 using BELMEVEL.Analytics.Interfaces;
 
 namespace BELMEVEL.Analytics

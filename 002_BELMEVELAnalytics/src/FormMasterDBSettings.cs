@@ -1284,8 +1284,8 @@ namespace BELMEVEL.Analytics
 
                 // ShowInitialDBSetup is cleared before Close so that the closing handler does not
                 // ask the user to confirm leaving after a successful save.
-                this.DialogResult = DialogResult.OK;
                 Helper.ShowInitialDBSetup = false;
+                this.DialogResult = DialogResult.OK;
 
                 this.Close();
             }

@@ -9,8 +9,6 @@ using XtremeCommandBars;
 using XtremeDockingPane;
 using XtremePropertyGrid;
 using XtremeReportControl;
-using XtremeShortcutBar;
-using XtremeSuiteControls;
 
 using BELMEVEL.Analytics.Classes;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using XtremeCommandBars;
 using XtremePropertyGrid;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Logging;
 
 namespace BELMEVEL.Analytics
 {

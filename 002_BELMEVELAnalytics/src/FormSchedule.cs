@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 
-using BELMEVEL.Analytics.BusinessObjects;
 using BELMEVEL.Analytics.Classes;
 
 #endregion

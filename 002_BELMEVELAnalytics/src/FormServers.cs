@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using BELMEVEL.Analytics.Classes;
-using XtremeCommandBars;
 using XtremeDockingPane;
 using XtremePropertyGrid;
 using XtremeReportControl;

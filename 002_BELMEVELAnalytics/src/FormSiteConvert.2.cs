@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml;
 
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Logging;
 using System.Data;
 
 namespace BELMEVEL.Analytics

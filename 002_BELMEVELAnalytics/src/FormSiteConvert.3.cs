@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using BELMEVEL.Analytics.Utilities;
 using System.Xml;
 using System.IO;
 using System.Windows.Forms;

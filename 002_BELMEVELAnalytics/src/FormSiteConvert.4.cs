@@ -2,7 +2,6 @@
 using System;
 
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Logging;
 
 #endregion
 

@@ -6,12 +6,8 @@ using System.Text;
 using System.Windows.Forms;
 
 using BELMEVEL.Analytics.AdminTasks;
-using BELMEVEL.Analytics.BusinessObjects;
 using BELMEVEL.Analytics.Classes;
 using BELMEVEL.Analytics.Interfaces;
-using BELMEVEL.Analytics.Logging;
-using BELMEVEL.Analytics.Plugins;
-using BELMEVEL.Analytics.Utilities;
 
 namespace BELMEVEL.Analytics
 {

@@ -511,7 +511,7 @@ namespace BELMEVEL.Analytics
     /// this row, so a step's row must be added before its status is updated. Only the description
     /// is translated. Status and message are shown as given.
     /// </summary>
-    private void AddListItem(String Description, String Status, String Message)
+    private void AddListItem(String Description, String Status = "", String Message = "")
     {
       if (this.lvExecute.InvokeRequired)
       {

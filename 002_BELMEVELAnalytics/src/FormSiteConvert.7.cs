@@ -5,21 +5,11 @@ using System.Drawing;
 using System.Windows.Forms;
 
 
-using BELMEVEL.Analytics.BusinessObjects;
-using BELMEVEL.Analytics.Resources;
 using BELMEVEL.Analytics.Interfaces;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Plugins;
-using BELMEVEL.Analytics.Utilities;
 using BELMEVEL.Analytics.AdminTasks;
 
 
-using AxXtremeCommandBars;
-using AxXtremeReportControl;
-using AxXtremeShortcutBar;
-using AxXtremeDockingPane;
-using AxXtremeSuiteControls;
-using AxXtremePropertyGrid;
 
 namespace BELMEVEL.Analytics
 {

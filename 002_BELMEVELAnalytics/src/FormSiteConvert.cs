@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.BusinessObjects;
 using XtremeCommandBars;
 
 namespace BELMEVEL.Analytics

@@ -4,8 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using BELMEVEL.Analytics.Classes;
 using BELMEVEL.Analytics.AdminTasks;
-using BELMEVEL.Analytics.Notifications;
-using BELMEVEL.Analytics.Plugin.Installers;
 using System.ServiceModel;
 using System.Xml;
 using System.Linq;
@@ -240,7 +238,7 @@ namespace BELMEVEL.Analytics
                 pgiAnalyticsServer.Value = string.Empty;
 
                 AnalyticsServers = Helper.MasterDbObj().Server.SelectAll();
-                if (!string.IsNullOrEmpty(Helper.CheckBusinessLayerError(AnalyticsServers, true)))
+                if (!string.IsNullOrEmpty(Helper.CheckBusinessLayerError(AnalyticsServers, true, false, this, MsgClass.Item(147))))
                     Close();
 
                 DataTable serverData = AnalyticsServers.Tables["ServerDetails"];

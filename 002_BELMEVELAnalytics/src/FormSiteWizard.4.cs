@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using BELMEVEL.Analytics.AdminTasks;
-using BELMEVEL.Analytics.BusinessObjects;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Logging;
 
 namespace BELMEVEL.Analytics
 {

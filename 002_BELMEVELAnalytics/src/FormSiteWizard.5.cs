@@ -1,12 +1,10 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using AxXtremePropertyGrid;
 using XtremePropertyGrid;
 using XtremeReportControl;
 using BELMEVEL.Analytics.AdminTasks;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Utilities;
 namespace BELMEVEL.Analytics
 {
   public partial class FormSiteWizard : Form

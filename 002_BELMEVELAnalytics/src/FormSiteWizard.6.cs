@@ -8,13 +8,8 @@ using System.Windows.Forms;
 using System.ServiceModel;
 using System.Security.Principal;
 
-using BELMEVEL.Analytics.BCWUtilities;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Controls;
-using BELMEVEL.Analytics.Utilities;
-using BELMEVEL.Analytics.AdminServices;
 using BELMEVEL.Analytics.Interfaces;
-using BELMEVEL.Analytics.Logging;
 
 namespace BELMEVEL.Analytics
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.Utilities;
 using System.Xml.Serialization;
 
 namespace BELMEVEL.Analytics

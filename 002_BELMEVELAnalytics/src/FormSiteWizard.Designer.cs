@@ -55,11 +55,6 @@ namespace BELMEVEL.Analytics
         private const int COLUMN_STATUS = 1;
         private const int COLUMN_MESSAGE = 2;
 
-        /// <summary>
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
         private System.Windows.Forms.PictureBox pbBanner;
         private System.Windows.Forms.GroupBox grpLine;
         private System.Windows.Forms.Button btnBack;
@@ -206,19 +201,6 @@ namespace BELMEVEL.Analytics
         private XtremePropertyGrid.PropertyGridItem pgiOLAPCollation;
         private XtremePropertyGrid.PropertyGridItem pgiIntegrationServerGroup;
         private XtremePropertyGrid.PropertyGridItem pgiIntegrationServer;
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
     }
 }

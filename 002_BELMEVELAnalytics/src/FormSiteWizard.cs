@@ -1,12 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using XtremePropertyGrid;
 using System.Windows.Forms;
 
 using BELMEVEL.Analytics.Classes;
 
-using XtremeCommandBars;
 using BELMEVEL.Analytics.Interfaces;
 
 namespace BELMEVEL.Analytics

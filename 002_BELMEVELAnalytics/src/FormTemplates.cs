@@ -11,7 +11,6 @@ using XtremeDockingPane;
 using XtremePropertyGrid;
 using XtremeReportControl;
 
-using BELMEVEL.Analytics.Utilities;
 using BELMEVEL.Analytics.Classes;
 
 /*

@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Xml;
 using BELMEVEL.Analytics.Classes;
-using BELMEVEL.Analytics.SecurityComponent;
 using XtremeCommandBars;
 using XtremeReportControl;
 using XtremeSuiteControls;
@@ -603,7 +602,7 @@ namespace BELMEVEL.Analytics
 
                             //Only run on cube if the proper version of sql
                             if (string.Compare(TargetDB, Helper.TransAnalyticsOLAP, true) == 0 && ExpectedSqlVersion == ActualSqlVersion)
-                                ScriptReturn = ServerUtilityTasks.RunOlapScript(OLAPDatabase, Script, sa.UtilitiesServicePath, "");
+                                ScriptReturn = ServerUtilityTasks.RunOlapScript(Site_OLAPServer, OLAPDatabase, Script, sa.UtilitiesServicePath);
 
                             //Check for failure
                             CheckReturnString(ScriptReturn, true);

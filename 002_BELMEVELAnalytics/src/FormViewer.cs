@@ -10,7 +10,6 @@ using BELMEVEL.Analytics.Plugins;
 
 using XtremeDockingPane;
 using XtremeCommandBars;
-using XtremeSuiteControls;
 
 using MSDATASRC;
 

@@ -10,7 +10,6 @@ using CurrentUser = BELMEVEL.Analytics.Classes.CurrentUser;
 using MsgClass = BELMEVEL.Analytics.Classes.MsgClass;
 using XtremeReportControl;
 using XtremeCommandBars;
-using BELMEVEL.Analytics.Logging;
 
 namespace BELMEVEL.Analytics 
 {

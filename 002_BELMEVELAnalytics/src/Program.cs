@@ -477,7 +477,7 @@ namespace BELMEVEL.Analytics
             try
             {
                 startingType = System.Type.GetTypeFromCLSID(new Guid("3BFB6CF6-FF81-4DC1-A59E-3890067FA878"));
-                Helper.CCIObject = (sysproreportingservices.sysproreportingservices)Activator.CreateInstance(startingType);
+                Helper.CCIObject = Type.GetType("Mono.Runtime") != null ? new sysproreportingservices.sysproreportingservicesClass() : (sysproreportingservices.sysproreportingservices)Activator.CreateInstance(startingType);
 
                 Helper.CCIObject.ClientServer = (sysproreportingservices.ClientServer)(Helper.ClientServer ? 1 : 0);
                 if (LogClass.LogRequired)

@@ -20,7 +20,7 @@ namespace BELMEVEL.Analytics.Classes
         /// Adds a button with no group separator and an empty description. It forwards to the full
         /// overload, which does the translation and logging.
         /// </summary>
-        public static XtremeCommandBars.CommandBarControl AddButton(XtremeCommandBars.CommandBarControls Controls,
+        public static XtremeCommandBars.CommandBarControl AddButton(this XtremeCommandBars.CommandBarControls Controls,
             XtremeCommandBars.XTPControlType ControlType, int Id, string Caption)
         {
             try
@@ -37,7 +37,7 @@ namespace BELMEVEL.Analytics.Classes
         /// Same as the full overload but with an empty description, so the tooltip and status
         /// description are set from a translated empty string.
         /// </summary>
-        public static XtremeCommandBars.CommandBarControl AddButton(XtremeCommandBars.CommandBarControls Controls,
+        public static XtremeCommandBars.CommandBarControl AddButton(this XtremeCommandBars.CommandBarControls Controls,
             XtremeCommandBars.XTPControlType ControlType, int Id, string Caption, bool BeginGroup)
         {
             try
@@ -54,7 +54,7 @@ namespace BELMEVEL.Analytics.Classes
         /// Adds a control of the given type and id to Controls, with a translated caption. Id is
         /// passed to Controls.Add unchanged, and duplicate ids are not checked here.
         /// </summary>
-        public static XtremeCommandBars.CommandBarControl AddButton(XtremeCommandBars.CommandBarControls Controls,
+        public static XtremeCommandBars.CommandBarControl AddButton(this XtremeCommandBars.CommandBarControls Controls,
             XtremeCommandBars.XTPControlType ControlType, int Id, string Caption, bool BeginGroup, string DescriptionText)
         {
             // Taken before any work so the exception log can report when the failing call started.
@@ -90,7 +90,7 @@ namespace BELMEVEL.Analytics.Classes
         /// Adds a top-level category to the property grid with a translated, bold caption. Expand
         /// sets whether its children show straight away.
         /// </summary>
-        public static XtremePropertyGrid.PropertyGridItem AddCategory(AxXtremePropertyGrid.AxPropertyGrid Parent, string Caption, bool Expand)
+        public static XtremePropertyGrid.PropertyGridItem AddCategory(AxXtremePropertyGrid.AxPropertyGrid Parent, string Caption, bool Expand = true)
         {
             DateTime startTime = DateTime.Now;
             string methodName = "AddCategory";
@@ -116,7 +116,7 @@ namespace BELMEVEL.Analytics.Classes
         /// Shorthand for the full overload with Removeable set to true, so the user can remove the
         /// column.
         /// </summary>
-        public static void AddColumn(AxXtremeReportControl.AxReportControl repControl, int Index, string Caption, int Width, bool Resize, bool Group, bool Visible, bool TreeColumn, bool BestFit)
+        public static void AddColumn(this AxXtremeReportControl.AxReportControl repControl, int Index, string Caption, int Width, bool Resize = true, bool Group = false, bool Visible = false, bool TreeColumn = false, bool BestFit = true)
         {
             DateTime startTime = DateTime.Now;
             string methodName = "AddColumn";
@@ -140,7 +140,7 @@ namespace BELMEVEL.Analytics.Classes
         /// visibility, removability and tree flag. Every step after Add looks the column up through
         /// the same Index, so Index must address the column that was just added.
         /// </summary>
-        public static void AddColumn(AxXtremeReportControl.AxReportControl repControl, int Index, string Caption, int Width, bool Resize, bool Group, bool Visible, bool TreeColumn, bool BestFit, bool Removeable)
+        public static void AddColumn(this AxXtremeReportControl.AxReportControl repControl, int Index, string Caption, int Width, bool Resize, bool Group, bool Visible, bool TreeColumn, bool BestFit, bool Removeable)
         {
 
             DateTime startTime = DateTime.Now;
@@ -226,7 +226,7 @@ namespace BELMEVEL.Analytics.Classes
         /// Adds a typed child property with a translated caption and initial Value, and applies the
         /// display flags in one call.
         /// </summary>
-        public static XtremePropertyGrid.PropertyGridItem AddChildItem(XtremePropertyGrid.PropertyGridItem Parent, XtremePropertyGrid.PropertyItemType ChildType, string Caption, object Value, int Id, bool Expanded, bool Hidden, bool ReadOnly, bool Bold)
+        public static XtremePropertyGrid.PropertyGridItem AddChildItem(XtremePropertyGrid.PropertyGridItem Parent, XtremePropertyGrid.PropertyItemType ChildType, string Caption, object Value, int Id, bool Expanded = true, bool Hidden = false, bool ReadOnly = false, bool Bold = false)
         {
             DateTime startTime = DateTime.Now;
             string methodName = "AddChildItem";

@@ -1,9 +1,5 @@
-using BELMEVEL.Analytics.Utilities.Other;
-using BELMEVEL.Analytics.BusinessObjects;
 using System;
 using System.Data;
-using BELMEVEL.Analytics.Utilities;
-using BELMEVEL.Analytics.Logging;
 
 namespace BELMEVEL.Analytics.Classes
 {

@@ -973,7 +973,7 @@ namespace BELMEVEL.Analytics.Classes
         /// <param name="FileType">Type of file</param>
         /// <param name="Option">Option value for the file type</param>
         /// <returns>File contents</returns>
-        public static string GetAppServerFile(string FileType, string Option)
+        public static string GetAppServerFile(string FileType, string Option = "")
         {
             DateTime _MethodStart = System.DateTime.Now;
             string _MethodName = "GetAppServerFile";
@@ -1600,7 +1600,7 @@ namespace BELMEVEL.Analytics.Classes
         /// <param name="NodeName">The node name</param>
         /// <param name="FailIfNull">Whether to fail if null</param>
         /// <param name="DefaultValue">Default Value</param>
-        public static string GetXMLNodeValue(XmlNode aNode, string NodeName, bool FailIfNull, string DefaultValue)
+        public static string GetXMLNodeValue(XmlNode aNode, string NodeName, bool FailIfNull, string DefaultValue = "")
         {
             DateTime _MethodStart = System.DateTime.Now;
             string _MethodName = "GetXMLNodeValue";

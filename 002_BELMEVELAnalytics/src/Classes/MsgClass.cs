@@ -813,5 +813,23 @@ namespace BELMEVEL.Analytics.Classes
 
         #endregion
 
+        // Message numbers by name, for the forms that refer to them that way.
+        public static class CommonMsg
+        {
+            public const int NoUserSettings = 130;
+        }
+
+        public static class MaintainMeasure
+        {
+            public const int CouldNotRetrieveMeasures = 259;
+            public const int NameCannotBeBlank = 269;
+            public const int MeasureExists = 270;
+        }
+
+        public static class MaintainObject
+        {
+            public const int StatementCannotBeBlank = 271;
+        }
+
     } // Class
 } // Namespace

@@ -1,5 +1,4 @@
 using System;
-using BELMEVEL.Analytics.Utilities;
 using System.Xml.Linq;
 
 namespace BELMEVEL.Analytics.Classes

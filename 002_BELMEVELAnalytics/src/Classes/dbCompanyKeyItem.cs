@@ -1,4 +1,3 @@
-using BELMEVEL.Analytics.Utilities;
 
 namespace BELMEVEL.Analytics.Classes
 {

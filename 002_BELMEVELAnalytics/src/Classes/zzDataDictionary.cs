@@ -1,4 +1,3 @@
-using BELMEVEL.Analytics.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
