@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -144,9 +143,6 @@ namespace AxOWC11
 
         public object GetOcx() { return this; }
 
-        // Writes the layout (XMLData) to the file.
-        public void Export(string FileName) { File.WriteAllText(FileName, XMLData); }
-
         private void Change(Action set)
         {
             if (changing) { set(); return; }
@@ -273,17 +269,6 @@ namespace AxOWC11
 
         // OWC returns the drop zone of that type; the stand-in shows no drop zones.
         public void DropZones(ChartDropZonesEnum Type) { }
-
-        // Writes a blank placeholder picture of the control's size (or the size given).
-        public void ExportPicture(string FileName, string FilterName = "gif", int SizeX = 0, int SizeY = 0)
-        {
-            using (var picture = new Bitmap(Math.Max(1, SizeX > 0 ? SizeX : Width), Math.Max(1, SizeY > 0 ? SizeY : Height)))
-            {
-                using (Graphics g = Graphics.FromImage(picture)) g.Clear(Color.White);
-                string filter = (FilterName ?? string.Empty).ToLowerInvariant();
-                picture.Save(FileName, filter == "png" ? ImageFormat.Png : filter == "bmp" ? ImageFormat.Bmp : filter.StartsWith("jp") ? ImageFormat.Jpeg : ImageFormat.Gif);
-            }
-        }
 
         private void SourceChanged(object sender, IPivotControlEvents_DataChangeEvent e) { Invalidate(); }
 
