@@ -454,7 +454,7 @@ namespace BELMEVEL.Analytics
 
                     // If this raises an exception, the loop stops. The remaining databases are not
                     // run, and the catch marks the current row.
-                    Helper.CheckBusinessLayerError(returnValue, false, true, this, MsgClass.Item(358));
+                    Helper.CheckBusinessLayerError(returnValue, true, true, this, MsgClass.Item(358));
 
                     // Column 1 is COLUMN_STATUS in the execute layout.
                     UpdateColumnValue(CurrentListItem, 1, TransComplete);
@@ -583,7 +583,7 @@ namespace BELMEVEL.Analytics
                         Helper.MasterSqlServer,
                         Helper.MasterNtSecurity,
                         Helper.MasterLoginId,
-                        Helper.MasterPassword});
+                        Helper.MasterPassword, string.Empty});
 
                     ((ReportRecordItem)(newRecord[COLUMN_CHECK])).HasCheckbox = true;
                 }

@@ -189,7 +189,7 @@ namespace BELMEVEL.Analytics
                 repList.Records.DeleteAll();
                 repList.Populate();
                 int PanelId = 0;
-                for (int i = 0; i < sbMain.ItemCount - 1; i++)
+                for (int i = 0; i < sbMain.ItemCount; i++)
                 {
                     // If the id does not parse, PanelId stays 0 and that panel is treated as not
                     // selected.
@@ -673,9 +673,9 @@ namespace BELMEVEL.Analytics
                     // In admin mode pnlMenuDet is sized to pnlMenu first, because the shortcut bar
                     // then copies pnlMenuDet's size.
                     pnlMenuDet.Left = 0;
-                    pnlMenuDet.Top = 0;
+                    pnlMenuDet.Top = sctMainMenu.Bottom;
                     pnlMenuDet.Width = pnlMenu.Width;
-                    pnlMenuDet.Height = pnlMenu.Height;
+                    pnlMenuDet.Height = pnlMenu.Height - sctMainMenu.Bottom;
 
                     sbMain.Left = 0;
                     sbMain.Top = 0;

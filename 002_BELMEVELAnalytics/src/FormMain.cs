@@ -281,7 +281,7 @@ namespace BELMEVEL.Analytics
         /// <summary>
         /// XML namespace of the Excel spreadsheet schema.
         /// </summary>
-        private string cstEXCEL = "urn:schemas-microsoft-com:office:excel";
+        private string cstEXCEL = "\"urn:schemas-microsoft-com:office:excel\"";
 
 		private List<string> AnalyticsOlapDatabases;
 

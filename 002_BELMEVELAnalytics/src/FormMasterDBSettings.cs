@@ -841,7 +841,7 @@ namespace BELMEVEL.Analytics
                     // the confirmation in the closing handler.
                     this.DialogResult = DialogResult.Cancel;
                 }
-                this.Close();
+                else this.Close();
             }
             catch (Exception ex)
             {

@@ -160,10 +160,10 @@ namespace BELMEVEL.Analytics
                 // The text goes back as entered, so an empty box hands back an empty string with
                 // an OK result.
                 Helper.FormReturnValue = this.txtReason.Text;
-                this.DialogResult = System.Windows.Forms.DialogResult.OK;
                 // This must be set before Close, because Close raises FormClosing at once; set
                 // later, FormClosing would clear the reason and turn the result into Cancel.
                 this.OKPressed = true;
+                this.DialogResult = System.Windows.Forms.DialogResult.OK;
                 this.Close();
             }
             catch (Exception ex)

@@ -138,7 +138,7 @@ namespace sysproreportingservices
 
         private static string HostDir
         {
-            get { return Path.GetDirectoryName(typeof(sysproreportingservicesClass).Assembly.Location); }
+            get { return Path.GetDirectoryName(new Uri(typeof(sysproreportingservicesClass).Assembly.CodeBase).LocalPath); } // not the shadow copy
         }
     }
 }

@@ -185,8 +185,16 @@ namespace XtremePropertyGrid
             {
                 if (Kind == PropertyItemType.PropertyItemBool) this.value = value is string s ? bool.TryParse(s, out var b) && b : Convert.ToBoolean(value);
                 else if (Kind == PropertyItemType.PropertyItemDate && value is string t && DateTime.TryParse(t, out var d)) this.value = d;
-                else if (Kind == PropertyItemType.PropertyItemNumber && value is string n && int.TryParse(n, out var k)) this.value = k;
+                else if (Kind == PropertyItemType.PropertyItemNumber && value is string n) this.value = int.TryParse(n, out var k) ? k : 0; // text that is no number reads back 0
+                // As the control's enum item: a text that is neither a constraint's data nor its caption leaves the value unchanged.
+                else if (Kind == PropertyItemType.PropertyItemEditEnum && value is string e && Constraints.List.Count > 0 && Constraints.IndexOfData(e) < 0)
+                {
+                    int c = Constraints.List.FindIndex(x => x.Key == e);
+                    if (c < 0) return;
+                    this.value = Constraints.List[c].Value;
+                }
                 else this.value = value ?? "";
+                if (Grid.EditItem == this) Grid.EndEdit(false); // a value set by the program replaces an open edit
                 Grid.Changed();
             }
         }
@@ -231,6 +239,7 @@ namespace AxXtremePropertyGrid
         readonly ToolTip tip = new ToolTip();
         readonly List<PropertyGridItem> rows = new List<PropertyGridItem>();
         Control editor;
+        internal PropertyGridItem EditItem => editItem;
         PropertyGridItem editItem, tipItem;
         double splitter = 0.5;
         bool dragging;

@@ -112,7 +112,9 @@ namespace XtremeReportControl
         public ReportHyperlinks Hyperlinks { get; } = new ReportHyperlinks();
         public int Icon { get; set; } = -1;
         public string Tooltip { get; set; }
-        public object Value { get; set; }
+        // An enum is kept as its number, as the control's VARIANT value holds it.
+        public object Value { get => value; set => this.value = value is Enum ? Convert.ToInt32(value) : value; }
+        object value;
     }
 
     public class ReportRecordItems

@@ -63,8 +63,8 @@ namespace AxOWC11
             return sb.ToString();
         }
 
-        // Takes this control's element out of the text (which may hold the other control's layout too); none found
-        // means the default layout.
+        // Takes this control's element out of the text (which may hold the other control's layout too, and may be
+        // wrapped in an <xml> element as the viewer loads a stored view); none found means the default layout.
         protected void LoadLayout(string xml)
         {
             XmlElement e = Find(xml) ?? Find(defaults);
@@ -84,7 +84,7 @@ namespace AxOWC11
             var settings = new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment };
             using (XmlReader r = XmlReader.Create(new StringReader(xml), settings))
                 while (r.Read())
-                    if (r.NodeType == XmlNodeType.Element && r.Depth == 0 && r.Name == name)
+                    if (r.NodeType == XmlNodeType.Element && r.Name == name)
                         return (XmlElement)new XmlDocument().ReadNode(r);
             return null;
         }

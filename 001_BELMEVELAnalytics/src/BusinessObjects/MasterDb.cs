@@ -222,7 +222,7 @@ namespace BELMEVEL.Analytics.BusinessObjects
 
             public DataSet Update(int companyId, string code, string localDescription, string sqlServer, bool useNtSecurity, string sqlLoginId, string sqlPassword, string database, bool enabled, bool useOperCredentials, string companyVersion)
             {
-                string sql = companyId < 0
+                string sql = companyId <= 0 // FormCompanies sends 0 for a company not yet configured
                     ? "INSERT INTO sysaf_CompanyMaster ([Company_Code], [Company_LocalDescription], [Company_SQLServer], [Company_UseNtSecurity], [Company_SQLLoginId], [Company_SQLPassword], [Company_Database], [Company_Enabled], [Company_UseOperCredentials], [Company_Version]) " +
                       "VALUES (@p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10) RETURNING *"
                     : "UPDATE sysaf_CompanyMaster SET [Company_Code] = @p1, [Company_LocalDescription] = @p2, [Company_SQLServer] = @p3, [Company_UseNtSecurity] = @p4, [Company_SQLLoginId] = @p5, [Company_SQLPassword] = @p6, " +

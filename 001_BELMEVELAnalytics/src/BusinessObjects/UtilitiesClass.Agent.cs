@@ -103,6 +103,7 @@ namespace BELMEVEL.Analytics.BusinessObjects
         }
 
         // CompanyName may be a LIKE pattern on the company folder; empty names match every company or package.
+        // Without DeleteCustom, packages and folders with "custom" in their name are kept.
         public string DeletePackage(string SiteName, string CompanyName, string PackageName, bool DeleteCustom)
         {
             return Run(() =>
@@ -112,7 +113,8 @@ namespace BELMEVEL.Analytics.BusinessObjects
                 foreach (string path in PackageStore.Paths().Where(p => p.StartsWith(site, StringComparison.OrdinalIgnoreCase)))
                 {
                     string[] parts = path.Substring(site.Length).Split('\\');
-                    if ((string.IsNullOrEmpty(CompanyName) || company.IsMatch(parts[0])) && (string.IsNullOrEmpty(PackageName) || string.Equals(parts.Last(), PackageName, StringComparison.OrdinalIgnoreCase)))
+                    if ((string.IsNullOrEmpty(CompanyName) || company.IsMatch(parts[0])) && (string.IsNullOrEmpty(PackageName) || string.Equals(parts.Last(), PackageName, StringComparison.OrdinalIgnoreCase))
+                        && (DeleteCustom || path.Substring(site.Length).IndexOf("custom", StringComparison.OrdinalIgnoreCase) < 0))
                         PackageStore.Delete(path);
                 }
             });

@@ -31,11 +31,11 @@ namespace BELMEVEL.Analytics.Classes
         public string CompanyName { get; set; }
 
         /// <summary>
-        /// The start of the names of the company's packages: its company code.
+        /// The start of the name of the company's package folder, "Company [code] - " (as FormJobWizard and FormSiteConvert name it).
         /// </summary>
         public string CompanyPrefix
         {
-            get { return CompanyCode; }
+            get { return "Company " + CompanyCode + " - "; }
         }
 
         public List<sourceFilterItem> SourceFilterItems { get; set; }

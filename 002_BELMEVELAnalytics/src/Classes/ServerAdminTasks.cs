@@ -174,6 +174,8 @@ namespace BELMEVEL.Analytics.Classes
         {
             try
             {
+                // Mono's WCF client can deadlock when called on a thread holding the WinForms SynchronizationContext.
+                System.Threading.SynchronizationContext.SetSynchronizationContext(null);
                 Binding oBinding = null;
                 if (EndpointStr.ToLower().Contains("net.tcp"))
                 {
