@@ -250,7 +250,7 @@ namespace BELMEVEL.Analytics
                 Cursor = Cursors.WaitCursor;
                 // Finish jumps straight to the finish page, whatever page the wizard is on, rather
                 // than stepping forward one page at a time.
-                CurrentPage = (int)JobWizardStatus.WizardFinished;
+                CurrentPage = (int)JobWizardStatus.SetupFinal;
                 SetWizardActivePanel();
             }
             catch (Exception ex)

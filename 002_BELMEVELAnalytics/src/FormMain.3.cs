@@ -559,6 +559,12 @@ namespace BELMEVEL.Analytics
                     case Commandbar.eEvent.ViewerBookRename:
                         RenameBook();
                         break;
+                    case Commandbar.eEvent.ExportPPoint:
+                        ExportCurrent(eExportType.PowerPoint);
+                        break;
+                    case Commandbar.eEvent.ExportWord:
+                        ExportCurrent(eExportType.Word);
+                        break;
                     default:
                         break;
                 }
