@@ -71,7 +71,7 @@ namespace BELMEVEL.Analytics.BusinessObjects
         {
             DataSet ds = new DataSet();
             Exception ex = Run(cn => new NpgsqlDataAdapter(Command(cn, sql, args)).Fill(ds, table));
-            return ex == null ? ds : ErrorSet(ex);
+            return ex == null ? ds : UtilitiesClass.ErrorData(ex);
         }
 
         internal string Exec(string sql, params object[] args)
@@ -116,19 +116,9 @@ namespace BELMEVEL.Analytics.BusinessObjects
             return cmd;
         }
 
-        private static DataSet ErrorSet(Exception ex)
-        {
-            DataSet ds = new DataSet();
-            DataTable t = ds.Tables.Add("ErrorTable");
-            t.Columns.Add("ErrorMessage");
-            t.Columns.Add("StackTrace");
-            t.Rows.Add(ex.Message, ex.StackTrace);
-            return ds;
-        }
-
         private static string ErrorXml(Exception ex)
         {
-            return ex == null ? string.Empty : string.Format("<ErrorTable><ErrorMessage><![CDATA[{0}]]></ErrorMessage><StackTrace><![CDATA[{1}]]></StackTrace></ErrorTable>", ex.Message, ex.StackTrace);
+            return ex == null ? string.Empty : UtilitiesClass.ErrorText(ex);
         }
 
         public class ServerData : Part
