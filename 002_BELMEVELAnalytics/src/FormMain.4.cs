@@ -638,6 +638,7 @@ namespace BELMEVEL.Analytics
                         setupGroupNode.AppendChild(GetMenuTaskElement("Variables", "2", "Global Variables", "Setup_Global_Variables", "Create and maintain Global Variables for BELMEVEL Analytics"));
                         setupGroupNode.AppendChild(GetMenuTaskElement("AnalysisObjects", "2", "Analysis Objects", "Setup_Analysis_Objects", "Create and maintain Analysis Objects for BELMEVEL Analytics"));
                         setupGroupNode.AppendChild(GetMenuTaskElement("Templates", "2", "Templates", "Setup_Templates", "Create and maintain Templates for BELMEVEL Analytics"));
+                        setupGroupNode.AppendChild(GetMenuTaskElement("OlapObjects", "2", "OLAP Objects", "Admin_OlapObjects", "Browse the OLAP and SQL objects of BELMEVEL Analytics sites"));
 
                         // attach the setup group to the setup panel
                         panelSetupNode.AppendChild(setupGroupNode);
