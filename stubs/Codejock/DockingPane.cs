@@ -1,6 +1,7 @@
 // Stand-in for the Codejock DockingPane ActiveX control (AxDockingPane and the XtremeDockingPane types): panes are
 // WinForms panels docked in the control the manager is placed on, grouped as tabs, with a caption, a close button
-// and a menu button; the layout is kept as a string.
+// and a menu button (a right-click on a caption or tab opens the popup menu too); a pane asks for its window when it is
+// first displayed; the layout is kept as a string.
 namespace XtremeDockingPane
 {
     using System;
@@ -97,7 +98,9 @@ namespace XtremeDockingPane
         PaneOptions options;
         int handle;
 
-        internal Pane(AxDockingPane owner, int id) { Owner = owner; Id = id; }
+        internal Control Content;
+
+        internal Pane(AxDockingPane owner, int id) { Owner = owner; Id = id; Body.VisibleChanged += (s, e) => owner.CheckDisplayed(); }
 
         public int Id { get; }
         public bool Floating { get { return false; } }
@@ -115,6 +118,7 @@ namespace XtremeDockingPane
                 handle = value;
                 Control c = Control.FromHandle(new IntPtr(value));
                 if (c == null) return;
+                Content = c;
                 foreach (Control other in Body.Controls) if (other != c) other.Visible = false;
                 c.Parent = Body;
                 c.Dock = DockStyle.Fill;
@@ -173,6 +177,8 @@ namespace XtremeCore
             Controls.Add(caption);
             close.Click += (s, e) => owner.UserClose(Active);
             menu.Click += (s, e) => owner.RaisePopupMenu(Active);
+            caption.MouseUp += (s, e) => RightClick(e, Active);
+            title.MouseUp += (s, e) => RightClick(e, Active);
             SizeChanged += (s, e) =>
             {
                 if (owner.LayingOut || Dock == DockStyle.Fill) return;
@@ -192,7 +198,9 @@ namespace XtremeCore
                 foreach (Pane p in shown)
                 {
                     Pane pane = p;
-                    tabs.Items.Add(new ToolStripButton(p.Title, null, (s, e) => owner.UserActivate(pane)) { Checked = p == Active });
+                    var tab = new ToolStripButton(p.Title, null, (s, e) => owner.UserActivate(pane)) { Checked = p == Active };
+                    tab.MouseUp += (s, e) => RightClick(e, pane);
+                    tabs.Items.Add(tab);
                 }
             tabs.Visible = shown.Count > 1;
             PaneOptions o = Active == null ? 0 : Active.Options;
@@ -201,6 +209,9 @@ namespace XtremeCore
             close.Visible = (o & PaneOptions.xtpPaneNoCloseable) == 0;
             menu.Visible = (o & PaneOptions.xtpPaneHasMenuButton) != 0;
         }
+
+        // A right-click on the caption or on a tab opens that pane's popup menu.
+        void RightClick(MouseEventArgs e, Pane pane) { if (e.Button == MouseButtons.Right) owner.RaisePopupMenu(pane); }
     }
 }
 
@@ -238,13 +249,19 @@ namespace AxXtremeDockingPane
         object commandBars;
         DockingPaneKeyboardNavigate navigate;
         internal bool LayingOut;
+        readonly Timer displayCheck = new Timer { Interval = 1 };
 
         public event _DDockingPaneEvents_ActionEventHandler Action;
         public event _DDockingPaneEvents_AttachPaneEventHandler AttachPaneEvent;
         public event _DDockingPaneEvents_PanePopupMenuEventHandler PanePopupMenu;
         public event EventHandler ResizeEvent;
 
-        public AxDockingPane() { Visible = false; Options = new DockingPaneOptions(this); }
+        public AxDockingPane()
+        {
+            Visible = false;
+            Options = new DockingPaneOptions(this);
+            displayCheck.Tick += (s, e) => { displayCheck.Stop(); AttachDisplayed(); };
+        }
 
         public DockingPaneOptions Options { get; }
         public DockingPanePaintManager PaintManager { get; } = new DockingPanePaintManager();
@@ -304,17 +321,18 @@ namespace AxXtremeDockingPane
         // The part of the parent that the docked panes and bars leave free.
         public void GetClientRect(out int left, out int top, out int right, out int bottom)
         {
-            Rectangle r = host == null ? Rectangle.Empty : host.DisplayRectangle;
+            // From the docked sizes, not their positions, which are stale while the parent is being resized.
+            Rectangle r = host == null ? Rectangle.Empty : host.ClientRectangle;
             if (host != null)
                 foreach (Control c in host.Controls)
                 {
                     if (c == this || !IsOn(c)) continue;
                     switch (c.Dock)
                     {
-                        case DockStyle.Top: r = Rectangle.FromLTRB(r.Left, Math.Max(r.Top, c.Bottom), r.Right, r.Bottom); break;
-                        case DockStyle.Bottom: r = Rectangle.FromLTRB(r.Left, r.Top, r.Right, Math.Min(r.Bottom, c.Top)); break;
-                        case DockStyle.Left: r = Rectangle.FromLTRB(Math.Max(r.Left, c.Right), r.Top, r.Right, r.Bottom); break;
-                        case DockStyle.Right: r = Rectangle.FromLTRB(r.Left, r.Top, Math.Min(r.Right, c.Left), r.Bottom); break;
+                        case DockStyle.Top: r = Rectangle.FromLTRB(r.Left, r.Top + c.Height, r.Right, r.Bottom); break;
+                        case DockStyle.Bottom: r = Rectangle.FromLTRB(r.Left, r.Top, r.Right, r.Bottom - c.Height); break;
+                        case DockStyle.Left: r = Rectangle.FromLTRB(r.Left + c.Width, r.Top, r.Right, r.Bottom); break;
+                        case DockStyle.Right: r = Rectangle.FromLTRB(r.Left, r.Top, r.Right - c.Width, r.Bottom); break;
                         case DockStyle.Fill: r = new Rectangle(r.Location, Size.Empty); break;
                     }
                 }
@@ -348,13 +366,25 @@ namespace AxXtremeDockingPane
                 host.ResumeLayout(true);
                 LayingOut = false;
             }
+            CheckDisplayed();
+            RaiseResize();
+        }
+
+        // Checked once the caller's work is done and the panes are on the screen.
+        internal void CheckDisplayed() { displayCheck.Start(); }
+
+        // A pane is displayed when it is the shown tab of its group and its window is visible: the first time, it is asked
+        // for its window (AttachPaneEvent); afterwards its window is shown again, as the program may have hidden it.
+        void AttachDisplayed()
+        {
             foreach (Pane p in panes.ToList())
             {
-                bool ask = p.Shown && !p.wasShown && p.Handle == 0;
-                p.wasShown = p.Shown;
+                bool displayed = p.Shown && p.Body.Visible;
+                bool ask = displayed && !p.wasShown && p.Handle == 0;
+                p.wasShown = displayed;
                 if (ask) AttachPaneEvent?.Invoke(this, new _DDockingPaneEvents_AttachPaneEvent(p));
+                else if (displayed && p.Content != null) p.Content.Visible = true;
             }
-            RaiseResize();
         }
 
         public void RedrawPanes() { foreach (PaneGroup g in groups) g.Invalidate(true); }
@@ -423,6 +453,12 @@ namespace AxXtremeDockingPane
         }
 
         void HostResized(object sender, EventArgs e) { RaiseResize(); }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) displayCheck.Dispose();
+            base.Dispose(disposing);
+        }
 
         protected override void OnParentChanged(EventArgs e)
         {

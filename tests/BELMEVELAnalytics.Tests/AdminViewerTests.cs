@@ -179,6 +179,23 @@ namespace BELMEVEL.Analytics.Tests
 
         private static string NewName(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
+        // ---- J. OLAP objects: issue 16, the Setup menu's task lists it in the Summary list and opens the screen ------
+
+        [Fact]
+        public void J1_OlapObjectsTask_InTheSetupMenuAndSummaryList_OpensTheScreen()
+        {
+            var bar = Get<AxXtremeShortcutBar.AxShortcutBar>(main, "sbMain");
+            bar.Selected = bar.FindItem(1);
+            Pump();
+            TreeNode task = Tree.Nodes.Find("Admin_OlapObjects", true).Single();
+            Tree.SelectedNode = task.Parent;
+            Pump();
+            Assert.Contains("Admin_OlapObjects", Column(List(main), 2));
+            Tree.SelectedNode = task;
+            Pump();
+            Assert.True(Get<FormOlapObjects>(main, "OLAPObjectsControl").Visible);
+        }
+
         // ---- K. Diagnostics ------------------------------------------------------------------------------------
 
         private FormDiagnostics Diagnostics() { return Open<FormDiagnostics>("ShowAdminDiagnostics", "DiagnosticsControl"); }
@@ -564,6 +581,30 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Empty(ServerUtilityTasks.SelectJobHistory(Sql, false, Login, Password, site.Database, job).Tables["JobHistoryDetails"].Rows);
         }
 
+        // Issue 12: a detail tab shows its panel when the user selects it, again after the screen is closed and opened,
+        // and a right-click on the screen's pane caption opens its View Panes popup.
+        [Fact]
+        public void L1_DetailTabs_ShowTheirPanels_AlsoAfterReopening_AndTheCaptionOpensThePanePopup()
+        {
+            FormJobs screen = Jobs();
+            var panes = Get<AxXtremeDockingPane.AxDockingPane>(screen, "DockingPaneManager");
+            Call(panes, "UserActivate", panes.FindPane(12));
+            Pump();
+            Assert.True(Get<Panel>(screen, "pnlHistory").Visible);
+            var mainPanes = Get<AxXtremeDockingPane.AxDockingPane>(main, "DockingPaneManager");
+            XtremeDockingPane.Pane pane = mainPanes.FindPane(CurrentUser.SeperatePanes ? Get<int>(main, "PANE_JOBS") : 3);
+            Call(mainPanes, "UserClose", pane);
+            screen = Jobs();
+            Assert.True(Get<Panel>(screen, "pnlHistory").Visible);
+            Call(panes, "UserActivate", panes.FindPane(11));
+            Pump();
+            Assert.True(Get<Panel>(screen, "pnlSchedule").Visible);
+            Call(Get<Panel>(Get<object>(pane, "Group"), "caption"), "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+            ToolStrip popup = Get<ToolStrip>(Get<object>(screen, "PanePopup"), "Strip");
+            Assert.True(popup.Visible);
+            popup.Hide();
+        }
+
         // A site whose analytics database holds company <code> (linked to the site in the master database); the host
         // answers the wizard's table-columns request for Fact_Sales.
         private Site WizardSite(out string code)
@@ -806,6 +847,10 @@ namespace BELMEVEL.Analytics.Tests
         {
             Site site = ViewerSite();
             FormViewer viewer = Show(EnterViewer(site), "Analytic Templates", "Sales Analysis", "Margin");
+            var panes = Get<AxXtremeDockingPane.AxDockingPane>(viewer, "DockingPaneManager");
+            Call(panes, "UserActivate", panes.FindPane(3));  // the MDX tab
+            Pump();
+            Assert.True(Get<TextBox>(viewer, "txtMDX").Visible);
             Assert.StartsWith("WITH MEMBER ", Mdx(viewer));  // the global variables, then the measure without its own WITH
             Assert.Contains(" MEMBER [Measures].[CurrentYear] as '[Date].[Year].LastChild' ", Mdx(viewer));
             Assert.EndsWith("'  MEMBER [Measures].[Margin] AS [Measures].[Value] - [Measures].[Cost]", Mdx(viewer));
