@@ -195,6 +195,14 @@ namespace BELMEVEL.Analytics.Tests
         }
 
         [Fact]
+        public void StandardDiagnostic_SavedAgain_ReplacesTheEarlierOne()
+        {
+            foreach (string script in new[] { "SELECT 1", "SELECT 2" })
+                Row(Mdb.Diagnostic.Update(-1, "Standard twice", "SQLScript", "", "", true, script), "DiagnosticDetails");
+            Assert.Equal("SELECT 2", Assert.Single(Mdb.Diagnostic.Select("Standard twice").Tables["DiagnosticDetails"].Rows.Cast<DataRow>())["Diagnostic_Script"]);
+        }
+
+        [Fact]
         public void FailingStatement_ComesBackAsErrorTable()
         {
             DataSet ds = Mdb.Site.Update(-1, -5, "No server", false, "", "", false, "", "", "", "", "", "", "", 0, "", "", "");

@@ -312,7 +312,7 @@ namespace BELMEVEL.Analytics.BusinessObjects
             public DataSet Update(int diagnosticId, string description, string type, string target, string returnType, bool standard, string script)
             {
                 string sql = diagnosticId < 0
-                    ? "INSERT INTO sysaf_DiagnosticMaster ([Diagnostic_Description], [Diagnostic_Type], [Diagnostic_Target], [Diagnostic_ReturnType], [Diagnostic_StandardScript], [Diagnostic_Script]) VALUES (@p1, @p2, @p3, @p4, @p5, @p6) RETURNING *"
+                    ? "WITH old AS (DELETE FROM sysaf_DiagnosticMaster WHERE @p5 AND [Diagnostic_StandardScript] AND [Diagnostic_Description] = @p1) INSERT INTO sysaf_DiagnosticMaster ([Diagnostic_Description], [Diagnostic_Type], [Diagnostic_Target], [Diagnostic_ReturnType], [Diagnostic_StandardScript], [Diagnostic_Script]) VALUES (@p1, @p2, @p3, @p4, @p5, @p6) RETURNING *"
                     : "UPDATE sysaf_DiagnosticMaster SET [Diagnostic_Description] = @p1, [Diagnostic_Type] = @p2, [Diagnostic_Target] = @p3, [Diagnostic_ReturnType] = @p4, [Diagnostic_StandardScript] = @p5, [Diagnostic_Script] = @p6 WHERE [Diagnostic_Id] = @p0 RETURNING *";
                 return Db.Fill("DiagnosticDetails", sql, diagnosticId, description, type, target, returnType, standard, script);
             }
