@@ -266,7 +266,8 @@ namespace BELMEVEL.Analytics.Tests
         }
 
         // Issue 9, A1, A8, A10, A13: FormMain for an administrator shows all three sections; switching section changes the
-        // menu and the operator's logged-in row; the logging switches toggle; closing saves the layout for the action.
+        // menu and the operator's logged-in row; the logging switches toggle (server side: master database calls go to
+        // MasterDb.log); closing saves the layout for the action.
         [Fact]
         public void FormMain_Administrator_SectionsSwitchLoggingAndExit()
         {
@@ -287,6 +288,8 @@ namespace BELMEVEL.Analytics.Tests
 
                 Click(main, "CommandBars", 505);
                 Assert.True(Helper.ServerLogRequired && Field<XtremeCommandBars.CommandBarControl>(main, "mnuToolsLoggingServer").Checked);
+                Helper.MasterDbObj().User.Select(code);
+                Assert.Contains("FROM sysaf_UserMaster", File.ReadLines(Path.Combine(Path.GetTempPath(), "BELMEVELAnalytics", "MasterDb.log")).Last());
                 Click(main, "CommandBars", 505);
                 Assert.False(Helper.ServerLogRequired);
 

@@ -2,7 +2,7 @@ namespace BELMEVEL.Analytics.BusinessObjects
 {
     using System;
     using System.Data;
-    using System.Diagnostics;
+    using System.IO;
     using Npgsql;
 
     /// <summary>
@@ -13,6 +13,7 @@ namespace BELMEVEL.Analytics.BusinessObjects
     {
         private readonly string server, loginId, password, database;
         private readonly bool ntSecurity;
+        private static readonly string LogFile = Path.Combine(Path.GetTempPath(), "BELMEVELAnalytics", "MasterDb.log");
 
         public MasterDb(string sqlServer, bool ntSecurity, string loginId, string password, string database, bool enableLogging)
         {
@@ -103,7 +104,7 @@ namespace BELMEVEL.Analytics.BusinessObjects
             }
             catch (Exception ex)
             {
-                if (EnableLogging) Trace.WriteLine("MasterDb: " + ex.Message);
+                if (EnableLogging) Log("MasterDb: " + ex.Message);
                 return ex;
             }
         }
@@ -112,8 +113,14 @@ namespace BELMEVEL.Analytics.BusinessObjects
         {
             NpgsqlCommand cmd = new NpgsqlCommand(sql.Replace('[', '"').Replace(']', '"'), cn);
             for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("p" + i, args[i] ?? string.Empty);
-            if (EnableLogging) Trace.WriteLine("MasterDb: " + cmd.CommandText);
+            if (EnableLogging) Log("MasterDb: " + cmd.CommandText);
             return cmd;
+        }
+
+        private static void Log(string line)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(LogFile));
+            File.AppendAllText(LogFile, line + Environment.NewLine);
         }
 
         private static string ErrorXml(Exception ex)
