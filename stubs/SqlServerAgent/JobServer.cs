@@ -429,7 +429,7 @@ namespace SqlServerAgent
             schedule["schedule_name"] = name;
             schedule["enabled"] = enabled ? 1 : 0;
             for (int i = 0; i < 10; i++)
-                schedule[4 + i] = values[i];
+                schedule[4 + i] = i == 7 && values[i] == 0 ? 99991231 : values[i]; // no end date (0) is kept as 99991231
         }
 
         private static void Touch(DataRow job)

@@ -518,6 +518,7 @@ namespace BELMEVEL.Analytics.Tests
             Click(screen, "btnMaintainSchedule", "ScheduleBars_Execute");
             Assert.Contains(renamed, Column(List(screen, "repSchedule"), 2));
             Assert.DoesNotContain(name, Column(List(screen, "repSchedule"), 2));
+            Assert.Equal("99991231", ScheduleRows(site, renamed)[0]["active_end_date"].ToString());  // reopened and kept without an end date
         }
 
         [Fact]
