@@ -224,6 +224,7 @@ namespace BELMEVEL.Analytics.Tests
         [Fact]
         public void H3_AnalysisObject_StandardOneChanged_IsSavedAsCustomCopy()
         {
+            File.Delete(Path.Combine(dir, "CT.xml"));  // the create-table list the product ships
             Open<FormAnalysisObjects>(ControlType.AnalysisObjects);
             Pick(r => Text(r, 1) == "Fact_Debtors" && Text(r, 4) == "Standard");
             Set("pgiDescription", "Debtors " + tag);
