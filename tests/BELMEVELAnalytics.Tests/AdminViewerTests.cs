@@ -564,8 +564,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Empty(ServerUtilityTasks.SelectJobHistory(Sql, false, Login, Password, site.Database, job).Tables["JobHistoryDetails"].Rows);
         }
 
-        // A site whose analytics database holds company <code> (linked to the site in the master database); the host
-        // answers the wizard's table-columns request for Fact_Sales.
+        // A site whose analytics database holds company <code> (linked to the site in the master database).
         private Site WizardSite(out string code)
         {
             Site site = NewSite();
@@ -576,8 +575,6 @@ namespace BELMEVEL.Analytics.Tests
             int company = (int)Mdb.Company.Update(-1, code, "Company", "localhost", false, "belmevel", GlobalHelper.EncryptString("belmevel"), site.Database, true, false, "7.0.001").Tables["CompanyDetails"].Rows[0]["Company_Id"];
             Mdb.Site.Company.Update(site.Id, new[] { company });
             cleanup.Add(() => ServerUtilityTasks.DeletePackage(site.Description, "", "", true, ""));
-            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("BELMEVEL_APPSERVER_DIR"), "TC.xml"),
-                "<TableColumns><Table><TableName>Fact_Sales</TableName><Columns><Column Key=\"true\">Id</Column><Column Key=\"false\">Amount</Column></Columns></Table></TableColumns>");
             return site;
         }
 
@@ -628,6 +625,8 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal(schedule, ServerUtilityTasks.SelectJobSchedule(Sql, false, Login, Password, site.Database, job).Tables["JobScheduleDetails"].Rows[0]["schedule_name"]);
             Assert.True(IntegrationServices.PackageStore.Exists("\\BELMEVEL Analytics\\" + site.Description + "\\Company " + code + " - Company\\Fact_Sales"));
             Assert.Equal(job, Get<PropertyGridItem>(screen, "pgiName").Value);
+            Click(screen, "btnStart");
+            Assert.Equal("1", History(site, job, 2).Single(r => r["step_id"].ToString() == "0")["run_status"].ToString());
         }
 
         [Fact]
