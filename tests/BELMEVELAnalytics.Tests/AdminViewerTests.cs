@@ -664,18 +664,18 @@ namespace BELMEVEL.Analytics.Tests
                 steps.Skip(1).Select(r => r["step_name"].ToString()));
             Assert.Contains("<DatabaseID>" + olap + "</DatabaseID>", steps.Last()["command"].ToString());
             Assert.Equal("1", steps.Last()["on_success_action"].ToString());  // the last step ends the job
+            ServerUtilityTasks.StartJob(Sql, false, Login, Password, site.Database, job, steps[2]["step_name"].ToString());
+            Assert.Equal("1", History(site, job, 5).Single(r => r["step_id"].ToString() == "0")["run_status"].ToString());
         }
 
         // ---- M. Viewer -----------------------------------------------------------------------------------------
 
-        private const string Olap = "<Create xmlns=\"http://schemas.microsoft.com/analysisservices/2003/engine\"><ObjectDefinition><Database><ID>{0}</ID><Name>{0}</Name>" +
-            "<Cubes><Cube><ID>Sales</ID><Name>Sales</Name></Cube></Cubes></Database></ObjectDefinition></Create>";
-
-        // The site's OLAP database on the Analysis Services stand-in, with cube Sales.
+        // The site's OLAP database on the Analysis Services stand-in, made from the script the site wizard runs.
         private string OlapDatabase(Site site)
         {
             string olap = "olap_" + site.Database;
-            Assert.Equal("", ServerUtilityTasks.CreateOlap(Sql, site.Database, false, Login, Password, "localhost", olap, string.Format(Olap, olap)));
+            string script = File.ReadAllText(Path.Combine(Root(), "001_BELMEVELAnalytics", "Scripts", "SAN_Entire_Analytics.xmla"));
+            Assert.Equal("", ServerUtilityTasks.CreateOlap(Sql, site.Database, false, Login, Password, "localhost", olap, script));
             cleanup.Add(() => ServerUtilityTasks.RunOlapScript("localhost", olap, "<Delete><Object><DatabaseID>" + olap + "</DatabaseID></Object></Delete>"));
             return olap;
         }
