@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using AxXtremePropertyGrid;
@@ -76,7 +77,7 @@ namespace BELMEVEL.Analytics.Tests
     }
 
     /// <summary>Sites (jobs D1-D12): the site wizard, and the Sites screen with its operator, company and fiscal
-    /// period panes, driven through their own handlers. D13/D14 (FormSiteConvert) are T-SQL only and not covered.</summary>
+    /// period panes, driven through their own handlers.</summary>
     [Collection("MasterDb")]
     public class SitesTests : IClassFixture<SitesEnv>, IDisposable
     {
@@ -309,6 +310,29 @@ namespace BELMEVEL.Analytics.Tests
             Assert.True(Item(sites, "pgiConvertSiteItem").Hidden);
         }
 
+        [Fact]
+        public void D13_AnOlderSite_OpensTheFullConversion_WhichStopsAtTheFirstStepPostgreSqlRefuses()
+        {
+            string site = NewSite();
+            Mdb.Site.SetSiteVersion(SiteId(site), "6.1.005");
+            Scalar(Db(site), "CREATE SCHEMA dbo");  // the older site's fact tables, whose company ids are checked first
+            foreach (Match m in Regex.Matches((string)typeof(FormSites).GetField("checkNullCompanyId", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), @"dbo\.Fact_\w+"))
+                Scalar(Db(site), "CREATE TABLE IF NOT EXISTS " + m.Value + " (Company_Id bigint)");
+            Show(site);
+            List<string> steps = null;
+            List<string> shown = Run(() => Button(sites, "pgDetail", "pgiConvertSiteItem"), f =>
+            {
+                Call(f, "btnConvert_Click", null, EventArgs.Empty);
+                steps = Get<ListView>(f, "lvExecute").Items.Cast<ListViewItem>().Select(i => i.Text + "|" + i.SubItems[1].Text + "|" + i.SubItems[2].Text).ToList();
+            });
+
+            Assert.Equal(new[] { MsgClass.Item(428) + "||", "Loading conversion data|Complete|", "Creating conversion class|Complete|" }, steps.Take(3));
+            Assert.StartsWith("Performing Site database analysis|Failed|", steps[3]);
+            Assert.Contains("syntax error", steps[3]);  // FormSiteConvert's own T-SQL (IF EXISTS ... TRUNCATE TABLE [DiagTables])
+            Assert.Equal(new[] { "FormSiteConvert", MsgClass.Item(436, "DiagTables") }, shown.Select(t => t.Split('\n')[0].TrimEnd('\r')));
+            Assert.Equal(1L, Scalar(Db(site), "SELECT count(*) FROM pg_tables WHERE tablename = 'diagtables'"));
+        }
+
         // ---- the user's steps ----
 
         private static MasterDb Mdb { get { return Helper.MasterDbObj(); } }
@@ -360,7 +384,7 @@ namespace BELMEVEL.Analytics.Tests
 
         private List<string> Save(string task = "Yes") { return Run(() => Call(sites, "SaveSelected", true), task); }
 
-        // Runs a user action. The site wizard it opens gets the steps; a task dialog gets the radio button (or button)
+        // Runs a user action. The site wizard or site conversion it opens gets the steps; a task dialog gets the radio button (or button)
         // named by task, then Yes; a message box Yes/OK. Returns the texts shown.
         private static List<string> Run(Action action, string task = "Yes") { return Run(action, null, task); }
 
@@ -370,14 +394,14 @@ namespace BELMEVEL.Analytics.Tests
             using (Dialogs d = new Dialogs(t =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Last(x => x.Modal && x.Visible);
-                if (t == "FormSiteWizard")
+                if (t.StartsWith("FormSite"))
                     f.BeginInvoke((Action)(() =>
                     {
                         try { wizard(f); }
                         catch (Exception e) { failure = e; }
                         Call(f, "btnCancel_Click", null, EventArgs.Empty);
                     }));
-                if (t != "Form") return t == "FormSiteWizard" ? DialogResult.None : DialogResult.Yes;
+                if (t != "Form") return t.StartsWith("FormSite") ? DialogResult.None : DialogResult.Yes;
                 List<Control> all = f.Controls[0].Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).ToList();
                 RadioButton radio = all.OfType<RadioButton>().FirstOrDefault(r => r.Text == task);
                 if (radio != null) radio.Checked = true;

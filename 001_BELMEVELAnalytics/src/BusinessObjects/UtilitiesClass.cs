@@ -211,9 +211,16 @@ namespace BELMEVEL.Analytics.BusinessObjects
             return Relations(ServerName, DatabaseName, UseNTSecurity, LoginId, Password, "VIEW");
         }
 
+        // SQL Server's COUNT is an int, PostgreSQL's a bigint: bigint columns are given as int, the type the client reads.
         public DataSet CallFillDataSet(string ServerName, string DatabaseName, bool UseNTSecurity, string LoginId, string Password, string dsTableName, string SqlScript)
         {
-            return Fill(ServerName, UseNTSecurity, LoginId, Password, DatabaseName, dsTableName, SqlScript);
+            DataSet ds = Fill(ServerName, UseNTSecurity, LoginId, Password, DatabaseName, dsTableName, SqlScript), result = ds.Clone();
+            foreach (DataColumn column in result.Tables.Cast<DataTable>().SelectMany(t => t.Columns.Cast<DataColumn>()).Where(c => c.DataType == typeof(long)))
+                column.DataType = typeof(int);
+            foreach (DataTable table in ds.Tables)
+                foreach (DataRow row in table.Rows)
+                    result.Tables[table.TableName].Rows.Add(row.ItemArray);
+            return result;
         }
 
         // SQL Server's recovery model: FULL when the server archives its write-ahead log, else SIMPLE.
