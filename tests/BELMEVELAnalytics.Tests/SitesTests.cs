@@ -76,7 +76,7 @@ namespace BELMEVEL.Analytics.Tests
         }
     }
 
-    /// <summary>Sites (jobs D1-D12): the site wizard, and the Sites screen with its operator, company and fiscal
+    /// <summary>Sites (jobs D1-D13): the site wizard, and the Sites screen with its operator, company and fiscal
     /// period panes, driven through their own handlers.</summary>
     [Collection("MasterDb")]
     public class SitesTests : IClassFixture<SitesEnv>, IDisposable
@@ -384,8 +384,8 @@ namespace BELMEVEL.Analytics.Tests
 
         private List<string> Save(string task = "Yes") { return Run(() => Call(sites, "SaveSelected", true), task); }
 
-        // Runs a user action. The site wizard or site conversion it opens gets the steps; a task dialog gets the radio button (or button)
-        // named by task, then Yes; a message box Yes/OK. Returns the texts shown.
+        // Runs a user action. The site wizard or site conversion it opens gets the steps; a task dialog gets the radio
+        // button (or button) named by task, then Yes; a message box Yes/OK. Returns the texts shown.
         private static List<string> Run(Action action, string task = "Yes") { return Run(action, null, task); }
 
         private static List<string> Run(Action action, Action<Form> wizard, string task = "Yes")
