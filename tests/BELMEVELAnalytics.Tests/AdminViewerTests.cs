@@ -606,8 +606,7 @@ namespace BELMEVEL.Analytics.Tests
             popup.Hide();
         }
 
-        // A site whose analytics database holds company <code> (linked to the site in the master database); the host
-        // answers the wizard's table-columns request for Fact_Sales.
+        // A site whose analytics database holds company <code> (linked to the site in the master database).
         private Site WizardSite(out string code)
         {
             Site site = NewSite();
@@ -618,8 +617,6 @@ namespace BELMEVEL.Analytics.Tests
             int company = (int)Mdb.Company.Update(-1, code, "Company", "localhost", false, "belmevel", GlobalHelper.EncryptString("belmevel"), site.Database, true, false, "7.0.001").Tables["CompanyDetails"].Rows[0]["Company_Id"];
             Mdb.Site.Company.Update(site.Id, new[] { company });
             cleanup.Add(() => ServerUtilityTasks.DeletePackage(site.Description, "", "", true, ""));
-            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("BELMEVEL_APPSERVER_DIR"), "TC.xml"),
-                "<TableColumns><Table><TableName>Fact_Sales</TableName><Columns><Column Key=\"true\">Id</Column><Column Key=\"false\">Amount</Column></Columns></Table></TableColumns>");
             return site;
         }
 
@@ -670,6 +667,8 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal(schedule, ServerUtilityTasks.SelectJobSchedule(Sql, false, Login, Password, site.Database, job).Tables["JobScheduleDetails"].Rows[0]["schedule_name"]);
             Assert.True(IntegrationServices.PackageStore.Exists("\\BELMEVEL Analytics\\" + site.Description + "\\Company " + code + " - Company\\Fact_Sales"));
             Assert.Equal(job, Get<PropertyGridItem>(screen, "pgiName").Value);
+            Click(screen, "btnStart");
+            Assert.Equal("1", History(site, job, 2).Single(r => r["step_id"].ToString() == "0")["run_status"].ToString());
         }
 
         [Fact]
@@ -707,18 +706,18 @@ namespace BELMEVEL.Analytics.Tests
                 steps.Skip(1).Select(r => r["step_name"].ToString()));
             Assert.Contains("<DatabaseID>" + olap + "</DatabaseID>", steps.Last()["command"].ToString());
             Assert.Equal("1", steps.Last()["on_success_action"].ToString());  // the last step ends the job
+            ServerUtilityTasks.StartJob(Sql, false, Login, Password, site.Database, job, steps[2]["step_name"].ToString());
+            Assert.Equal("1", History(site, job, 5).Single(r => r["step_id"].ToString() == "0")["run_status"].ToString());
         }
 
         // ---- M. Viewer -----------------------------------------------------------------------------------------
 
-        private const string Olap = "<Create xmlns=\"http://schemas.microsoft.com/analysisservices/2003/engine\"><ObjectDefinition><Database><ID>{0}</ID><Name>{0}</Name>" +
-            "<Cubes><Cube><ID>Sales</ID><Name>Sales</Name></Cube></Cubes></Database></ObjectDefinition></Create>";
-
-        // The site's OLAP database on the Analysis Services stand-in, with cube Sales.
+        // The site's OLAP database on the Analysis Services stand-in, made from the script the site wizard runs.
         private string OlapDatabase(Site site)
         {
             string olap = "olap_" + site.Database;
-            Assert.Equal("", ServerUtilityTasks.CreateOlap(Sql, site.Database, false, Login, Password, "localhost", olap, string.Format(Olap, olap)));
+            string script = File.ReadAllText(Path.Combine(Root(), "001_BELMEVELAnalytics", "Scripts", "SAN_Entire_Analytics.xmla"));
+            Assert.Equal("", ServerUtilityTasks.CreateOlap(Sql, site.Database, false, Login, Password, "localhost", olap, script));
             cleanup.Add(() => ServerUtilityTasks.RunOlapScript("localhost", olap, "<Delete><Object><DatabaseID>" + olap + "</DatabaseID></Object></Delete>"));
             return olap;
         }
