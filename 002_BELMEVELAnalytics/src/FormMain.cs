@@ -619,7 +619,7 @@ namespace BELMEVEL.Analytics
 					switch (Helper.Action)
 					{
 						case ActionType.All:
-							sbMain.Selected = sbMain.FindItem(1);
+							sbMain.Selected = sbMain[0];
 							break;
 						case ActionType.JobWizard:
 							sbMain.Selected = sbMain.FindItem(2);

@@ -312,6 +312,19 @@ namespace BELMEVEL.Analytics.Tests
             }
         }
 
+        // Issue 14: a viewer-only operator's full console (empty Action) opens on the Viewer, the first section held.
+        [Fact]
+        public void FormMain_ViewerOnlyFullConsole_OpensOnViewer()
+        {
+            using (Dialogs dialogs = new Dialogs())
+            {
+                FormMain main = OpenMain(d => Set(d, "Credentials/Operator/@AnalyticsAdministrator", "False"));
+                Assert.Equal(3, Field<AxXtremeShortcutBar.AxShortcutBar>(main, "sbMain").Selected.Id);
+                main.Close();
+                Assert.Empty(dialogs.Shown);
+            }
+        }
+
         // A11, A12: an option changed in FormOptions and applied is stored in the operator's Options settings; Reset
         // stores the defaults.
         [Fact]
