@@ -1403,7 +1403,7 @@ namespace BELMEVEL.Analytics
 											row["Server_AdminPort"].ToString(),
 											row["Server_Connection_Method"].ToString(),
 											row["Server_UseWebService"].ToString(),
-											ServerStopped || !SiteAvailable ? Helper.TransNo : Helper.TransYes
+											ServerStopped || (!SiteAvailable && !SiteLocked) ? Helper.TransNo : Helper.TransYes
 											);  
 						if (updateVersion)
 						{
