@@ -114,7 +114,7 @@ namespace BELMEVEL.Analytics.Tests
         {
             string name = "tsrv_master_" + Guid.NewGuid().ToString("N").Substring(0, 10);
             Helper.ShowInitialDBSetup = true;
-            ResetMasterDb();
+            Helper.MasterDbObj();  // the master database in use so far, as when the running program recreates it (issue 14)
             try
             {
                 DialogResult result = RunModal(new FormMasterDBSettings(), f =>
@@ -132,8 +132,9 @@ namespace BELMEVEL.Analytics.Tests
                 string saved = GlobalHelper.DecryptXMLString(LoadXml(Helper.GetAppServerFile("DB", string.Empty)).DocumentElement.InnerText);
                 Assert.Contains("<DatabaseName>" + name + "</DatabaseName>", saved);
                 Assert.Equal(Helper.LatestAnalyticsRelease, Helper.MasterDbObj().SiteVersion.SelectMax().Tables[0].Rows[0]["SiteVersion_Version"]);
-                Assert.Contains("dim_company", Helper.MasterDbObj().Script.Select("Create", "CreateAnalytics").Tables["ScriptDetails"].Rows[0]["Script_Content"].ToString());
-                Assert.Single(Helper.MasterDbObj().Diagnostic.Select("Row counts of the site dimensions").Tables["DiagnosticDetails"].Rows);
+                BusinessObjects.MasterDb created = new BusinessObjects.MasterDb("localhost", false, "belmevel", "belmevel", name, false);
+                Assert.Contains("dim_company", created.Script.Select("Create", "CreateAnalytics").Tables["ScriptDetails"].Rows[0]["Script_Content"].ToString());
+                Assert.Single(created.Diagnostic.Select("Row counts of the site dimensions").Tables["DiagnosticDetails"].Rows);
             }
             finally
             {

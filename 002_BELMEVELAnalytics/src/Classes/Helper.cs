@@ -58,10 +58,11 @@ namespace BELMEVEL.Analytics.Classes
         //Declare local variables
         private static DateTimeRecord myDateTime = new DateTimeRecord();
         /// <summary>
-        /// Created lazily by MasterDbObj and never rebuilt afterwards. Editing the Master* fields
-        /// after the first call has no effect on this connection.
+        /// Created lazily by MasterDbObj and rebuilt when the Master* fields change (oMasterDbSettings
+        /// holds the ones it was built with).
         /// </summary>
         private static BELMEVEL.Analytics.BusinessObjects.MasterDb oMasterDbObject;
+        private static string oMasterDbSettings;
         public static BELMEVEL.Analytics.AdminTasks.Administration oAdministrationObject;
         public static BELMEVEL.Analytics.BusinessObjects.UtilitiesClass oUtilitiesObject;
         public static BELMEVEL.Analytics.BusinessObjects.AnalyticsDb oAnalyticsDbObject;
@@ -2126,7 +2127,7 @@ namespace BELMEVEL.Analytics.Classes
         #endregion
         #region Mastr Db Helper Functions
         /// <summary>
-        /// Returns the single shared MasterDb, creating it on first use from the Master* fields.
+        /// Returns the single shared MasterDb, created from the Master* fields on first use and after they change.
         /// EnableLogging is refreshed on every call, so a change to ServerLogRequired takes effect
         /// on the next call.
         /// </summary>
@@ -2137,9 +2138,11 @@ namespace BELMEVEL.Analytics.Classes
 
             try
             {
-                if (oMasterDbObject == null)
+                string settings = string.Join(";", Helper.MasterSqlServer, Helper.MasterNtSecurity, Helper.MasterLoginId, Helper.MasterPassword, Helper.MasterDatabase);
+                if (oMasterDbObject == null || settings != oMasterDbSettings)
                 {
                     oMasterDbObject = new BusinessObjects.MasterDb(Helper.MasterSqlServer, Helper.MasterNtSecurity, Helper.MasterLoginId, Helper.MasterPassword, Helper.MasterDatabase, ServerLogRequired);
+                    oMasterDbSettings = settings;
                 }
 
                 oMasterDbObject.EnableLogging = ServerLogRequired;
