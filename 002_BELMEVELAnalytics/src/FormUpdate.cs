@@ -863,7 +863,7 @@ namespace BELMEVEL.Analytics
                     {
                         //Some scripts could contain customer names; thus uploaded scripts will be uploaded by option; available in the admin menu:
                         if (sType == UpdateScriptType.Diagnostic)
-                            Ds = Helper.MasterDbObj().Diagnostic.Update(-1, ItemList[i].Description, "SQLScript", ScriptReturnType, string.Empty, true, SqlScript);
+                            Ds = Helper.MasterDbObj().Diagnostic.Update(-1, ItemList[i].Description, "SQLScript", ItemList[i].TargetDb, ScriptReturnType, true, SqlScript);
                         else
                         {
                            // ExecuteScript throws on a failed script, which ends this method and

@@ -134,7 +134,7 @@ namespace BELMEVEL.Analytics.Tests
                 Assert.Equal(Helper.LatestAnalyticsRelease, Helper.MasterDbObj().SiteVersion.SelectMax().Tables[0].Rows[0]["SiteVersion_Version"]);
                 BusinessObjects.MasterDb created = new BusinessObjects.MasterDb("localhost", false, "belmevel", "belmevel", name, false);
                 Assert.Contains("dim_company", created.Script.Select("Create", "CreateAnalytics").Tables["ScriptDetails"].Rows[0]["Script_Content"].ToString());
-                Assert.Single(created.Diagnostic.Select("Row counts of the site dimensions").Tables["DiagnosticDetails"].Rows);
+                Assert.Single(created.Diagnostic.Select("Row counts of the master tables").Tables["DiagnosticDetails"].Rows);
             }
             finally
             {
@@ -202,7 +202,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Contains(Helper.TransComplete, statuses);
             Assert.DoesNotContain(Helper.TransFailed, statuses);
             Assert.Equal(3, Helper.MasterDbObj().Script.Select("Entire", "Belmevel Analytics").Tables["ScriptDetails"].Rows.Count);
-            Assert.Single(Helper.MasterDbObj().Diagnostic.Select("Row counts of the site dimensions").Tables["DiagnosticDetails"].Rows);
+            Assert.Equal("Master Database", Helper.MasterDbObj().Diagnostic.Select("Row counts of the master tables").Tables["DiagnosticDetails"].Rows.Cast<DataRow>().Single()["Diagnostic_Target"]);
             Assert.False(File.Exists(Path.Combine(appServer, "UF.xml")));
         }
 
