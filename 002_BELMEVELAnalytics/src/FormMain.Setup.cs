@@ -333,10 +333,6 @@ namespace BELMEVEL.Analytics
 				{
 					this.Text = Helper.Translate("BELMEVEL Analytics");
 
-					// All three flags are cleared before checking, so a failed check leaves its
-					// flag false.
-					WordInstalled = PowerPointInstalled = ExcelInstalled = false;
-
 					// Each check is wrapped in its own try block and only logs on failure. A
 					// missing or broken Office program therefore never stops the window from
 					// opening, and the remaining checks still run. If the constructor throws, the

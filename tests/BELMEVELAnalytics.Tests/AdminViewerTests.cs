@@ -1071,10 +1071,15 @@ namespace BELMEVEL.Analytics.Tests
         public void M17_ViewExportedToPowerPoint_FromTheFileMenu()
         {
             Site site;
-            TreeView tree = SiteWithBook(out site, Layout);
+            SiteWithBook(out site, Layout);
+            var bar = Get<AxXtremeShortcutBar.AxShortcutBar>(main, "sbMain");
+            bar.Selected = bar.FindItem(2);  // issue 14: Export stays enabled on a second visit to the Viewer
+            TreeView tree = EnterViewer(site);
             onForm = PasswordDialog("pw");
             Show(tree, "Books", "Book", "Category", "View");
             Main(400);
+            Call(Get<object>(main, "CommandBars"), "RecalcLayout");  // the command bars' update
+            Assert.True(Get<CommandBarControl>(main, "btnPopupExportPowerPoint").Enabled);
             string file = Exported(".pptx");
             Main(214);
             using (var doc = DocumentFormat.OpenXml.Packaging.PresentationDocument.Open(file, false))
