@@ -412,7 +412,7 @@ namespace BELMEVEL.Analytics
 
                 if (this.CurrentBookDetails.PromptToOpen)
                 {
-                    FormBookPassword ofrmPassword = new FormBookPassword(0, this.CurrentBookDetails.Password);
+                    using (FormBookPassword ofrmPassword = new FormBookPassword(0, this.CurrentBookDetails.Password))
 
                     // Canceling the dialog cancels the expand, so the book stays collapsed and its
                     // categories stay hidden.

@@ -1112,7 +1112,7 @@ namespace BELMEVEL.Analytics
 
                                     if (CurrentBookDetails.PromptToOpen)
                                     {
-                                        FormBookPassword oBookPassword = new FormBookPassword(0, CurrentBookDetails.Password);
+                                        using (FormBookPassword oBookPassword = new FormBookPassword(0, CurrentBookDetails.Password))
 
                                         if (oBookPassword.ShowDialog(this) == DialogResult.Cancel)
                                         {

@@ -184,7 +184,8 @@ namespace BELMEVEL.Analytics
                 // MasterDBSetupCanceled is set before Close so whatever runs on close can tell an
                 // abandoned setup from a normal exit. Cancelling after setup is complete just
                 // returns with the current settings.
-                if (new FormMasterDBSettings().ShowDialog(this) == DialogResult.Cancel && Helper.ShowInitialDBSetup)
+                using (FormMasterDBSettings settings = new FormMasterDBSettings())
+                if (settings.ShowDialog(this) == DialogResult.Cancel && Helper.ShowInitialDBSetup)
                 {
                     Helper.MasterDBSetupCanceled = true;
                     Close();

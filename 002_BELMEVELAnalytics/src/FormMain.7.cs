@@ -248,7 +248,7 @@ namespace BELMEVEL.Analytics
                 // additions and deletes on the same book do not ask again.
                 if (CurrentBookDetails.PromptToOpen)
                 {
-                    FormBookPassword BookPassword = new FormBookPassword(0, CurrentBookDetails.Password);
+                    using (FormBookPassword BookPassword = new FormBookPassword(0, CurrentBookDetails.Password))
 
                     // Cancelling the dialog returns false, so the caller performs no action on the
                     // book.
