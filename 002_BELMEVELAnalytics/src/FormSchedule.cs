@@ -2666,8 +2666,8 @@ namespace BELMEVEL.Analytics
             // 
             this.cmbScheduleType.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.cmbScheduleType.DataSource = this.dsComboItems;
-            this.cmbScheduleType.DisplayMember = "ScheduleType.colDescription";
+            this.cmbScheduleType.DataSource = this.dtScheduleType;
+            this.cmbScheduleType.DisplayMember = "colDescription";
             this.cmbScheduleType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbScheduleType.FormattingEnabled = true;
             this.cmbScheduleType.Location = new System.Drawing.Point(149, 51);
@@ -2675,7 +2675,7 @@ namespace BELMEVEL.Analytics
             this.cmbScheduleType.Name = "cmbScheduleType";
             this.cmbScheduleType.Size = new System.Drawing.Size(319, 21);
             this.cmbScheduleType.TabIndex = 23;
-            this.cmbScheduleType.ValueMember = "ScheduleType.colValue";
+            this.cmbScheduleType.ValueMember = "colValue";
             this.cmbScheduleType.SelectedIndexChanged += new System.EventHandler(this.cmbScheduleType_SelectedIndexChanged);
             // 
             // dsComboItems
@@ -2866,8 +2866,8 @@ namespace BELMEVEL.Analytics
             // 
             this.cmbFrequencyType.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.cmbFrequencyType.DataSource = this.dsComboItems;
-            this.cmbFrequencyType.DisplayMember = "Frequency.colDescription";
+            this.cmbFrequencyType.DataSource = this.dtFrequency;
+            this.cmbFrequencyType.DisplayMember = "colDescription";
             this.cmbFrequencyType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbFrequencyType.FormattingEnabled = true;
             this.cmbFrequencyType.Location = new System.Drawing.Point(131, 176);
@@ -2875,7 +2875,7 @@ namespace BELMEVEL.Analytics
             this.cmbFrequencyType.Name = "cmbFrequencyType";
             this.cmbFrequencyType.Size = new System.Drawing.Size(128, 21);
             this.cmbFrequencyType.TabIndex = 32;
-            this.cmbFrequencyType.ValueMember = "Frequency.colValue";
+            this.cmbFrequencyType.ValueMember = "colValue";
             this.cmbFrequencyType.SelectedIndexChanged += new System.EventHandler(this.cmbFrequencyType_SelectedIndexChanged);
             // 
             // pnlMonthly
@@ -2995,8 +2995,8 @@ namespace BELMEVEL.Analytics
             // 
             // cmbMonthlyFreqRelativeInterval
             // 
-            this.cmbMonthlyFreqRelativeInterval.DataSource = this.dsComboItems;
-            this.cmbMonthlyFreqRelativeInterval.DisplayMember = "MonthlyRecursOne.colDescription";
+            this.cmbMonthlyFreqRelativeInterval.DataSource = this.dtMonthlyRecursOne;
+            this.cmbMonthlyFreqRelativeInterval.DisplayMember = "colDescription";
             this.cmbMonthlyFreqRelativeInterval.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbMonthlyFreqRelativeInterval.FormattingEnabled = true;
             this.cmbMonthlyFreqRelativeInterval.Location = new System.Drawing.Point(131, 33);
@@ -3004,13 +3004,13 @@ namespace BELMEVEL.Analytics
             this.cmbMonthlyFreqRelativeInterval.Name = "cmbMonthlyFreqRelativeInterval";
             this.cmbMonthlyFreqRelativeInterval.Size = new System.Drawing.Size(124, 21);
             this.cmbMonthlyFreqRelativeInterval.TabIndex = 6;
-            this.cmbMonthlyFreqRelativeInterval.ValueMember = "MonthlyRecursOne.colValue";
+            this.cmbMonthlyFreqRelativeInterval.ValueMember = "colValue";
             this.cmbMonthlyFreqRelativeInterval.SelectedIndexChanged += new System.EventHandler(this.cmbMonthlyFreqRelativeInterval_SelectedIndexChanged);
             // 
             // cmbMonthlyFreqInterval
             // 
-            this.cmbMonthlyFreqInterval.DataSource = this.dsComboItems;
-            this.cmbMonthlyFreqInterval.DisplayMember = "MonthlyRecursTwo.colDescription";
+            this.cmbMonthlyFreqInterval.DataSource = this.dtMonthlyRecursTwo;
+            this.cmbMonthlyFreqInterval.DisplayMember = "colDescription";
             this.cmbMonthlyFreqInterval.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbMonthlyFreqInterval.FormattingEnabled = true;
             this.cmbMonthlyFreqInterval.Location = new System.Drawing.Point(263, 33);
@@ -3018,7 +3018,7 @@ namespace BELMEVEL.Analytics
             this.cmbMonthlyFreqInterval.Name = "cmbMonthlyFreqInterval";
             this.cmbMonthlyFreqInterval.Size = new System.Drawing.Size(121, 21);
             this.cmbMonthlyFreqInterval.TabIndex = 7;
-            this.cmbMonthlyFreqInterval.ValueMember = "MonthlyRecursTwo.colValue";
+            this.cmbMonthlyFreqInterval.ValueMember = "colValue";
             this.cmbMonthlyFreqInterval.SelectedIndexChanged += new System.EventHandler(this.cmbMonthlyFreqInterval_SelectedIndexChanged);
             // 
             // lblMonthlyFreqIntervalInfo
@@ -3381,8 +3381,8 @@ namespace BELMEVEL.Analytics
             // 
             // cmbFreqSubdayType
             // 
-            this.cmbFreqSubdayType.DataSource = this.dsComboItems;
-            this.cmbFreqSubdayType.DisplayMember = "DailyFrequency.colDescription";
+            this.cmbFreqSubdayType.DataSource = this.dtDailyFrequency;
+            this.cmbFreqSubdayType.DisplayMember = "colDescription";
             this.cmbFreqSubdayType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbFreqSubdayType.FormattingEnabled = true;
             this.cmbFreqSubdayType.Location = new System.Drawing.Point(207, 33);
@@ -3390,7 +3390,7 @@ namespace BELMEVEL.Analytics
             this.cmbFreqSubdayType.Name = "cmbFreqSubdayType";
             this.cmbFreqSubdayType.Size = new System.Drawing.Size(121, 21);
             this.cmbFreqSubdayType.TabIndex = 4;
-            this.cmbFreqSubdayType.ValueMember = "DailyFrequency.colValue";
+            this.cmbFreqSubdayType.ValueMember = "colValue";
             this.cmbFreqSubdayType.SelectedIndexChanged += new System.EventHandler(this.cmbFreqSubdayType_SelectedIndexChanged);
             // 
             // lblStartingAt

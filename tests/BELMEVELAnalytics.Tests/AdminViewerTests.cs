@@ -488,12 +488,14 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal("3", history.Single(r => r["step_id"].ToString() == "0")["run_status"].ToString());
         }
 
-        // Fills the schedule dialog the Schedules pane opens and presses Create.
-        private Func<Form, DialogResult> ScheduleDialog(string name)
+        // Fills the schedule dialog the Schedules pane opens (the frequency picked by its text) and presses Create.
+        private Func<Form, DialogResult> ScheduleDialog(string name, string frequency = "Daily")
         {
             return f => Later(f, () =>
             {
                 Get<TextBox>(f, "txtScheduleName").Text = name;
+                ComboBox frequencies = Get<ComboBox>(f, "cmbFrequencyType");
+                frequencies.SelectedIndex = frequencies.FindStringExact(frequency);
                 Call(f, "btnCreate_Click", null, EventArgs.Empty);
             });
         }
@@ -507,12 +509,12 @@ namespace BELMEVEL.Analytics.Tests
             cleanup.Add(() => ServerUtilityTasks.DeleteSchedule(Sql, false, Login, Password, site.Database, renamed, true));
             FormJobs screen = Jobs();
             SelectRows(screen, 0, job);
-            onForm = ScheduleDialog(name);
+            onForm = ScheduleDialog(name, "Weekly");
             Click(screen, "btnNewSchedule", "ScheduleBars_Execute");
             Assert.Equal(name, List(screen, "repSchedule").SelectedRows[0].Record[2].Value);  // selected, to be ticked and saved
             Assert.Empty(Ticked(screen));
             DataRow added = ScheduleRows(site, name)[0];
-            Assert.Equal("4", added["freq_type"].ToString());
+            Assert.Equal("8", added["freq_type"].ToString());
 
             onForm = ScheduleDialog(renamed);
             Click(screen, "btnMaintainSchedule", "ScheduleBars_Execute");
