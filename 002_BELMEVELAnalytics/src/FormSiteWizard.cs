@@ -601,9 +601,9 @@ namespace BELMEVEL.Analytics
             finally
             {
                 if (LogClass.ServerLogRequired) LogClass.WriteMethodEnd(ClassName, CurrentMethod, methodStartTime);
-                // The wait form is closed here so that it also goes away when loading throws, not
-                // only when it succeeds.
-                if (waitForm != null) waitForm.Close();
+                // The wait form is disposed here (Mono ignores Close while the wizard is modal) so
+                // that it also goes away when loading throws, not only when it succeeds.
+                if (waitForm != null) waitForm.Dispose();
                 this.Cursor = Cursors.Default;
             }
         }
