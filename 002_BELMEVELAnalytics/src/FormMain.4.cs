@@ -1113,7 +1113,7 @@ namespace BELMEVEL.Analytics
 
                                     if (CurrentBookDetails.PromptToOpen)
                                     {
-                                        FormBookPassword oBookPassword = new FormBookPassword(0, CurrentBookDetails.Password);
+                                        using (FormBookPassword oBookPassword = new FormBookPassword(0, CurrentBookDetails.Password))
 
                                         if (oBookPassword.ShowDialog(this) == DialogResult.Cancel)
                                         {

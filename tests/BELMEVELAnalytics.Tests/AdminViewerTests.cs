@@ -505,12 +505,14 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal("3", history.Single(r => r["step_id"].ToString() == "0")["run_status"].ToString());
         }
 
-        // Fills the schedule dialog the Schedules pane opens and presses Create.
-        private Func<Form, DialogResult> ScheduleDialog(string name)
+        // Fills the schedule dialog the Schedules pane opens (the frequency picked by its text) and presses Create.
+        private Func<Form, DialogResult> ScheduleDialog(string name, string frequency = "Daily")
         {
             return f => Later(f, () =>
             {
                 Get<TextBox>(f, "txtScheduleName").Text = name;
+                ComboBox frequencies = Get<ComboBox>(f, "cmbFrequencyType");
+                frequencies.SelectedIndex = frequencies.FindStringExact(frequency);
                 Call(f, "btnCreate_Click", null, EventArgs.Empty);
             });
         }
@@ -524,12 +526,12 @@ namespace BELMEVEL.Analytics.Tests
             cleanup.Add(() => ServerUtilityTasks.DeleteSchedule(Sql, false, Login, Password, site.Database, renamed, true));
             FormJobs screen = Jobs();
             SelectRows(screen, 0, job);
-            onForm = ScheduleDialog(name);
+            onForm = ScheduleDialog(name, "Weekly");
             Click(screen, "btnNewSchedule", "ScheduleBars_Execute");
             Assert.Equal(name, List(screen, "repSchedule").SelectedRows[0].Record[2].Value);  // selected, to be ticked and saved
             Assert.Empty(Ticked(screen));
             DataRow added = ScheduleRows(site, name)[0];
-            Assert.Equal("4", added["freq_type"].ToString());
+            Assert.Equal("8", added["freq_type"].ToString());
 
             onForm = ScheduleDialog(renamed);
             Click(screen, "btnMaintainSchedule", "ScheduleBars_Execute");
@@ -1116,10 +1118,15 @@ namespace BELMEVEL.Analytics.Tests
         public void M17_ViewExportedToPowerPoint_FromTheFileMenu()
         {
             Site site;
-            TreeView tree = SiteWithBook(out site, Layout);
+            SiteWithBook(out site, Layout);
+            var bar = Get<AxXtremeShortcutBar.AxShortcutBar>(main, "sbMain");
+            bar.Selected = bar.FindItem(2);  // issue 14: Export stays enabled on a second visit to the Viewer
+            TreeView tree = EnterViewer(site);
             onForm = PasswordDialog("pw");
             Show(tree, "Books", "Book", "Category", "View");
             Main(400);
+            Call(Get<object>(main, "CommandBars"), "RecalcLayout");  // the command bars' update
+            Assert.True(Get<CommandBarControl>(main, "btnPopupExportPowerPoint").Enabled);
             string file = Exported(".pptx");
             Main(214);
             using (var doc = DocumentFormat.OpenXml.Packaging.PresentationDocument.Open(file, false))
