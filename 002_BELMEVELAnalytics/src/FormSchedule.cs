@@ -1271,10 +1271,9 @@ namespace BELMEVEL.Analytics
                     }
 
                     ActiveStartDate = Int32.Parse(dtpDurationStartDate.Value.ToString("yyyyMMdd"));
-                    // A recurring schedule without an end date stores 0, while a one-time run
-                    // stores 99991231. SetupForm treats only 99991231 as "no end date": any other
-                    // stored value, 0 included, checks the end-date option, and for 0 the end-date
-                    // picker keeps its current value.
+                    // A recurring schedule without an end date sends 0, which the Agent stores as
+                    // 99991231, as a one-time run sends it. SetupForm treats only 99991231 as "no
+                    // end date": any other stored value checks the end-date option.
                     if (rbDurationEndDate.Checked)
                     {
                         // Specified end date
