@@ -1170,6 +1170,7 @@ namespace BELMEVEL.Analytics
                 pgiTargetType.Value = String.Empty;
                 pgiScriptType.Value = "SQLScript";
                 pgiType.Value = TransCustom;
+                txtScript.Text = String.Empty;
                 
                 // Loading may still be true from an earlier empty-selection ShowSelected. Clearing
                 // it here is what lets the validation below run.

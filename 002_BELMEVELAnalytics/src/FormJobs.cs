@@ -656,7 +656,8 @@ namespace BELMEVEL.Analytics
 				StartTime = LogClass.WriteMethodStart(ClassName, FUNCTION);
 			try
 			{
-				SelectedIndex = 0;
+				// No row shown; row indexes start at 0, so a click on the first row shows it again.
+				SelectedIndex = -1;
 				// With an empty server and NT security on, later calls have no connection until a
 				// job row is shown again.
 				SqlServer = SqlLoginId = SqlPassword = SqlDatabase = string.Empty;

@@ -321,6 +321,7 @@ namespace BELMEVEL.Analytics
                     case Commandbar.eEvent.ToolsServerLogging:
                         e.control.Checked = !e.control.Checked;
                         Helper.ServerLogRequired = e.control.Checked;
+                        ServerUtilityTasks.EnableLogging(Helper.ServerLogRequired);
                         break;
                     case Commandbar.eEvent.ToolsProfiling:
                         e.control.Checked = !e.control.Checked;
@@ -329,6 +330,7 @@ namespace BELMEVEL.Analytics
                     case Commandbar.eEvent.ToolsSaveSQLScripts:
                         e.control.Checked = !e.control.Checked;
                         Helper.SaveSqlScripts = e.control.Checked;
+                        ServerUtilityTasks.SaveSqlScripts(Helper.SaveSqlScripts);
                         break;
                     case Commandbar.eEvent.ToolsOptions:
                         ChangeOptions();

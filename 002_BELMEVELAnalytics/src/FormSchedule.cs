@@ -2106,30 +2106,32 @@ namespace BELMEVEL.Analytics
                                         // values 4, 8 and 16 become combo values 3, 4 and 5. The
                                         // stored values 1 and 2 already equal their combo values
                                         // and fall to the default case. Any other stored value is
-                                        // passed through as it is.
+                                        // passed through as it is. The values are of the bound
+                                        // column's type (short).
                                         switch (freq_relative_interval)
                                         {
                                             case 8:
-                                                cmbMonthlyFreqRelativeInterval.SelectedValue = 4;
+                                                cmbMonthlyFreqRelativeInterval.SelectedValue = (short)4;
                                                 break;
 
                                             case 4:
-                                                cmbMonthlyFreqRelativeInterval.SelectedValue = 3;
+                                                cmbMonthlyFreqRelativeInterval.SelectedValue = (short)3;
                                                 break;
 
                                             case 16:
-                                                cmbMonthlyFreqRelativeInterval.SelectedValue = 5;
+                                                cmbMonthlyFreqRelativeInterval.SelectedValue = (short)5;
                                                 break;
 
                                             default:
-                                                cmbMonthlyFreqRelativeInterval.SelectedValue = freq_relative_interval;
+                                                cmbMonthlyFreqRelativeInterval.SelectedValue = (short)freq_relative_interval;
                                                 break;
                                         }
 
                                         // The weekday choice (1 to 10) is selected by value, the
                                         // same number btnCreate_Click saves as FrequencyInterval
-                                        // for this type.
-                                        cmbMonthlyFreqInterval.SelectedValue = freq_interval;
+                                        // for this type; its column has no DataType, so it holds
+                                        // the number as text.
+                                        cmbMonthlyFreqInterval.SelectedValue = freq_interval.ToString();
                                         nudMonthlyFreqRecurrenceFactorTwo.Value = (decimal)freq_recurrence_factor;
                                         break;
                                 }
@@ -2146,23 +2148,25 @@ namespace BELMEVEL.Analytics
 
                                     default:
                                         rbOccursEvery.Checked = true;
-                                        nudOccursEvery.Value = (decimal)freq_subday_interval;
                                         // This reverses the unit mapping in btnCreate_Click: 4
                                         // selects minutes (2) and 8 selects hours (1). Every other
                                         // type other than 1 selects seconds (3), including values
-                                        // the dialog never writes.
+                                        // the dialog never writes. The values are of the bound
+                                        // column's type (short), and the unit (which sets the
+                                        // interval's range) is selected before the interval.
                                         switch (freq_subday_type)
                                         {
                                             case 4:
-                                                cmbFreqSubdayType.SelectedValue = 2;
+                                                cmbFreqSubdayType.SelectedValue = (short)2;
                                                 break;
                                             case 8:
-                                                cmbFreqSubdayType.SelectedValue = 1;
+                                                cmbFreqSubdayType.SelectedValue = (short)1;
                                                 break;
                                             default:
-                                                cmbFreqSubdayType.SelectedValue = 3;
+                                                cmbFreqSubdayType.SelectedValue = (short)3;
                                                 break;
                                         }
+                                        nudOccursEvery.Value = (decimal)freq_subday_interval;
                                         // Zero start or end times keep the pickers' defaults,
                                         // which are 00:00:00 and 23:59:59.
                                         dtpStartingAt.Value = GetFormattedTime(active_start_time, this.dtpStartingAt.Value);

@@ -1850,7 +1850,7 @@ namespace BELMEVEL.Analytics
 					GetCurrentValues();
 					// The lock reason can be edited only while the site is locked.
 					this.pgiLockedReason.ReadOnly = !LockSite;
-					this.pgiLockedReason.Flags = (!LockSite) ? PropertyItemFlags.ReadOnlyWhenDisabled : PropertyItemFlags.None;
+					this.pgiLockedReason.Flags = (!LockSite) ? PropertyItemFlags.ReadOnlyWhenDisabled : PropertyItemFlags.ItemHasEdit;
 					
 					if (ServerAvailable)
 					{

@@ -1223,9 +1223,9 @@ namespace BELMEVEL.Analytics
 		        btnMeasureMaintain.Enabled = repMeasures.SelectedRows.Count > 0;
 		        btnMeasureDelete.Enabled = repMeasures.SelectedRows.Count > 0;
 
-		        // Save is only possible for exactly one selected row, so a new item saves only
-		        // while a single row is selected.
-		        btnSave.Enabled = ErrorState && repList.SelectedRows.Count == 1;
+		        // Save is possible for one selected row or a new item (no row selected), not for a
+		        // multi-row selection.
+		        btnSave.Enabled = ErrorState && repList.SelectedRows.Count <= 1;
 
 		        SetPgItemsState(false);
             }
@@ -1876,17 +1876,16 @@ namespace BELMEVEL.Analytics
 
 		        if (MsgClass.DisplayQuery(Helper.MainForm, MsgClass.Item(272, MeasureName)) == DialogResult.Yes)
 		        {
-			        // An existing measure is only marked Deleted and hidden, so SaveSelected can
-			        // delete it in the database. A measure added in this session is removed from
-			        // the list, because it was never stored.
-			        if (int.Parse(((object)Record[COLUMN_MEASURE_TYPE].Value).ToString()) == (int)eMeasureType.Existing)
+			        // A stored measure (Existing or Changed) is only marked Deleted and hidden, so
+			        // SaveSelected can delete it in the database. A measure added in this session is
+			        // removed from the list, because it was never stored.
+			        int Type = int.Parse(((object)Record[COLUMN_MEASURE_TYPE].Value).ToString());
+			        if (Type == (int)eMeasureType.Existing || Type == (int)eMeasureType.Changed)
 			        {
 				        Record[COLUMN_MEASURE_TYPE].Value = eMeasureType.Deleted;
 				        Record.Visible = false;
 			        }
 
-			        // The type is read again after the line above may have changed it; a Changed
-			        // measure matches neither branch and stays visible.
 			        if (int.Parse(((object)Record[COLUMN_MEASURE_TYPE].Value).ToString()) == (int)eMeasureType.New)
 			        {
 				        repMeasures.Records.RemoveAt(Record.Index);
@@ -2118,6 +2117,25 @@ namespace BELMEVEL.Analytics
             }
         }
 
+        // Maintain and Delete follow the measure selection (SetControlState).
+        private void repMeasures_SelectionChanged(object sender, EventArgs e)
+        {
+            DateTime Start = DateTime.Now;
+            string MethodName = System.Reflection.MethodBase.GetCurrentMethod().Name;
+
+            try
+            {
+                SetControlState();
+            }
+            catch (Exception ex)
+            {
+                if (LogClass.LogRequired)
+                    LogClass.WriteMethodException(ClassName, MethodName, ex.Message, Start);
+
+                MsgClass.DisplayCritical(Helper.MainForm, ex.Message);
+            }
+        }
+
         private void measureForm_MeasureChanged(object sender, EventArgs e)
 	    {
             DateTime Start = DateTime.Now;
@@ -2131,8 +2149,7 @@ namespace BELMEVEL.Analytics
 		        string MeasureExpression = measureForm._MeasureExpression;
 
 		        // Unset marks a measure created through AddMeasure, which adds it as New.
-		        // Otherwise the record is matched by id, which works only while ids are unique;
-		        // new records all carry -1, so editing one updates the first record with -1.
+		        // Otherwise the maintained record is the selected one (new records all carry id -1).
 		        if (MeasureType == eMeasureType.Unset)
 		        {
 			        Codejock.AddRecord(repMeasures, MeasureId, MeasureName, eMeasureType.New, MeasureExpression);
@@ -2141,7 +2158,7 @@ namespace BELMEVEL.Analytics
 		        {
 			        foreach (ReportRecord Record in repMeasures.Records)
 			        {
-				        if (int.Parse(((object)Record[COLUMN_MEASURE_ID].Value).ToString()) == MeasureId)
+				        if (Record == repMeasures.SelectedRows[0].Record)
 				        {
 					        Record[COLUMN_MEASURE_NAME].Value = MeasureName;
 					        Record[COLUMN_MEASURE_EXPRESSION].Value = MeasureExpression;
@@ -2219,6 +2236,7 @@ namespace BELMEVEL.Analytics
             this.repMeasures.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("repMeasures.OcxState")));
             this.repMeasures.Size = new System.Drawing.Size(100, 50);
             this.repMeasures.TabIndex = 3;
+            this.repMeasures.SelectionChanged += new System.EventHandler(this.repMeasures_SelectionChanged);
             // 
             // MeasureBars
             // 

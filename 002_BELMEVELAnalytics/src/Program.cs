@@ -171,6 +171,8 @@ namespace BELMEVEL.Analytics
                             Helper.SaveBuildAndBOInfo = (buildAndBOInfo & 0x01) == 0x01;
                             Helper.SaveSqlScripts = (debugFlag & 0x01) == 0x01;
                         }
+                        ServerUtilityTasks.EnableLogging(Helper.ServerLogRequired);
+                        ServerUtilityTasks.SaveSqlScripts(Helper.SaveSqlScripts);
                     }
 
                     if (string.Compare(arrCmds[lp], "devenv", true) == 0)

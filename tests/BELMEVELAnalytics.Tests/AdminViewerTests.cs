@@ -217,9 +217,12 @@ namespace BELMEVEL.Analytics.Tests
         [Fact]
         public void K2_NewScript_IsSaved_AndADuplicateNameIsRefused()
         {
+            string other = NewDiagnostic("Master Database", "SELECT 1");
             FormDiagnostics screen = Diagnostics();
             string name = NewName("Diag ");
+            SelectRows(screen, 1, other);
             Click(screen, "btnNew");
+            Assert.Equal("", Get<TextBox>(screen, "txtScript").Text);  // not the selected diagnostic's script
             Edit(screen, "pgiDescription", name);
             Edit(screen, "pgiTargetType", "Analytics Database");
             Get<TextBox>(screen, "txtScript").Text = "SELECT 2";
@@ -490,6 +493,29 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal(new object[] { 0L, 1L }, new[] { "l5a", "l5b" }.Select(t => Scalar(site.Database, "SELECT count(*) FROM pg_tables WHERE tablename = '" + t + "'")));
         }
 
+        // Refresh with a step row selected clears the details; a click on the job's row (the first) shows it again.
+        [Fact]
+        public void L3_AfterRefreshOnAStep_AClickOnTheFirstJobShowsIt()
+        {
+            Site site = NewSite();
+            string job = "0 " + NewName("Job ");
+            cleanup.Add(() => ServerUtilityTasks.DeleteJob(Sql, false, Login, Password, site.Database, job));
+            Assert.Equal("", ServerUtilityTasks.UpdateJob(Sql, false, Login, Password, site.Database, "", job, true, "by tview", "", ""));
+            Assert.Equal("", ServerUtilityTasks.UpdateJobStep(Sql, false, Login, Password, site.Database, job, "Step 1", "TSQL", "SELECT 1", 1, 2, ""));
+            FormJobs screen = Jobs();
+            AxReportControl list = List(screen);
+            ReportRecord row = list.Records.Cast<ReportRecord>().Single(r => Convert.ToString(r[0].Value) == job);
+            row.Expanded = true;
+            list.Populate();
+            list.Rows.Cast<ReportRow>().Single(r => r.Record == row.Childs[0]).Selected = true;
+            Call(screen, "repList_SelectionChanged", null, EventArgs.Empty);
+            Click(screen, "btnRefresh");
+            Assert.Equal("", Get<PropertyGridItem>(screen, "pgiName").Value);
+            SelectRows(screen, 0, job);
+            Assert.Equal(0, list.SelectedRows[0].Index);
+            Assert.Equal(job, Get<PropertyGridItem>(screen, "pgiName").Value);
+        }
+
         [Fact]
         public void L6_RunningJob_IsStopped()
         {
@@ -538,6 +564,30 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Contains(renamed, Column(List(screen, "repSchedule"), 2));
             Assert.DoesNotContain(name, Column(List(screen, "repSchedule"), 2));
             Assert.Equal("99991231", ScheduleRows(site, renamed)[0]["active_end_date"].ToString());  // reopened and kept without an end date
+        }
+
+        // A schedule every 30 minutes and one on the last Friday of the month, maintained and updated unchanged.
+        [Fact]
+        public void L9_MaintainedSchedule_KeepsItsUnitIntervalAndMonthlyDay()
+        {
+            Site site = NewSite();
+            string job = NewJob(site, "SELECT 1"), minutes = NewName("Schedule "), friday = NewName("Schedule ");
+            foreach (string name in new[] { minutes, friday })
+                cleanup.Add(() => ServerUtilityTasks.DeleteSchedule(Sql, false, Login, Password, site.Database, name, true));
+            Assert.Equal("", ServerUtilityTasks.AddSchedule(Sql, false, Login, Password, site.Database, minutes, true, 4, 1, 4, 30, 0, 0, 20240101, 99991231, 10000, 235959));
+            Assert.Equal("", ServerUtilityTasks.AddSchedule(Sql, false, Login, Password, site.Database, friday, true, 32, 6, 1, 0, 16, 1, 20240101, 99991231, 10000, 235959));
+            FormJobs screen = Jobs();
+            SelectRows(screen, 0, job);
+            foreach (string name in new[] { minutes, friday })
+            {
+                string[] before = ScheduleRows(site, name)[0].ItemArray.Select(Convert.ToString).ToArray();
+                List(screen, "repSchedule").Rows.Cast<ReportRow>().Single(r => Convert.ToString(r.Record[2].Value) == name).Selected = true;
+                onForm = f => Later(f, () => Call(f, "btnCreate_Click", null, EventArgs.Empty));
+                Click(screen, "btnMaintainSchedule", "ScheduleBars_Execute");
+                if (failure != null) throw failure;
+                Assert.Equal(before, ScheduleRows(site, name)[0].ItemArray.Select(Convert.ToString));
+            }
+            Assert.Equal(new[] { "FormSchedule", "FormSchedule" }, dialogs.Shown);  // and no error
         }
 
         [Fact]

@@ -295,20 +295,29 @@ namespace BELMEVEL.Analytics.Tests
         }
 
         [Fact]
-        public void I2_Template_CreatedWithANewMeasure()
+        public void I2_Template_CreatedWithNewMeasures_TheSecondMaintained()
         {
             Open<FormTemplates>(ControlType.Templates);
-            answer = t => Measure(t, "Qty", "MEMBER [Measures].[Qty] AS 1");
             Cmd(100);
             Set("pgiName", "T " + tag);
             Set("pgiDescription", "Quantities");
+            answer = t => Measure(t, "Qty", "MEMBER [Measures].[Qty] AS 1");
             Cmd(100, "MeasureBars_Execute");
-            Assert.Equal("2", Text(Records("repMeasures").Single(), 2));   // New until the template is saved
+            answer = t => Measure(t, "Cost", "1");
+            Cmd(100, "MeasureBars_Execute");
+            Assert.Equal(new[] { "2", "2" }, Records("repMeasures").Select(r => Text(r, 2)));   // New until the template is saved
+            Assert.False(((CommandBarControl)Get("btnMeasureMaintain")).Enabled);
+            Rep("repMeasures").Rows[1].Selected = true;
+            Call("repMeasures_SelectionChanged", null, EventArgs.Empty);
+            Assert.True(((CommandBarControl)Get("btnMeasureMaintain")).Enabled && ((CommandBarControl)Get("btnMeasureDelete")).Enabled);
+            answer = t => Measure(t, "Cost", "MEMBER [Measures].[Cost] AS 2");
+            Cmd(113, "MeasureBars_Execute");
+            Assert.True(((CommandBarControl)Get("btnSave")).Enabled);
             Cmd(101);
-            Assert.Equal(new[] { "FormMeasure", MsgClass.Item(278, "T " + tag) }, Shown);
+            Assert.Equal(new[] { "FormMeasure", "FormMeasure", "FormMeasure", MsgClass.Item(278, "T " + tag) }, Shown);
             DataRow t = Rows(Mdb.Template.SelectAll()).Single(r => (string)r["Template_Name"] == "T " + tag);
             Assert.Equal(new object[] { "Quantities", (short)0 }, new[] { t["Template_Target"], t["Template_Standard"] });
-            Assert.Equal("MEMBER [Measures].[Qty] AS 1", Measures((int)t["Template_Id"])["Qty"]);
+            Assert.Equal(new[] { "Cost=MEMBER [Measures].[Cost] AS 2", "Qty=MEMBER [Measures].[Qty] AS 1" }, Measures((int)t["Template_Id"]).Select(m => m.Key + "=" + m.Value).OrderBy(m => m));
         }
 
         [Fact]
@@ -355,7 +364,7 @@ namespace BELMEVEL.Analytics.Tests
         }
 
         [Fact]
-        public void I5_Measure_Changed_AndSavedWithTheTemplate()
+        public void I5_Measure_Changed_AndSavedWithTheTemplate_ThenDeleted()
         {
             int id = Template("T " + tag, "Qty");
             Open<FormTemplates>(ControlType.Templates);
@@ -366,6 +375,14 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal("3", Text(Records("repMeasures").Single(), 2));   // Changed
             Cmd(101);
             Assert.Equal("MEMBER [Measures].[Qty] AS 2", Measures(id)["Qty"]);
+            // A measure maintained in this session (Changed) is deleted like a stored one.
+            Pick(r => Text(r, 0) == id.ToString());
+            Rep("repMeasures").Rows[0].Selected = true;
+            Cmd(113, "MeasureBars_Execute");
+            Cmd(102, "MeasureBars_Execute");
+            Assert.Empty(Rep("repMeasures").Rows.Cast<ReportRow>());
+            Cmd(101);
+            Assert.Empty(Measures(id));
         }
 
         [Fact]

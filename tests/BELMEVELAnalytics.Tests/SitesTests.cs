@@ -113,7 +113,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal("Example Company A", Scalar(Db(site), "SELECT company_name FROM dim_company WHERE company_code = 'A'"));
             Assert.Equal(366L, Scalar(Db(site), "SELECT count(*) FROM dim_date"));
             Assert.Equal(12L, Scalar(Db(site), "SELECT count(*) FROM dim_fiscalperiod"));
-            Assert.Equal(4L, Scalar(Db(site), "SELECT count(*) FROM pg_tables WHERE tablename IN ('stage_fact_sales', 'temp_fact_sales', 'stage_fact_debtors', 'temp_fact_debtors')"));
+            Assert.Equal(6L, Scalar(Db(site), "SELECT count(*) FROM pg_tables WHERE tablename IN ('stage_fact_sales', 'temp_fact_sales', 'stage_fact_debtors', 'temp_fact_debtors', 'stage_fact_salesorder', 'temp_fact_salesorder')"));
             Assert.Contains(Db(site), ServerUtilityTasks.GetOlapDatabases(Machine, false).Tables["OlapDatabases"].Rows.Cast<DataRow>().Select(r => r[0]));
         }
 
@@ -169,6 +169,7 @@ namespace BELMEVEL.Analytics.Tests
             string site = Show(NewSite());
             Enter(sites, "pgDetail", "pgiDescription", site + " renamed");
             Enter(sites, "pgDetail", "pgiPreventLogins", true);
+            Assert.Equal(PropertyItemFlags.ItemHasEdit, Item(sites, "pgiLockedReason").Flags);  // the reason gets an edit box
             Enter(sites, "pgDetail", "pgiLockedReason", "Month end");
             Enter(sites, "pgFiscalPeriods", "pgiFiscalPeriod1", "July");
 

@@ -267,7 +267,8 @@ namespace BELMEVEL.Analytics.Tests
 
         // Issue 9, A1, A8, A10, A13: FormMain for an administrator shows all three sections; switching section changes the
         // menu and the operator's logged-in row; the logging switches toggle (server side: master database calls go to
-        // MasterDb.log); closing saves the layout for the action.
+        // MasterDb.log, UtilitiesClass's to UtilitiesClass.log; Save T-SQL scripts keeps the SQL it runs); closing saves
+        // the layout for the action.
         [Fact]
         public void FormMain_Administrator_SectionsSwitchLoggingAndExit()
         {
@@ -290,7 +291,14 @@ namespace BELMEVEL.Analytics.Tests
                 Assert.True(Helper.ServerLogRequired && Field<XtremeCommandBars.CommandBarControl>(main, "mnuToolsLoggingServer").Checked);
                 Helper.MasterDbObj().User.Select(code);
                 Assert.Contains("FROM sysaf_UserMaster", File.ReadLines(Path.Combine(Path.GetTempPath(), "BELMEVELAnalytics", "MasterDb.log")).Last());
+                Click(main, "CommandBars", 507);  // Save T-SQL scripts
+                string script = "SELECT 1 -- " + Guid.NewGuid(), log = Path.Combine(Path.GetTempPath(), "BELMEVELAnalytics", "UtilitiesClass.log");
+                int logged = File.Exists(log) ? File.ReadLines(log).Count() : 0;
+                Assert.Equal("", ServerUtilityTasks.RunSqlScript("localhost", false, "belmevel", "belmevel", "postgres", script, false));
+                Assert.EndsWith(" localhost/postgres", File.ReadLines(log).Skip(logged).Single());
+                Assert.Contains(Directory.GetFiles(Path.Combine(Path.GetTempPath(), "BELMEVELAnalytics"), "postgres_*.sql"), f => File.ReadAllText(f) == script);
                 Click(main, "CommandBars", 505);
+                Click(main, "CommandBars", 507);
                 Assert.False(Helper.ServerLogRequired);
 
                 main.Close();
