@@ -1885,8 +1885,7 @@ namespace BELMEVEL.Analytics
 				        Record[COLUMN_MEASURE_TYPE].Value = eMeasureType.Deleted;
 				        Record.Visible = false;
 			        }
-
-			        if (int.Parse(((object)Record[COLUMN_MEASURE_TYPE].Value).ToString()) == (int)eMeasureType.New)
+			        else if (Type == (int)eMeasureType.New)
 			        {
 				        repMeasures.Records.RemoveAt(Record.Index);
 			        }

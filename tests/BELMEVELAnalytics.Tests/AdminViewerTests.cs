@@ -362,7 +362,11 @@ namespace BELMEVEL.Analytics.Tests
         // A job on the site's SQL server (the Agent stand-in) with one TSQL step, through the business layer.
         private string NewJob(Site site, string stepSql, params string[] schedules)
         {
-            string job = NewName("Job ");
+            return NamedJob(NewName("Job "), site, stepSql, schedules);
+        }
+
+        private string NamedJob(string job, Site site, string stepSql, params string[] schedules)
+        {
             cleanup.Add(() => ServerUtilityTasks.DeleteJob(Sql, false, Login, Password, site.Database, job));
             Assert.Equal("", ServerUtilityTasks.UpdateJob(Sql, false, Login, Password, site.Database, "", job, true, "by tview", "", ""));
             Assert.Equal("", ServerUtilityTasks.UpdateJobStep(Sql, false, Login, Password, site.Database, job, "Step 1", "TSQL", stepSql, 1, 2, ""));
@@ -482,15 +486,21 @@ namespace BELMEVEL.Analytics.Tests
             ServerUtilityTasks.UpdateJobStep(Sql, false, Login, Password, site.Database, job, "Step 2", "TSQL", "CREATE TABLE l5b (a int)", 1, 2, "");
             FormJobs screen = Jobs();
             SelectRows(screen, 0, job);
-            ReportRecord row = List(screen).Records.Cast<ReportRecord>().Single(r => Convert.ToString(r[0].Value) == job);
-            row.Expanded = true;
-            List(screen).Populate();
-            List(screen).Rows.Cast<ReportRow>().Single(r => r.Record == row.Childs[1]).Selected = true;
-            Call(screen, "repList_SelectionChanged", null, EventArgs.Empty);
+            SelectStep(screen, job, 1);
             Click(screen, "btnStart");
             Assert.Equal(new[] { Msg(336, job, "Step 2") }, dialogs.Shown);
             History(site, job, 2);
             Assert.Equal(new object[] { 0L, 1L }, new[] { "l5a", "l5b" }.Select(t => Scalar(site.Database, "SELECT count(*) FROM pg_tables WHERE tablename = '" + t + "'")));
+        }
+
+        // The user expands the job's row and clicks one of its step rows.
+        private static void SelectStep(FormJobs screen, string job, int step)
+        {
+            ReportRecord row = List(screen).Records.Cast<ReportRecord>().Single(r => Convert.ToString(r[0].Value) == job);
+            row.Expanded = true;
+            List(screen).Populate();
+            List(screen).Rows.Cast<ReportRow>().Single(r => r.Record == row.Childs[step]).Selected = true;
+            Call(screen, "repList_SelectionChanged", null, EventArgs.Empty);
         }
 
         // Refresh with a step row selected clears the details; a click on the job's row (the first) shows it again.
@@ -498,17 +508,10 @@ namespace BELMEVEL.Analytics.Tests
         public void L3_AfterRefreshOnAStep_AClickOnTheFirstJobShowsIt()
         {
             Site site = NewSite();
-            string job = "0 " + NewName("Job ");
-            cleanup.Add(() => ServerUtilityTasks.DeleteJob(Sql, false, Login, Password, site.Database, job));
-            Assert.Equal("", ServerUtilityTasks.UpdateJob(Sql, false, Login, Password, site.Database, "", job, true, "by tview", "", ""));
-            Assert.Equal("", ServerUtilityTasks.UpdateJobStep(Sql, false, Login, Password, site.Database, job, "Step 1", "TSQL", "SELECT 1", 1, 2, ""));
+            string job = NamedJob("0 " + NewName("Job "), site, "SELECT 1");
             FormJobs screen = Jobs();
             AxReportControl list = List(screen);
-            ReportRecord row = list.Records.Cast<ReportRecord>().Single(r => Convert.ToString(r[0].Value) == job);
-            row.Expanded = true;
-            list.Populate();
-            list.Rows.Cast<ReportRow>().Single(r => r.Record == row.Childs[0]).Selected = true;
-            Call(screen, "repList_SelectionChanged", null, EventArgs.Empty);
+            SelectStep(screen, job, 0);
             Click(screen, "btnRefresh");
             Assert.Equal("", Get<PropertyGridItem>(screen, "pgiName").Value);
             SelectRows(screen, 0, job);
