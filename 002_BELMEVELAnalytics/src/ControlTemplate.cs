@@ -526,7 +526,7 @@ namespace BELMEVEL.Analytics
           return;
         }
 
-        // SelectedIndex is not assigned anywhere in this class. The record is switched only when
+        // New leaves SelectedIndex at -1 when no row is shown. The record is switched only when
         // the first selected row's index differs from it, so a derived screen that keeps
         // SelectedIndex current avoids reloading the row already shown.
         if (repList.SelectedRows[0].Index != SelectedIndex)
@@ -777,6 +777,8 @@ namespace BELMEVEL.Analytics
           // Standard buttons
           case 100:
             NewItem();
+            if (repList.SelectedRows.Count == 0)
+              SelectedIndex = -1;   // no row shown, so a click on any row shows it
             break;
           case 101:
             repList.Focus();    // focus onto Report Control so that updates will be made on Validated event

@@ -548,7 +548,7 @@ namespace BELMEVEL.Analytics
 
 			try
 			{
-				SelectedIndex = 0;
+				SelectedIndex = -1;
 
 				this.AnalysisObjectId = 0;
 				this.pgiName.Value = string.Empty;

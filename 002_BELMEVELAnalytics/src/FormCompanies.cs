@@ -387,7 +387,7 @@ namespace BELMEVEL.Analytics {
             try {
                 // Resets every field and grid value to the state of a new, unconfigured company.
                 // Option value 1 means Windows NT, as defined in SetupPropertyGrid.
-                SelectedIndex = 0;
+                SelectedIndex = -1;
                 //-----------------
 				AnalyticsId                    = 0;
 				CompanyCode                    = string.Empty;

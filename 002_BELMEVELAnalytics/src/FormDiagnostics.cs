@@ -599,7 +599,7 @@ namespace BELMEVEL.Analytics
             try
             {
                 // No selected row
-                SelectedIndex = 0;
+                SelectedIndex = -1;
                 
                 pgiDescription.Value = String.Empty;
                 pgiTargetType.Value = String.Empty;

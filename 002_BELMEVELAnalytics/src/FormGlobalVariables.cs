@@ -284,7 +284,7 @@ namespace BELMEVEL.Analytics
             {
                 // This resets the detail fields and syncs the cached Variable* fields to empty
                 // strings. It does not touch VariableId.
-                SelectedIndex = 0;
+                SelectedIndex = -1;
 
                 pgiName.Value = string.Empty;
                 pgiDescription.Value = string.Empty;

@@ -235,8 +235,11 @@ namespace BELMEVEL.Analytics
 						MsgClass.Item(295, new[] {ScheduleName}));
 
 					ScheduleForm.Close();
-					// This follows the same copy, reload, restore order as the add handler, so
-					// unsaved ticks survive the reload.
+					// A renamed schedule keeps its place in the list under its new name. Then the
+					// same copy, reload, restore order as the add handler keeps unsaved ticks.
+					int Renamed = SelectedSchedules.IndexOf(SelectedScheduleName);
+					if (Renamed >= 0)
+						SelectedSchedules[Renamed] = ScheduleName;
 					CopySelectedSchedules();
 					ShowSelectedJobsSchedules(pgiName.Value.ToString());
 					RestoreSelectedSchedules();

@@ -638,7 +638,6 @@ namespace BELMEVEL.Analytics
                         setupGroupNode.AppendChild(GetMenuTaskElement("Variables", "2", "Global Variables", "Setup_Global_Variables", "Create and maintain Global Variables for BELMEVEL Analytics"));
                         setupGroupNode.AppendChild(GetMenuTaskElement("AnalysisObjects", "2", "Analysis Objects", "Setup_Analysis_Objects", "Create and maintain Analysis Objects for BELMEVEL Analytics"));
                         setupGroupNode.AppendChild(GetMenuTaskElement("Templates", "2", "Templates", "Setup_Templates", "Create and maintain Templates for BELMEVEL Analytics"));
-                        setupGroupNode.AppendChild(GetMenuTaskElement("OlapObjects", "2", "OLAP Objects", "Admin_OlapObjects", "Browse the OLAP and SQL objects of BELMEVEL Analytics sites"));
 
                         // attach the setup group to the setup panel
                         panelSetupNode.AppendChild(setupGroupNode);
@@ -657,6 +656,7 @@ namespace BELMEVEL.Analytics
 
                         // add the diagnostics task for this section
                         setupGroupNode.AppendChild(GetMenuTaskElement("Diagnostics", "3", "Run Diagnostics", "Admin_Diagnostics", "Create and maintain Diagnostic scripts"));
+                        setupGroupNode.AppendChild(GetMenuTaskElement("OlapObjects", "2", "OLAP Objects", "Admin_OlapObjects", "Browse the OLAP and SQL objects of BELMEVEL Analytics sites"));
 
                         // attach the admin group to the admin panel
                         panelAdminNode.AppendChild(setupGroupNode);

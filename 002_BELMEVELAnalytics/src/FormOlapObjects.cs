@@ -338,7 +338,7 @@ namespace BELMEVEL.Analytics
 			try
 			{
 				// Resets the remembered row position along with the field values.
-				SelectedIndex = 0;
+				SelectedIndex = -1;
 
 				pgiDescription.Value = string.Empty;
 				pgiServerName.Value = string.Empty;

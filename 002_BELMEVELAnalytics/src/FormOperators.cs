@@ -795,7 +795,7 @@ namespace BELMEVEL.Analytics
 
 			try
 			{
-				this.SelectedIndex					= 0;
+				this.SelectedIndex					= -1;
 				this.OperId							= 0;
 				this.OperCode						= string.Empty;
 

@@ -235,7 +235,7 @@ namespace BELMEVEL.Analytics
 				ST = LogClass.WriteMethodStart(ClassName, mn);
 			try
 			{
-				SelectedIndex = 0;
+				SelectedIndex = -1;
 				pgiServer.Constraints.Clear();
 				pgiServer.Value = String.Empty;
 				pgiConnectionMethod.Value = String.Empty;

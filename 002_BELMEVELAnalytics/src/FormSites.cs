@@ -768,7 +768,7 @@ namespace BELMEVEL.Analytics
 			{
 				// Resets the fields and the grid values to blanks. GetCurrentValues then copies
 				// the cleared grid back into the fields, so the two stay in step.
-				this.SelectedIndex = 0;
+				this.SelectedIndex = -1;
 
 				this.SiteId = 0;
 				this.ServerId = 0;

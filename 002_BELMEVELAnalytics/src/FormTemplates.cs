@@ -344,7 +344,7 @@ namespace BELMEVEL.Analytics
             {
 		        // Resets the fields to the no-selection state; TemplateId -1 stands for an unsaved
 		        // template throughout the class.
-		        SelectedIndex = 0;
+		        SelectedIndex = -1;
 		        TemplateId = -1;
 
 		        pgiName.Value = string.Empty;

@@ -179,19 +179,25 @@ namespace BELMEVEL.Analytics.Tests
 
         private static string NewName(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
 
-        // ---- J. OLAP objects: issue 16, the Setup menu's task lists it in the Summary list and opens the screen ------
+        // ---- J. OLAP objects: the Administration menu's task lists it in the Summary list, opens the screen and keeps it there
 
         [Fact]
-        public void J1_OlapObjectsTask_InTheSetupMenuAndSummaryList_OpensTheScreen()
+        public void J1_OlapObjectsTask_InTheAdministrationMenuAndSummaryList_OpensTheScreen_KeptAcrossSections()
         {
             var bar = Get<AxXtremeShortcutBar.AxShortcutBar>(main, "sbMain");
-            bar.Selected = bar.FindItem(1);
+            bar.Selected = bar.FindItem(2);
             Pump();
             TreeNode task = Tree.Nodes.Find("Admin_OlapObjects", true).Single();
             Tree.SelectedNode = task.Parent;
             Pump();
             Assert.Contains("Admin_OlapObjects", Column(List(main), 2));
             Tree.SelectedNode = task;
+            Pump();
+            Assert.True(Get<FormOlapObjects>(main, "OLAPObjectsControl").Visible);
+            bar.Selected = bar.FindItem(1);
+            Pump();
+            Assert.False(Get<FormOlapObjects>(main, "OLAPObjectsControl").Visible);
+            bar.Selected = bar.FindItem(2);
             Pump();
             Assert.True(Get<FormOlapObjects>(main, "OLAPObjectsControl").Visible);
         }
@@ -567,6 +573,27 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Contains(renamed, Column(List(screen, "repSchedule"), 2));
             Assert.DoesNotContain(name, Column(List(screen, "repSchedule"), 2));
             Assert.Equal("99991231", ScheduleRows(site, renamed)[0]["active_end_date"].ToString());  // reopened and kept without an end date
+        }
+
+        [Fact]
+        public void L9_AttachedScheduleRenamed_StaysTicked_AndTheJobSavesWithAnotherTicked()
+        {
+            Site site = NewSite();
+            string attached = NewSchedule(site), other = NewSchedule(site), renamed = attached + " renamed";
+            cleanup.Add(() => ServerUtilityTasks.DeleteSchedule(Sql, false, Login, Password, site.Database, renamed, true));
+            string job = NewJob(site, "SELECT 1", attached);
+            FormJobs screen = Jobs();
+            SelectRows(screen, 0, job);
+            Tick(screen, "repSchedule", 2, attached, other);
+            List(screen, "repSchedule").Rows.Cast<ReportRow>().Single(r => Convert.ToString(r.Record[2].Value) == attached).Selected = true;
+            onForm = ScheduleDialog(renamed);
+            Click(screen, "btnMaintainSchedule", "ScheduleBars_Execute");
+            if (failure != null) throw failure;
+            Assert.Equal(new[] { other, renamed }.OrderBy(n => n), Ticked(screen).OrderBy(n => n));
+            Click(screen, "btnSave");
+            Assert.Equal(new[] { "FormSchedule", Msg(340, job) }, dialogs.Shown);
+            Assert.Equal(new[] { other, renamed }.OrderBy(n => n), ServerUtilityTasks.SelectJobSchedule(Sql, false, Login, Password, site.Database, job)
+                .Tables["JobScheduleDetails"].Rows.Cast<DataRow>().Select(r => r["schedule_name"].ToString()).OrderBy(n => n));
         }
 
         // A schedule every 30 minutes and one on the last Friday of the month, maintained and updated unchanged.

@@ -415,6 +415,28 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal("0.2", Variables().Single(r => (int)r["Variable_Id"] == id)["Variable_Value"]);
         }
 
+        // The row shown before New, and the first row after two were selected, are shown again when clicked.
+        [Fact]
+        public void G3_RowShownBeforeNew_OrFirstAfterTwoSelected_IsShownAgain_AndSaved()
+        {
+            int id = NewVariable("tsrvBack", "Back", "1");
+            NewVariable("tsrvOther", "Other", "2");
+            FormGlobalVariables c = Open(new FormGlobalVariables(ControlType.GlobalVariables));
+            SelectRow(c, id);
+            Click(c, "btnNew");
+            SelectRow(c, id);
+            Assert.Equal("tsrvBack", Get<PropertyGridItem>(c, "pgiName").Value);
+            Edit(c, "pgiValue", "3");
+            Click(c, "btnSave");
+            Assert.Equal("3", Variables().Single(r => (int)r["Variable_Id"] == id)["Variable_Value"]);
+            Assert.Single(Variables(), r => r["Variable_Name"].ToString() == "tsrvBack");
+
+            ReportRecord[] firstTwo = Get<AxXtremeReportControl.AxReportControl>(c, "repList").Rows.Cast<ReportRow>().Take(2).Select(r => r.Record).ToArray();
+            SelectRow(c, firstTwo.Select(r => int.Parse(r[0].Value.ToString())).ToArray());
+            SelectRow(c, int.Parse(firstTwo[0][0].Value.ToString()));
+            Assert.Equal(firstTwo[0][1].Value, Get<PropertyGridItem>(c, "pgiName").Value);
+        }
+
         [Fact]
         public void G4_DeleteOneVariable_ThenSeveral()
         {
