@@ -193,13 +193,10 @@ namespace BELMEVEL.Analytics
 						MsgClass.Item(295, new[] {ScheduleName}));
 
 					ScheduleForm.Close();
-					// ShowSelectedJobsSchedules rebuilds SelectedSchedules from the server, which
-					// would drop unsaved ticks. Copying before the rebuild and restoring after it
-					// keeps them. SetSchedulesSelected then re-applies the ticks and selects the
-					// new schedule.
-					CopySelectedSchedules();
+					// ShowSelectedJobsSchedules rebuilds the rows and SelectedSchedules from the
+					// server, which would drop unsaved ticks. SetSchedulesSelected then re-applies
+					// the ticks kept in storeSelectedSchedules and selects the new schedule.
 					ShowSelectedJobsSchedules(pgiName.Value.ToString());
-					RestoreSelectedSchedules();
 					SetSchedulesSelected(ScheduleName);
 				}
 			}
@@ -235,14 +232,12 @@ namespace BELMEVEL.Analytics
 						MsgClass.Item(295, new[] {ScheduleName}));
 
 					ScheduleForm.Close();
-					// A renamed schedule keeps its place in the list under its new name. Then the
-					// same copy, reload, restore order as the add handler keeps unsaved ticks.
-					int Renamed = SelectedSchedules.IndexOf(SelectedScheduleName);
+					// A renamed schedule keeps its tick under its new name. Then the same reload
+					// as the add handler keeps unsaved ticks.
+					int Renamed = storeSelectedSchedules.IndexOf(SelectedScheduleName);
 					if (Renamed >= 0)
-						SelectedSchedules[Renamed] = ScheduleName;
-					CopySelectedSchedules();
+						storeSelectedSchedules[Renamed] = ScheduleName;
 					ShowSelectedJobsSchedules(pgiName.Value.ToString());
-					RestoreSelectedSchedules();
 					SetSchedulesSelected(ScheduleName);
 				}
 			}
@@ -542,6 +537,7 @@ namespace BELMEVEL.Analytics
 
 				UniqueServers = GetUniqueServers();
 				SelectedSchedules = new List<string>();
+				storeSelectedSchedules = new List<string>();
 
 				base.LoadControl();
 			}
@@ -1946,17 +1942,18 @@ namespace BELMEVEL.Analytics
 			try
 			{
 				Boolean ScheduleChecked = false;
-				// The list is rebuilt from the current ticks and then replaces the server-attached
-				// snapshot. The return value is true when at least one schedule is ticked.
-				SelectedSchedules.Clear();
+				// The stored copy is rebuilt from the current ticks; SelectedSchedules keeps the
+				// schedules attached on the server. The return value is true when at least one
+				// schedule is ticked.
+				storeSelectedSchedules.Clear();
 				foreach (ReportRecord RepRec in repSchedule.Records)
 				{
 					if (RepRec[COLUMN_CHECK].Checked)
 					{
 						ScheduleChecked = true;
 						string rec_sched_name = RepRec[COLUMN_SCHED_NAME].Value.ToString();
-						if (!SelectedSchedules.Contains(rec_sched_name))
-							SelectedSchedules.Add(rec_sched_name);
+						if (!storeSelectedSchedules.Contains(rec_sched_name))
+							storeSelectedSchedules.Add(rec_sched_name);
 					}
 				}
 				return ScheduleChecked;
@@ -2051,11 +2048,9 @@ namespace BELMEVEL.Analytics
 						ScheduleName, ForceDelete, SiteWebService);
 					Helper.CheckBusinessLayerError(Error, true, true, Helper.MainForm, MsgClass.Item(292, new[] { ScheduleName }));
 					MsgClass.DisplayInformation(Helper.MainForm, MsgClass.Item(293, new[] { ScheduleName }));
-					// This uses the same copy, reload, restore order as the schedule dialogs. An
-					// empty name passed to SetSchedulesSelected leaves no schedule row selected.
-					CopySelectedSchedules();
+					// This uses the same reload as the schedule dialogs. An empty name passed to
+					// SetSchedulesSelected leaves no schedule row selected.
 					ShowSelectedJobsSchedules(pgiName.Value.ToString());
-					RestoreSelectedSchedules();
 					SetSchedulesSelected(string.Empty);
 				}
 			}
@@ -2513,9 +2508,9 @@ namespace BELMEVEL.Analytics
 						{
 							repSchedule.SelectedRows.Add(repline);
 						}
-						// Ticks are driven by SelectedSchedules rather than by what the records
-						// already hold, so a restored list reapplies the user's unsaved choices.
-						repline.Record[COLUMN_CHECK].Checked = SelectedSchedules.Contains(Name);
+						// Ticks are driven by the stored copy rather than by what the records
+						// already hold, so the reloaded list reapplies the user's unsaved choices.
+						repline.Record[COLUMN_CHECK].Checked = storeSelectedSchedules.Contains(Name);
 					}
 				}
 				repSchedule.Refresh();
@@ -2749,77 +2744,6 @@ namespace BELMEVEL.Analytics
 					}
 				}
 				repSchedule.Populate();
-			}
-			catch (Exception mex)
-			{
-				if (LogClass.LogRequired)
-					LogClass.WriteMethodException(ClassName, FUNCTION, mex.Message, StartTime);
-				throw mex;
-			}
-			finally
-			{
-				if (LogClass.LogRequired)
-					LogClass.WriteMethodEnd(ClassName, FUNCTION, StartTime);
-			}
-		}
-
-		private void CopySelectedSchedules()
-		{
-			DateTime StartTime = DateTime.Now;
-			const String FUNCTION = "CopySelectedSchedules";
-			if (LogClass.LogRequired)
-				StartTime = LogClass.WriteMethodStart(ClassName, FUNCTION);
-			try
-			{
-				// The store list is created lazily and replaced in full on every copy.
-				if (storeSelectedSchedules == null)
-				{
-					storeSelectedSchedules = new List<string>();
-				}
-				storeSelectedSchedules.Clear();
-				if (SelectedSchedules != null)
-				{
-					foreach (string SchedName in SelectedSchedules)
-					{
-						storeSelectedSchedules.Add(SchedName);
-					}
-				}
-			}
-			catch (Exception mex)
-			{
-				if (LogClass.LogRequired)
-					LogClass.WriteMethodException(ClassName, FUNCTION, mex.Message, StartTime);
-				throw mex;
-			}
-			finally
-			{
-				if (LogClass.LogRequired)
-					LogClass.WriteMethodEnd(ClassName, FUNCTION, StartTime);
-			}
-		}
-
-		private void RestoreSelectedSchedules()
-		{
-			DateTime StartTime = DateTime.Now;
-			const String FUNCTION = "RestoreSelectedSchedules";
-			if (LogClass.LogRequired)
-				StartTime = LogClass.WriteMethodStart(ClassName, FUNCTION);
-			try
-			{
-				// SelectedSchedules is rebuilt from the stored copy. If nothing was ever copied,
-				// it becomes empty.
-				if (SelectedSchedules == null)
-				{
-					SelectedSchedules = new List<string>();
-				}
-				SelectedSchedules.Clear();
-				if (storeSelectedSchedules != null)
-				{
-					foreach (string SchedName in storeSelectedSchedules)
-					{
-						SelectedSchedules.Add(SchedName);
-					}
-				}
 			}
 			catch (Exception mex)
 			{

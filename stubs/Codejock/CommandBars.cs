@@ -199,7 +199,8 @@ namespace XtremeCommandBars
         public bool Visible
         {
             get { return Item.Available; }
-            set { Item.Available = value; if (separator != null) separator.Available = value; }
+            // Mono keeps a hosted control (the combo box) shown when its item is made unavailable.
+            set { Item.Available = value; if (Item is ToolStripControlHost h) h.Control.Visible = value; if (separator != null) separator.Available = value; }
         }
 
         public bool BeginGroup
@@ -280,7 +281,7 @@ namespace XtremeCommandBars
         public XTPTextAlignment Alignment { set { label.TextAlign = value == XTPTextAlignment.xtpAlignRight ? ContentAlignment.MiddleRight : ContentAlignment.MiddleLeft; } }
         public bool BeginGroup { get; set; }
         public string Text { get { return label.Text; } set { label.Text = value; } }
-        public bool Visible { get { return Item.Available; } set { Item.Available = value; } }
+        public bool Visible { get { return Item.Available; } set { Item.Available = value; if (Item is ToolStripControlHost h) h.Control.Visible = value; } }
 
         public XTPStatusPaneStyle Style
         {

@@ -330,7 +330,10 @@ namespace AxXtremeReportControl
                     {
                         if (SortOrder.List.Count == 1 && SortOrder.List[0] == c) c.SortAscending = !c.SortAscending;
                         else { SortOrder.List.Clear(); SortOrder.List.Add(c); c.SortAscending = true; }
+                        int selected = Rows.List.FindIndex(r => r.Sel);
                         Populate();
+                        // The selected record kept its selection on another row: the screen follows it.
+                        if (Rows.List.FindIndex(r => r.Sel) != selected) SelectionChanged?.Invoke(this, EventArgs.Empty);
                     }
                 }
                 MouseUpEvent?.Invoke(this, new _DReportControlEvents_MouseUpEvent(e.Button == MouseButtons.Left ? 1 : e.Button == MouseButtons.Right ? 2 : e.Button == MouseButtons.Middle ? 4 : 0));

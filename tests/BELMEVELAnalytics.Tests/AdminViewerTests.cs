@@ -576,12 +576,12 @@ namespace BELMEVEL.Analytics.Tests
         }
 
         [Fact]
-        public void L9_AttachedScheduleRenamed_StaysTicked_AndTheJobSavesWithAnotherTicked()
+        public void L9_AttachedScheduleRenamed_StaysTicked_AndTheJobSavesWithAnotherTicked_AndAnUntickedOneDetached()
         {
             Site site = NewSite();
-            string attached = NewSchedule(site), other = NewSchedule(site), renamed = attached + " renamed";
+            string attached = NewSchedule(site), other = NewSchedule(site), unticked = NewSchedule(site), renamed = attached + " renamed";
             cleanup.Add(() => ServerUtilityTasks.DeleteSchedule(Sql, false, Login, Password, site.Database, renamed, true));
-            string job = NewJob(site, "SELECT 1", attached);
+            string job = NewJob(site, "SELECT 1", attached, unticked);
             FormJobs screen = Jobs();
             SelectRows(screen, 0, job);
             Tick(screen, "repSchedule", 2, attached, other);

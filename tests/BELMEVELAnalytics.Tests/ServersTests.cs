@@ -437,6 +437,21 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal(firstTwo[0][1].Value, Get<PropertyGridItem>(c, "pgiName").Value);
         }
 
+        // A header click sorts the shown row to the end; a click on the row now at its old place shows that row.
+        [Fact]
+        public void G3_AfterAHeaderSortMovesTheShownRow_AClickOnTheRowInItsPlaceShowsIt()
+        {
+            NewVariable("tsrvSortA", "A", "1");
+            NewVariable("tsrvSortB", "B", "2");
+            FormGlobalVariables c = Open(new FormGlobalVariables(ControlType.GlobalVariables));
+            AxXtremeReportControl.AxReportControl list = Get<AxXtremeReportControl.AxReportControl>(c, "repList");
+            ClickHeader(list, 1);
+            SelectRow(c, int.Parse(list.Rows[0].Record[0].Value.ToString()));
+            ClickHeader(list, 1);
+            SelectRow(c, int.Parse(list.Rows[0].Record[0].Value.ToString()));
+            Assert.Equal(list.Rows[0].Record[1].Value, Get<PropertyGridItem>(c, "pgiName").Value);
+        }
+
         [Fact]
         public void G4_DeleteOneVariable_ThenSeveral()
         {
@@ -560,6 +575,14 @@ namespace BELMEVEL.Analytics.Tests
             foreach (ReportRow row in list.Rows.Cast<ReportRow>().Where(r => !r.GroupRow && ids.Contains(int.Parse(r.Record[0].Value.ToString()))))
                 row.Selected = true;
             Call(c, "repList_SelectionChanged", null, EventArgs.Empty);
+        }
+
+        // A left click on the column's header: the list sorts by it, a second click reverses the order.
+        private static void ClickHeader(AxXtremeReportControl.AxReportControl list, int column)
+        {
+            DataGridView grid = Get<DataGridView>(list, "grid");
+            System.Drawing.Rectangle header = grid.GetCellDisplayRectangle(column, -1, false);
+            Call(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, header.X + 2, header.Y + 2, 0));
         }
 
         // When the modal form of that type opens, the user's steps run inside its message loop.
