@@ -343,6 +343,11 @@ namespace BELMEVEL.Analytics.AdminTasks
                     }
                 }
 
+                if (myService != null)
+                {
+                    myService.Refresh();
+                }
+
                 return myService;
 
             }
