@@ -253,7 +253,7 @@ namespace BELMEVEL.Analytics.Tests
         [Fact]
         public void H5_AnalysisObjects_Imported_NameClashRenamed()
         {
-            AnalysisObject("Fact_Old" + tag, "Old");
+            AnalysisObject("Fact_Old" + tag, "Imported", "Sales");
             string file = Path.Combine(dir, "objects.xml");
             File.WriteAllText(file, "<AnalysisObjects><AnalysisObject><AnalysisObject_Name>Fact_Old" + tag + "</AnalysisObject_Name><AnalysisObject_Description>Imported</AnalysisObject_Description>" +
                 "<AnalysisObject_PackageName>Pkg</AnalysisObject_PackageName><AnalysisObject_HistoryType>1</AnalysisObject_HistoryType><AnalysisObject_HistoryPeriod>12</AnalysisObject_HistoryPeriod>" +
@@ -265,6 +265,10 @@ namespace BELMEVEL.Analytics.Tests
             DataRow row = Rows(Mdb.AnalysisObject.Select("Fact_Old" + tag + " (2)", false)).Single();
             Assert.Equal(new object[] { "Imported", 1, 12 }, new[] { row["AnalysisObject_Description"], row["AnalysisObject_HistoryType"], row["AnalysisObject_HistoryPeriod"] });
             Assert.Equal(new[] { "Sales", "Date" }, Links((int)row["AnalysisObject_Id"]));
+
+            // Imported again: the numbered name now matches in full, so nothing is added.
+            Cmd(108);
+            Assert.Empty(Rows(Mdb.AnalysisObject.Select("Fact_Old" + tag + " (3)", false)));
         }
 
         [Fact]

@@ -230,6 +230,16 @@ namespace BELMEVEL.Analytics.Tests
                     Assert.Equal(true, Splash("GetMasterDBSettings"));
                     Assert.True(Helper.ShowInitialDBSetup);
                     Assert.Equal(new[] { MsgClass.Item(8), MsgClass.Item(7) }, dialogs.Shown);
+
+                    // A password with one of XML's special characters is read back as saved (the login then fails).
+                    Helper.MasterNtSecurity = false;
+                    Helper.MasterSqlServer = "localhost";
+                    Helper.MasterLoginId = "belmevel";
+                    Helper.MasterPassword = "bel&mevel";
+                    Helper.MasterDatabase = database;
+                    Helper.SaveAppServerFile("DB", Helper.CreateServerFile(Helper.CreateMasterDbString(), true));
+                    Splash("GetMasterDBSettings");
+                    Assert.Equal("bel&mevel", Helper.MasterPassword);
                 }
             }
             finally

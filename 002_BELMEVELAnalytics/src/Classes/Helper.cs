@@ -254,6 +254,7 @@ namespace BELMEVEL.Analytics.Classes
                             DataSet dsObjectCubes = Helper.MasterDbObj().AnalysisObject.Cubes.SelectByObject(iObjectId);
                             Helper.CheckBusinessLayerError(dsObjectCubes, true, true, Helper.MainForm, MsgClass.Item(226, sName));
                             DataTable dtObjectCubes = dsObjectCubes.Tables["AnalysisObjectCubesDetails"];
+                            sCubeNameList.Clear();
                             foreach (DataRow drCubes in dtObjectCubes.Rows)
                             {
                                 sCubeNameList.Add(drCubes["Cube_Name"].ToString());
@@ -271,6 +272,7 @@ namespace BELMEVEL.Analytics.Classes
                             DataSet dsObjectDimensions = Helper.MasterDbObj().AnalysisObject.Dimensions.SelectAll(iObjectId);
                             Helper.CheckBusinessLayerError(dsObjectDimensions, true, true, Helper.MainForm, MsgClass.Item(227, sName));
                             DataTable dtObjectDimensions = dsObjectDimensions.Tables["AnalysisObjectDimensionsDetails"];
+                            sDimensionNameList.Clear();
                             foreach (DataRow drDimensions in dtObjectDimensions.Rows)
                             {
                                 sDimensionNameList.Add(drDimensions["Dimension_Name"].ToString());
@@ -687,7 +689,7 @@ namespace BELMEVEL.Analytics.Classes
 
         /// <summary>
         /// Builds the master-database settings XML from the Master* fields. The values, including
-        /// the password, are inserted as-is with no XML escaping.
+        /// the password, are XML-escaped before insertion.
         /// </summary>
         public static string CreateMasterDbString()
         {
@@ -700,14 +702,14 @@ namespace BELMEVEL.Analytics.Classes
                 StringBuilder sbDetails = new StringBuilder();
                 sbDetails.Append("<MasterDbDetails>");
                 sbDetails.Append("<ServerDetails>");
-                sbDetails.Append(string.Format("<ServerName>{0}</ServerName>", Helper.MasterSqlServer));
+                sbDetails.Append(string.Format("<ServerName>{0}</ServerName>", System.Security.SecurityElement.Escape(Helper.MasterSqlServer)));
                 sbDetails.Append(string.Format("<WindowsAuthentication>{0}</WindowsAuthentication>", Helper.MasterNtSecurity.ToString()));
-                sbDetails.Append(string.Format("<LoginId>{0}</LoginId>", Helper.MasterLoginId));
-                sbDetails.Append(string.Format("<Password>{0}</Password>", Helper.MasterPassword));
+                sbDetails.Append(string.Format("<LoginId>{0}</LoginId>", System.Security.SecurityElement.Escape(Helper.MasterLoginId)));
+                sbDetails.Append(string.Format("<Password>{0}</Password>", System.Security.SecurityElement.Escape(Helper.MasterPassword)));
                 sbDetails.Append("</ServerDetails>");
                 sbDetails.Append("<DatabaseDetails>");
-                sbDetails.Append(string.Format("<DatabaseName>{0}</DatabaseName>", Helper.MasterDatabase));
-                sbDetails.Append(string.Format("<Collation>{0}</Collation>", Helper.MasterCollation));
+                sbDetails.Append(string.Format("<DatabaseName>{0}</DatabaseName>", System.Security.SecurityElement.Escape(Helper.MasterDatabase)));
+                sbDetails.Append(string.Format("<Collation>{0}</Collation>", System.Security.SecurityElement.Escape(Helper.MasterCollation)));
                 sbDetails.Append("</DatabaseDetails>");
                 sbDetails.Append("</MasterDbDetails>");
 
@@ -1077,7 +1079,7 @@ namespace BELMEVEL.Analytics.Classes
                     "<test>" +
                     "<filename><![CDATA[" + ClientFileName + "]]></filename>" +
                     "<objecttype>f</objecttype>" +
-                    "<test>";
+                    "</test>";
 
                 return Helper.CCIObject.CallBELMEVEL(sSecureData, sbQuery.ToString() );
             }
