@@ -75,10 +75,12 @@ namespace BELMEVEL.Analytics.Classes
 			}
 			else
 			{
-				// If TryParse fails, it sets value to 0 rather than DefaultValue. With
-				// DefaultValue 5, a missing element gives 5, but "12a" or an empty element gives
-				// 0.
-				int.TryParse(element.Value.Trim(), out value);
+				// If TryParse fails, value is reset to DefaultValue. With DefaultValue 5, a
+				// missing element, "12a" or an empty element all give 5.
+				if(!int.TryParse(element.Value.Trim(), out value))
+				{
+					value = DefaultValue;
+				}
 			}
 
 			return value;
@@ -132,9 +134,12 @@ namespace BELMEVEL.Analytics.Classes
 			}
 			else
 			{
-				// As in ValueInt, unparsable text gives 0, not DefaultValue. For example, " 42 "
+				// As in ValueInt, unparsable text gives DefaultValue. For example, " 42 "
 				// gives 42 after trimming.
-				int.TryParse(attr.Value.Trim(), out value);
+				if(!int.TryParse(attr.Value.Trim(), out value))
+				{
+					value = DefaultValue;
+				}
 			}
 
 			return value;
