@@ -210,11 +210,13 @@ namespace BELMEVEL.Analytics
                 {
                     foreach (XtremeReportControl.ReportRow row in this.repCompany.SelectedRows)
                     {
-                        if (!row.GroupRow)
+                        if (!row.GroupRow && row.Record[COLUMN_CHECK].Editable)
                             row.Record[COLUMN_CHECK].Checked = !row.Record[COLUMN_CHECK].Checked;
                     }
                     // Redraw repaints the checkboxes changed in code.
                     this.repCompany.Redraw();
+                    if (this.LoadComplete && this.CompanySelected != null)
+                        this.CompanySelected(null, null);
                 }
 
                 if (e.keyCode == (int)Keys.Enter)
@@ -854,10 +856,12 @@ namespace BELMEVEL.Analytics
                 foreach (XtremeReportControl.ReportRow row in this.repCompany.Rows)
                 {
                     if (row.Selected || AllRows)
-                        if (!row.GroupRow)
+                        if (!row.GroupRow && row.Record[COLUMN_CHECK].Editable)
                             row.Record[COLUMN_CHECK].Checked = State;
                 }
                 this.repCompany.Redraw();
+                if (this.LoadComplete && this.CompanySelected != null)
+                    this.CompanySelected(null, null);
             }
             catch (Exception ex)
             {

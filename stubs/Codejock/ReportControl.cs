@@ -107,7 +107,7 @@ namespace XtremeReportControl
     {
         internal ReportRecordItem() { }
         public bool Checked { get; set; }
-        public bool Editable { get; set; }
+        public bool Editable { get; set; } = true;
         public bool HasCheckbox { get; set; }
         public ReportHyperlinks Hyperlinks { get; } = new ReportHyperlinks();
         public int Icon { get; set; } = -1;
@@ -590,7 +590,7 @@ namespace AxXtremeReportControl
             }
             var it = Item(e.RowIndex, e.ColumnIndex);
             if (it == null) return;
-            if (it.HasCheckbox && e.X < 20) Check(row, it);
+            if (it.HasCheckbox && e.X < 20 && it.Editable) Check(row, it);
             else if (it.Hyperlinks.Links.Count > 0) HyperlinkClick?.Invoke(this, new _DReportControlEvents_HyperlinkClickEvent());
         }
 
