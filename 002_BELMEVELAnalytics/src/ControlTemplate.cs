@@ -889,8 +889,9 @@ namespace BELMEVEL.Analytics
             break;
           case 209:     // Remove column
             // This needs TrackingColumn, which is set only by a header click. Without one, the
-            // exception goes to the catch below and is shown as a critical message.
-            TrackingColumn.Visible = false;
+            // command does nothing.
+            if (null != TrackingColumn)
+              TrackingColumn.Visible = false;
             break;
           case 210:     // Field Chooser
             ShowFieldChooser();
@@ -989,16 +990,19 @@ namespace BELMEVEL.Analytics
             repList.FreezeColumnsCount = 5;
             break;
           case 234:     // Align left
-            // The alignment commands also act on TrackingColumn. Populate rebuilds the rows so the
-            // new alignment is drawn.
+            // The alignment commands also act on TrackingColumn, and do nothing without one.
+            // Populate rebuilds the rows so the new alignment is drawn.
+            if (null == TrackingColumn) break;
             TrackingColumn.Alignment = XTPColumnAlignment.xtpColumnTextLeft;
             repList.Populate();
             break;
           case 235:     // Align center
+            if (null == TrackingColumn) break;
             TrackingColumn.Alignment = XTPColumnAlignment.xtpColumnTextCenter;
             repList.Populate();
             break;
           case 236:     // Align Right
+            if (null == TrackingColumn) break;
             TrackingColumn.Alignment = XTPColumnAlignment.xtpColumnTextRight;
             repList.Populate();
             break;
@@ -1192,13 +1196,13 @@ namespace BELMEVEL.Analytics
             e.control.Checked = repList.FreezeColumnsCount == 5;
             break;
           case 234:     // Align left
-            e.control.Checked = XTPColumnAlignment.xtpColumnTextLeft == TrackingColumn.Alignment;
+            e.control.Checked = null != TrackingColumn && XTPColumnAlignment.xtpColumnTextLeft == TrackingColumn.Alignment;
             break;
           case 235:     // Align center
-            e.control.Checked = XTPColumnAlignment.xtpColumnTextCenter == TrackingColumn.Alignment;
+            e.control.Checked = null != TrackingColumn && XTPColumnAlignment.xtpColumnTextCenter == TrackingColumn.Alignment;
             break;
           case 236:     // Align Right
-            e.control.Checked = XTPColumnAlignment.xtpColumnTextRight == TrackingColumn.Alignment;
+            e.control.Checked = null != TrackingColumn && XTPColumnAlignment.xtpColumnTextRight == TrackingColumn.Alignment;
             break;
         }
       }
