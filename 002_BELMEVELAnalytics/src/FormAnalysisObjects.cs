@@ -1331,6 +1331,7 @@ namespace BELMEVEL.Analytics
 				if (AnalysisObjectId < 0)
 				{
 					MsgClass.DisplayCritical(Helper.MainForm, MsgClass.Item(232, AnalysisObjectName));
+					return;
 				}
 
 				//Cubes
@@ -1356,11 +1357,12 @@ namespace BELMEVEL.Analytics
 
 				// The list is reloaded after saving. Reload decides whether the saved row is
 				// selected again by name.
+				string savedName = pgiName.Value.ToString();
 				this.LoadItems();
 
 				if (Reload)
 				{
-					this.SelectRow(pgiName.Value.ToString());
+					this.SelectRow(savedName);
 				}
 			}
 			catch (Exception ex)
