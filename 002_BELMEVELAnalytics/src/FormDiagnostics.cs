@@ -215,6 +215,7 @@ namespace BELMEVEL.Analytics
                 // database duplicate check.
                 DiagnosticScript = txtScript.Text;
                 ValidateControl(false);
+                SaveRequired = true;
             }
             catch (Exception Ex)
             {
@@ -908,6 +909,10 @@ namespace BELMEVEL.Analytics
             {
                 DiagnosticDescription = pgiDescription.Value.ToString().Trim();
                 DiagnosticTarget = pgiTargetType.Value.ToString().Trim();
+                if (string.Compare(DiagnosticTarget, TransMaster) == 0)
+                { DiagnosticTarget = "Master Database"; }
+                else if (string.Compare(DiagnosticTarget, TransAnalytics) == 0)
+                { DiagnosticTarget = "Analytics Database"; }
                 DiagnosticType = pgiScriptType.Value.ToString().Trim();
                 DiagnosticStandard = (string.Compare(pgiType.Value.ToString().Trim(), TransStandard) == 0);
             }
@@ -1274,12 +1279,13 @@ namespace BELMEVEL.Analytics
                 MsgClass.DisplayInformation(Helper.MainForm, MsgClass.Item(344, DiagnosticDescription));
                 
                 // LoadItems calls ClearDetails, which calls GetCurrentValues and overwrites
-                // DiagnosticDescription with the now empty grid text. The SelectRow below then
-                // receives that empty value and selects the first row.
+                // DiagnosticDescription with the now empty grid text. The saved description is
+                // kept beforehand for the SelectRow below.
+                string SavedDescription = DiagnosticDescription;
                 LoadItems();
                 
                 // Select last item
-                if (Reload) { SelectRow(DiagnosticDescription); }
+                if (Reload) { SelectRow(SavedDescription); }
                 
                 // SaveRequired is only cleared after a successful save. An exception from the
                 // business layer check leaves it set.

@@ -250,12 +250,19 @@ namespace BELMEVEL.Analytics.Tests
         public void K3_ChangedScript_IsSaved()
         {
             string name = NewDiagnostic("Master Database", "SELECT 1");
+            string other = NewDiagnostic("Master Database", "SELECT 1");
             FormDiagnostics screen = Diagnostics();
             SelectRows(screen, 1, name);
             Get<TextBox>(screen, "txtScript").Text = "SELECT 4";
             Click(screen, "btnSave");
             Assert.Contains(Msg(344, name), dialogs.Shown);
             Assert.Equal("SELECT 4", Mdb.Diagnostic.Select(name).Tables["DiagnosticDetails"].Rows[0]["Diagnostic_Script"]);
+
+            // The saved row stays shown, and a script edited alone is offered for saving when the row is left.
+            Get<TextBox>(screen, "txtScript").Text = "SELECT 5";
+            SelectRows(screen, 1, other);
+            Assert.Contains(Msg(342, name), dialogs.Shown);
+            Assert.Equal("SELECT 5", Mdb.Diagnostic.Select(name).Tables["DiagnosticDetails"].Rows[0]["Diagnostic_Script"]);
         }
 
         [Fact]
