@@ -284,7 +284,7 @@ namespace BELMEVEL.Analytics
 
             try
             {
-                wbHelp.GoHome();
+                wbHelp.Navigate(Helper.HelpPathName + Helper.HelpName);
             }
             catch (Exception ex)
             {
@@ -527,7 +527,7 @@ namespace BELMEVEL.Analytics
 
             try
             {
-                wbHelp.GoHome();
+                wbHelp.Navigate(Helper.HelpPathName + Helper.HelpName);
             }
             catch (Exception ex)
             {
