@@ -209,7 +209,7 @@ namespace BELMEVEL.Analytics
           // has an empty parent text and can never match it.
           LocalParentText = string.IsNullOrEmpty(ParentText) ? string.Empty : (NodeItem.Parent == null ? string.Empty : NodeItem.Parent.Text); 
 
-          if (string.Compare(LocalNodeText, NodeText) == 0 && string.Compare(LocalParentText, ParentText) == 0)
+          if (string.Compare(LocalNodeText, NodeText) == 0 && string.Compare(LocalParentText, ParentText ?? string.Empty) == 0)
           {
             MatchingNode = NodeItem;
             break;
