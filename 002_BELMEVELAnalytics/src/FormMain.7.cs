@@ -454,9 +454,9 @@ namespace BELMEVEL.Analytics
             {
                 TreeNode SelectedNode = selectedShortcutNode; // this incase we've right clicked
                 // When there is no remembered selection, the node under the cursor is tried.
-                // Cursor.Position is given in screen coordinates.
+                // Cursor.Position is given in screen coordinates, so it is converted to tree-client coordinates.
                 if (SelectedNode == null)
-                    SelectedNode = trvShortCut.GetNodeAt(Cursor.Position);
+                    SelectedNode = trvShortCut.GetNodeAt(trvShortCut.PointToClient(Cursor.Position));
 
                 if (SelectedNode == null)
                     return;
@@ -464,6 +464,19 @@ namespace BELMEVEL.Analytics
                 // The chosen node's Tag must be a cCategoryDetails, because new views are added
                 // under a category.
                 CurrentCategoryDetails = (cCategoryDetails)SelectedNode.Tag;
+
+                // A category's parent is its book, whose password is asked for once before changes.
+                TreeNode BookNode = SelectedNode.Parent;
+                CurrentBookDetails = (cBookDetails)BookNode.Tag;
+                if (CurrentBookDetails.PromptToOpen)
+                {
+                    using (FormBookPassword BookPassword = new FormBookPassword(0, CurrentBookDetails.Password))
+                    if (BookPassword.ShowDialog(this) == DialogResult.Cancel)
+                        return;
+
+                    CurrentBookDetails.PromptToOpen = false;
+                    BookNode.Tag = CurrentBookDetails;  // update the open flag
+                }
 
                 // This flag is set before the save so that the later message for a new view can be
                 // shown.
