@@ -123,11 +123,11 @@ namespace BELMEVEL.Analytics
                     {
                         bFoundSource = false;
                     }
-                    if (!bFoundSource && booksNode != null && ContainsNode(booksNode.Nodes, CurrentNode) && NodeLevel != 3)
+                    if (bFoundSource && booksNode != null && ContainsNode(booksNode.Nodes, CurrentNode) && NodeLevel != 3)
                     {
                         bFoundSource = false;
                     }
-                    if (!bFoundSource && olapDatasourceNode != null && ContainsNode(olapDatasourceNode.Nodes, CurrentNode) && NodeLevel != 2)
+                    if (bFoundSource && olapDatasourceNode != null && ContainsNode(olapDatasourceNode.Nodes, CurrentNode) && NodeLevel != 2)
                     {
                         bFoundSource = false;
                     }
