@@ -888,6 +888,7 @@ namespace BELMEVEL.Analytics
                 // The flag is true exactly when the returned message is empty.
                 SqlServerValid = String.IsNullOrEmpty(ErrorMsg);
                 LastTestedSqlServer = cmbSQLServer.Text;
+                ValidDatabaseList = null;
                 
                 //Make sure we have the latest list of databases
                 if (String.IsNullOrEmpty(ErrorMsg)) LoadDatabases();
@@ -970,6 +971,7 @@ namespace BELMEVEL.Analytics
                 if (!(UpFrm.DoUpdate(string.Empty))) Success = false;
 
                 //make sure we refresh the database list in the drop down box.
+                ValidDatabaseList = null;
                 LoadDatabases();
 
                 return Success;
