@@ -507,7 +507,11 @@ namespace BELMEVEL.Analytics
 					// again after the reload.
 					s = ((CurrentRecord)[0]).Value.ToString();
 				}
+				string SiteText = btnSiteList.Text;
+				int SiteIndex = btnSiteList.ListIndex;
 				LoadItems();
+				btnSiteList.Text = SiteText;
+				btnSiteList.ListIndex = SiteIndex;
 				// The first value is empty on purpose. SelectRow matches the second value against
 				// column 0, and only selects the first row when both values are empty.
 				SelectRow(new string[] { string.Empty, s });
@@ -542,7 +546,7 @@ namespace BELMEVEL.Analytics
 			{
 				// The list is always rebuilt before searching, so any earlier selection state is
 				// lost.
-				LoadItems();
+				SelectSiteOlapAdmin();
 				repList.SelectedRows.DeleteAll();
 
 				for (int i = 0; i < repList.Rows.Count; i++)
