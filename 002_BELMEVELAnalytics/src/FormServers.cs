@@ -332,7 +332,7 @@ namespace BELMEVEL.Analytics
 				Boolean webService = ((Int32)pgiLocation.Value == (Int32)2);
 				Int32 conmet = 0;
 				if (webService)
-					conmet = (Int32)pgiConnectionMethod.Value == (int)eConnectionMethod.HTTP ? (int)eConnectionMethod.HTTP : (int)eConnectionMethod.NETTCP;
+					conmet = pgiConnectionMethod.Value is Int32 && (Int32)pgiConnectionMethod.Value == (int)eConnectionMethod.HTTP ? (int)eConnectionMethod.HTTP : (int)eConnectionMethod.NETTCP;
 
 				// This rebuilds curServer from the grid on every call, so fields set directly on
 				// curServer elsewhere are overwritten by the grid values.
