@@ -529,7 +529,8 @@ namespace BELMEVEL.Analytics
             sbWorkCentre_Id.AppendLine("      END,(SELECT st.ID");
             sbWorkCentre_Id.AppendLine("           FROM Stage_BomWorkCentre st");
             sbWorkCentre_Id.AppendLine("           WHERE st.Company_Id = [Fact_GenTransaction].Company_Id");
-            sbWorkCentre_Id.AppendLine("                 AND RTRIM(st.WorkCentre) = '''')) AS WorkCentre_Id");
+            sbWorkCentre_Id.AppendLine("                 AND RTRIM(st.WorkCentre) = ''''");
+            sbWorkCentre_Id.AppendLine("                 AND st.DateValidTo IS NULL)) AS WorkCentre_Id");
             resultString = SqlScriptCreateDef(sbWorkCentre_Id.ToString(), aColumn.Suffix, CustomColumnCount);
             break;
             
@@ -564,7 +565,8 @@ namespace BELMEVEL.Analytics
             sbEmployee_Id.AppendLine("      END, (SELECT st.ID");
             sbEmployee_Id.AppendLine("            FROM Stage_BomEmployee st");
             sbEmployee_Id.AppendLine("            WHERE st.Company_Id = [Fact_GenTransaction].Company_Id");
-            sbEmployee_Id.AppendLine("                  AND RTRIM(st.Employee) = ''0'')) AS Employee_Id");
+            sbEmployee_Id.AppendLine("                  AND RTRIM(st.Employee) = ''0''");
+            sbEmployee_Id.AppendLine("                  AND st.DateValidTo IS NULL)) AS Employee_Id");
             resultString = SqlScriptCreateDef(sbEmployee_Id.ToString(), aColumn.Suffix, CustomColumnCount);
             break;
           
