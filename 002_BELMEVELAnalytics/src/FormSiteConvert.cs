@@ -210,7 +210,7 @@ namespace BELMEVEL.Analytics
                 }
                 else
                 {
-                    ConvertSSIS = true;
+                    ConvertSSIS = chkSSIS.Checked;
                     // A transaction is only used when the databases are really converted, never
                     // when scripts are only written.
                     CreateWithTransaction = ConvertSSIS && chkTransaction.Checked;
@@ -220,6 +220,7 @@ namespace BELMEVEL.Analytics
                 // Both buttons are disabled before the worker starts, so neither Close nor a
                 // second Convert can run mid-conversion.
                 btnCancel.Enabled = btnConvert.Enabled = false;
+                inProgress = true;
                 this.Cursor = Cursors.WaitCursor;
                 // The conversion runs on a thread-pool thread through the delegate's BeginInvoke,
                 // so the window stays responsive. The worker only writes the StatusBarMessage,
