@@ -272,12 +272,13 @@ namespace BELMEVEL.Analytics
                                 updateItems[i].Description, updateItems[i].SqlVersion, fileContents,
                                 Helper.AnalyticsRelease, updateItems[i].Version);
                             // With ThrowError false an error table only sets ScriptError; it is
-                            // cleared straight away so the next script starts clean.
+                            // read for the log and then cleared so the next script starts clean.
                             this.CheckReturnString(returnDataSet, false);
+                            var updateFailed = this.ScriptError;
                             this.ScriptError = false;
 
                             if (LogClass.LogRequired)
-                                LogClass.WriteMethodMessage(ClassName, currentMethod, $"Updated script '{scriptName}' to Master database");
+                                LogClass.WriteMethodMessage(ClassName, currentMethod, updateFailed ? $"Failed to update script '{scriptName}' to Master database" : $"Updated script '{scriptName}' to Master database");
                         }
                     }
                 }
