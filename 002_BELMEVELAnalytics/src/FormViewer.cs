@@ -1081,7 +1081,10 @@ namespace BELMEVEL.Analytics
         else
         {
           // When the user doesn't save settings, the viewer always opens with the default layout.
-          this.DockingPaneManager.SetLayout(DefaultPaneLayout);
+          if (DefaultPaneLayout != null)
+          {
+            this.DockingPaneManager.SetLayout(DefaultPaneLayout);
+          }
         }
       }
       catch (Exception ex)
