@@ -75,10 +75,8 @@ namespace BELMEVEL.Analytics
         }
 
         /// <summary>
-        /// Setting this replaces the selected items and reloads only the Selected grid. The
-        /// Available grid keeps the filter it had at its last load, so this setter reloads only the
-        /// selected side. The Available grid is filtered again on the next assign, remove or
-        /// AvailableList set.
+        /// Setting this replaces the selected items and reloads the Selected grid. The Available
+        /// grid is then filtered again against the new selection.
         /// </summary>
         public ListItems SelectedList
         {
@@ -92,6 +90,7 @@ namespace BELMEVEL.Analytics
                 _SelectedNames.Clear();
 
                 LoadSelectedList();
+                LoadAvailableList();
             }
         }
         #endregion
