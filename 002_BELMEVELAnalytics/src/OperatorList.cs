@@ -213,7 +213,7 @@ namespace BELMEVEL.Analytics
                 if (e.button == (int)MouseButtons.Right)
                 {
                     // The popup is built only while ColumnClicked is false.
-                    // repOperators_ColumnClick sets it to true.
+                    // repOperators_ColumnClick sets it to true, and each mouse up resets it.
                     if (!ColumnClicked)
                     {
                         // A new popup bar is built on every right click. Its button ids are the
@@ -251,6 +251,7 @@ namespace BELMEVEL.Analytics
                         cb.ShowPopup(XTPTrackPopupFlags.xtpTrackPopupRight, Control.MousePosition.X, Control.MousePosition.Y);
                     }
                 }
+                ColumnClicked = false;
             }
             catch (Exception e1)
             {
