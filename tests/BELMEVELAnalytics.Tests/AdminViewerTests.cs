@@ -671,7 +671,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Empty(ServerUtilityTasks.SelectJobHistory(Sql, false, Login, Password, site.Database, job).Tables["JobHistoryDetails"].Rows);
         }
 
-        // Issue 12: a detail tab shows its panel when the user selects it, again after the screen is closed and opened,
+        // A detail tab shows its panel when the user selects it, again after the screen is closed and opened,
         // and a right-click on the screen's pane caption opens its View Panes popup.
         [Fact]
         public void L1_DetailTabs_ShowTheirPanels_AlsoAfterReopening_AndTheCaptionOpensThePanePopup()
@@ -1207,7 +1207,7 @@ namespace BELMEVEL.Analytics.Tests
             Site site;
             SiteWithBook(out site, Layout);
             var bar = Get<AxXtremeShortcutBar.AxShortcutBar>(main, "sbMain");
-            bar.Selected = bar.FindItem(2);  // issue 14: Export stays enabled on a second visit to the Viewer
+            bar.Selected = bar.FindItem(2);  // Export stays enabled on a second visit to the Viewer
             TreeView tree = EnterViewer(site);
             onForm = PasswordDialog("pw");
             Show(tree, "Books", "Book", "Category", "View");

@@ -114,7 +114,7 @@ namespace BELMEVEL.Analytics.Tests
         {
             string name = "tsrv_master_" + Guid.NewGuid().ToString("N").Substring(0, 10);
             Helper.ShowInitialDBSetup = true;
-            Helper.MasterDbObj();  // the master database in use so far, as when the running program recreates it (issue 14)
+            Helper.MasterDbObj();  // the master database in use so far, as when the running program recreates it
             try
             {
                 DialogResult result = RunModal(new FormMasterDBSettings(), f =>

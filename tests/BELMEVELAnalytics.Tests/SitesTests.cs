@@ -179,7 +179,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal(new object[] { "No", "Site locked : Month end" }, new[] { Selected()[AVAILABLE].Value, Selected()[REASON].Value });
             Assert.Equal("July", Scalar(Db(site), "SELECT the_month FROM dim_fiscalperiod WHERE month_of_year = 1"));
 
-            Enter(sites, "pgDetail", "pgiPreventLogins", false);  // issue 14: a locked site can be unlocked
+            Enter(sites, "pgDetail", "pgiPreventLogins", false);  // a locked site can be unlocked
             Assert.Equal(new[] { MsgClass.Item(51, site + " renamed") }, Save());
             Assert.Equal(false, Mdb.Site.Select(site + " renamed").Tables["SiteDetails"].Rows[0]["Site_Locked"]);
         }

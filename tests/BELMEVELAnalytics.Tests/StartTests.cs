@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BELMEVEL.Analytics.Tests
 {
-    /// <summary>Start-up: launch file, ERP host calls, splash checks, main window and its session jobs (issues 4 and 9, jobs A).</summary>
+    /// <summary>Start-up: launch file, ERP host calls, splash checks, main window and its session jobs (jobs A).</summary>
     [Collection("MasterDb")]
     public class StartTests : IDisposable
     {
@@ -109,7 +109,7 @@ namespace BELMEVEL.Analytics.Tests
                 .ToDictionary(r => r["Setting_Name"].ToString(), r => r["Setting_Value"].ToString());
         }
 
-        // Issue 9 (0.1): the launch file read into CurrentUser and Helper.
+        // 0.1: the launch file read into CurrentUser and Helper.
         [Fact]
         public void LaunchFile_ReadIntoCurrentUserAndHelper()
         {
@@ -143,7 +143,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.False(File.Exists(file));
         }
 
-        // Issue 4, A5: the splash's user count goes to the host as a COMTIM post with the product message after it.
+        // A5: the splash's user count goes to the host as a COMTIM post with the product message after it.
         [Fact]
         public void UserCount_PostedToHost()
         {
@@ -158,7 +158,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.True(Helper.UserCountAdded);
         }
 
-        // Issue 4: an app-server file saved, read back and deleted through Helper; a missing file answers ErrorMessage.
+        // An app-server file saved, read back and deleted through Helper; a missing file answers ErrorMessage.
         [Fact]
         public void AppServerFile_SavedReadBackDeleted()
         {
@@ -172,7 +172,7 @@ namespace BELMEVEL.Analytics.Tests
             Assert.NotNull(answer.SelectSingleNode("//BELMEVELAnalytics/ErrorMessage"));
         }
 
-        // Issue 9 (0.2): the splash's rights check per Action; a refusal shows msg 6.
+        // 0.2: the splash's rights check per Action; a refusal shows msg 6.
         [Theory]
         [InlineData("", "False", "False", "False", false)]
         [InlineData("", "False", "True", "False", true)]
@@ -199,7 +199,7 @@ namespace BELMEVEL.Analytics.Tests
             using (FormSplash splash = new FormSplash(DateTime.Now)) return Call(splash, method);
         }
 
-        // Issue 9: the master database settings saved (encrypted) through Helper and read back by the splash. Settings naming
+        // The master database settings saved (encrypted) through Helper and read back by the splash. Settings naming
         // no database: msg 8; none saved: first-run setup for a setup user starting All, msg 7 for anyone else.
         [Fact]
         public void MasterDbSettings_SavedAndReadBackBySplash()
@@ -275,7 +275,7 @@ namespace BELMEVEL.Analytics.Tests
                 .Select(item => item.Caption).ToArray();
         }
 
-        // Issue 9, A1, A8, A10, A13: FormMain for an administrator shows all three sections; switching section changes the
+        // A1, A8, A10, A13: FormMain for an administrator shows all three sections; switching section changes the
         // menu and the operator's logged-in row; the logging switches toggle (server side: master database calls go to
         // MasterDb.log, UtilitiesClass's to UtilitiesClass.log; Save T-SQL scripts keeps the SQL it runs); closing saves
         // the layout for the action.
@@ -318,7 +318,7 @@ namespace BELMEVEL.Analytics.Tests
             }
         }
 
-        // Issue 9: a viewer-only operator starting the viewer gets the Viewer section only.
+        // A3: a viewer-only operator starting the viewer gets the Viewer section only.
         [Fact]
         public void FormMain_ViewerOnly_ShowsViewerSection()
         {
@@ -333,7 +333,7 @@ namespace BELMEVEL.Analytics.Tests
             }
         }
 
-        // Issue 14: a viewer-only operator's full console (empty Action) opens on the Viewer, the first section held.
+        // A1: a viewer-only operator's full console (empty Action) opens on the Viewer, the first section held.
         [Fact]
         public void FormMain_ViewerOnlyFullConsole_OpensOnViewer()
         {
