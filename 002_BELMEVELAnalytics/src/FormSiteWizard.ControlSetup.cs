@@ -20,8 +20,8 @@ namespace BELMEVEL.Analytics
         string binPath = Application.StartupPath;
         // The ids 100 and 101 given here are the icon indexes that SetPgItemErrorState assigns.
         // The icons are loaded separately into each grid that shows error states.
-        pgAnalyticsServer.Icons.LoadIcon(Path.Combine(binPath, "Error.ico"), 100, XTPImageState.xtpImageNormal);
-        pgAnalyticsServer.Icons.LoadIcon(Path.Combine(binPath, "Warning.ico"), 101, XTPImageState.xtpImageNormal);
+        pgAnalyticsServer.Icons.LoadIcon(Path.Combine(binPath, "Error.ico"), ICO_ERROR, XTPImageState.xtpImageNormal);
+        pgAnalyticsServer.Icons.LoadIcon(Path.Combine(binPath, "Warning.ico"), ICO_WARNING, XTPImageState.xtpImageNormal);
 
         //setup the property grid page for the site specific items
         //
@@ -31,7 +31,7 @@ namespace BELMEVEL.Analytics
 
         // The number passed after the default value is the item id. The ids that follow are kept
         // distinct within each grid so that items can be told apart.
-        pgiAnalyticsServer = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Analytics server name", string.Empty, 1, true, false, false, false);
+        pgiAnalyticsServer = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Analytics server name", string.Empty, ITEM_SERVER_NAME, true, false, false, false);
         pgiAnalyticsServer.Flags = PropertyItemFlags.pgItemHasComboButton;
         // InplaceButtons[1] is the combo button added by the flag above. Taking it out of the tab
         // order keeps Tab moving between the values instead of stopping on the button.
@@ -39,31 +39,31 @@ namespace BELMEVEL.Analytics
         pgiAnalyticsServer.AutoComplete = true;
         pgiAnalyticsServer.Description = Helper.Translate("Specify the name of the previously configured Analytics Server that will host this Site");
 
-        pgiDescription = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Description", string.Empty, 2, true, false, false, false);
+        pgiDescription = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Description", string.Empty, ITEM_SITE_DESC, true, false, false, false);
         pgiDescription.Description = Helper.Translate("Enter a description that will uniquely identify this Site");
 
         // The cast relies on AddChildItem returning a PropertyGridItemBool for PropertyItemBool,
         // so CheckBoxStyle and the bool Value can be reached.
-        pgiPreventLogins = (PropertyGridItemBool)Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemBool, "Prevent further logins", 2, 3, true, false, false, false);
+        pgiPreventLogins = (PropertyGridItemBool)Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemBool, "Prevent further logins", 2, ITEM_SITE_LOCKED, true, false, false, false);
         pgiPreventLogins.CheckBoxStyle = true;
         pgiPreventLogins.Description = Helper.Translate("Check this item to lock the site and prevent operators from logging into it.  This value can later be changed from the Site Maintenance program");
 
-        pgiLockedReason = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Reason", string.Empty, 4, true, false, false, false);
+        pgiLockedReason = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Reason", string.Empty, ITEM_SITE_LOCK_REASON, true, false, false, false);
         pgiLockedReason.Description = Helper.Translate("Allows you to enter a reason for locking the Site.  This reason is displayed to operators attempting to log into this Site.  This value can later be changed from the Site Maintenance program");
 
-        pgiDateRangeGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemCategory, "Date dimension range", string.Empty, 5, true, false, false, true);
+        pgiDateRangeGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemCategory, "Date dimension range", string.Empty, ITEM_DATE_GROUP, true, false, false, true);
         pgiDateRangeGroup.Description = Helper.Translate("Allows you to specify the initial date range for this Site's Date dimension range.  These values can later be changed from the Site Maintenance program");
 
-        pgiStartDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.PropertyItemDate, "Start date", string.Empty, 6, true, false, false, false);
+        pgiStartDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.PropertyItemDate, "Start date", string.Empty, ITEM_DATE_START, true, false, false, false);
         pgiStartDate.InplaceButtons[1].TabStop = false;
         pgiStartDate.Description = Helper.Translate("Allows you to specify the initial starting date for this Site's Date dimension range.  This value can later be changed from the Site Maintenance program");
 
-        pgiEndDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.PropertyItemDate, "End date", string.Empty, 7, true, false, false, false);
+        pgiEndDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.PropertyItemDate, "End date", string.Empty, ITEM_DATE_END, true, false, false, false);
         pgiEndDate.InplaceButtons[1].TabStop = false;
         pgiEndDate.Description = Helper.Translate("Allows you to specify the initial ending date for this Site's Date dimension range.  This value can later be changed from the Site Maintenance program");
 
-        pgSQLServers.Icons.LoadIcon(Path.Combine(binPath, "Error.ico"), 100, XTPImageState.xtpImageNormal);
-        pgSQLServers.Icons.LoadIcon(Path.Combine(binPath, "Warning.ico"), 101, XTPImageState.xtpImageNormal);
+        pgSQLServers.Icons.LoadIcon(Path.Combine(binPath, "Error.ico"), ICO_ERROR, XTPImageState.xtpImageNormal);
+        pgSQLServers.Icons.LoadIcon(Path.Combine(binPath, "Warning.ico"), ICO_WARNING, XTPImageState.xtpImageNormal);
 
         //setup the property grid page for the server specific items
         //
@@ -71,7 +71,7 @@ namespace BELMEVEL.Analytics
         pgiSQLServerGroup = Codejock.AddCategory(pgSQLServers, "SQL Server Details", true);
         pgiSQLServerGroup.Description = Helper.Translate("Allows you to specify the SQL server and authentication method for the server that will host the Analytics SQL database");
 
-        pgiSQLServer = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "SQL server", string.Empty, 1, true, false, false, false);
+        pgiSQLServer = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "SQL server", string.Empty, ITEM_SQL_SERVER, true, false, false, false);
         pgiSQLServer.Flags = PropertyItemFlags.pgItemHasEdit | PropertyItemFlags.pgItemHasComboButton;
         pgiSQLServer.InplaceButtons[1].TabStop = false;
         pgiSQLServer.AutoComplete = true;
@@ -79,45 +79,43 @@ namespace BELMEVEL.Analytics
 
         // This item is created read-only, and clearing its flags removes the editor. It only shows
         // the version reported by the server.
-        pgiSQLVersion = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "SQL server version", string.Empty, 2, true, false, true, false);
+        pgiSQLVersion = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "SQL server version", string.Empty, ITEM_SQL_VERSION, true, false, true, false);
         pgiSQLVersion.Description = Helper.Translate("The version of the selected SQL server.  This will be blank if the client is unable to connect to the SQL server");
         pgiSQLVersion.Flags = 0;
 
         // The constraint values 1 and 2 are what SetupSqlServerPanel compares the authentication
         // Value against. Changing either value changes which method enables the login fields.
-        pgiSQLAuthentication = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemEditEnum, "Authentication method", 1, 3, true, false, false, false);
+        pgiSQLAuthentication = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemEditEnum, "Authentication method", 1, ITEM_SQL_AUTHENTICATION, true, false, false, false);
         pgiSQLAuthentication.Constraints.Add(Helper.Translate("Windows NT"), 1);
         pgiSQLAuthentication.Constraints.Add(Helper.Translate("SQL Server"), 2);
         pgiSQLAuthentication.MultiLinesCount = 2;
         pgiSQLAuthentication.Description = Helper.Translate("Specify the authentication method to use when connecting to the selected SQL server");
 
-        pgiSQLLogin = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Login id", string.Empty, 4, true, false, false, false);
+        pgiSQLLogin = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Login id", string.Empty, ITEM_SQL_LOGIN, true, false, false, false);
         pgiSQLLogin.Description = Helper.Translate("The SQL User Id to use when using SQL Server authentication");
 
-        pgiSQLPassword = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Password", string.Empty, 5, true, false, false, false);
+        pgiSQLPassword = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Password", string.Empty, ITEM_SQL_PASSWORD, true, false, false, false);
         pgiSQLPassword.PasswordMask = true;
         pgiSQLPassword.Description = Helper.Translate("The SQL User's password");
 
-        pgiSQLTestConn = Codejock.AddChildButtonItem(pgiSQLServerGroup, "Test SQL Connection", 6, 1);
+        pgiSQLTestConn = Codejock.AddChildButtonItem(pgiSQLServerGroup, "Test SQL Connection", ITEM_SQL_TEST_BUTTON, TEST_SQL_CONNECTION);
         pgiSQLTestConn.Description = Helper.Translate("Test the connection to the SQL server using the current authentication information");
 
-        pgiSQLDatabaseSource = (PropertyGridItemBool)Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemBool, "Use existing SQL database", 2, 7, true, false, false, false);
+        pgiSQLDatabaseSource = (PropertyGridItemBool)Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemBool, "Use existing SQL database", 2, ITEM_SQL_DB_SOURCE, true, false, false, false);
         pgiSQLDatabaseSource.CheckBoxStyle = true;
         pgiSQLDatabaseSource.Description = Helper.Translate("Check this item to select from a list of SQL databases that already exist on the selected SQL server");
 
         // Both database items share the caption "Database name". SetupSqlServerPanel shows only
         // one of them, depending on the source check box.
-        pgiSQLNewDatabase = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Database name", string.Empty, 8, true, false, false, false);
+        pgiSQLNewDatabase = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Database name", string.Empty, ITEM_SQL_DB_NEW, true, false, false, false);
         pgiSQLNewDatabase.Description = Helper.Translate("Enter a name for the new SQL database that will be used for this Site");
 
-        pgiSQLExistingDatabase = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Database name", string.Empty, 9, true, false, false, false);
+        pgiSQLExistingDatabase = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Database name", string.Empty, ITEM_SQL_DB_EXISTING, true, false, false, false);
         pgiSQLExistingDatabase.Flags = PropertyItemFlags.pgItemHasComboButton;
         pgiSQLExistingDatabase.InplaceButtons[1].TabStop = false;
         pgiSQLExistingDatabase.AutoComplete = true;
         pgiSQLExistingDatabase.Description = Helper.Translate("Select the existing SQL database that will be used for this Site");
 
-        // From here on, the item ids come from named constants instead of numbers written in
-        // place.
         pgiSQLCollation = Codejock.AddChildItem(pgiSQLServerGroup, PropertyItemType.PropertyItemString, "Collation", string.Empty, ITEM_SQL_DB_COLLATION, true, false, false, false);
         pgiSQLCollation.Flags = PropertyItemFlags.pgItemHasComboButton;
         pgiSQLCollation.InplaceButtons[1].TabStop = false;
@@ -142,7 +140,7 @@ namespace BELMEVEL.Analytics
 
         // The button item takes id 16, which has to stay clear of the ITEM_OLAP_* ids used in this
         // group.
-        pgiOLAPTestConn = Codejock.AddChildButtonItem(pgiOlapServerGroup, "Test Analysis Server Connection", 16, 2);
+        pgiOLAPTestConn = Codejock.AddChildButtonItem(pgiOlapServerGroup, "Test Analysis Server Connection", ITEM_OLAP_TEST_BUTTON, TEST_OLAP_CONNECTION);
         pgiOLAPTestConn.Description = Helper.Translate("Test the connection to the Analysis server using the Windows NT authentication");
 
         pgiOLAPDatabaseSource = (PropertyGridItemBool)Codejock.AddChildItem(pgiOlapServerGroup, PropertyItemType.PropertyItemBool, "Use existing OLAP database", 2, ITEM_OLAP_DB_SOURCE, true, false, false, false);
@@ -265,7 +263,7 @@ namespace BELMEVEL.Analytics
         if (String.IsNullOrEmpty(ErrorString))
           aItem.CaptionMetrics.IconIndex = 0;
         else
-          aItem.CaptionMetrics.IconIndex = (Critical) ? 100 : 101;
+          aItem.CaptionMetrics.IconIndex = (Critical) ? ICO_ERROR : ICO_WARNING;
       }
       catch (Exception methodException)
       {

@@ -338,7 +338,7 @@ namespace BELMEVEL.Analytics
                 // The default range starts on 1 January 1970 and ends fifty years after the
                 // current year.
                 pgiStartDate.Value = new DateTime(1970, 1, 1);
-                pgiEndDate.Value = new DateTime(DateTime.Now.Year + 50, ITEM_OLAP_VERSION, 31);
+                pgiEndDate.Value = new DateTime(DateTime.Now.Year + 50, 12, 31);
 
                 // The SQL server defaults to the local machine name in upper case, the same form
                 // CheckServerName produces. The OLAP and Integration servers below copy this
@@ -763,13 +763,12 @@ namespace BELMEVEL.Analytics
                 XtremePropertyGrid.PropertyGridItem Category;
                 Category = Codejock.AddCategory(pgConfirm, "Analytics Business Layer");
 
-                // Items are found later by their numeric ids. The first two use literal ids 100
-                // and 101, so new ITEM_CONF_ constants must not reuse those values.
-                XtremePropertyGrid.PropertyGridItem Child = Codejock.AddChildItem(Category, XtremePropertyGrid.PropertyItemType.PropertyItemString, "Analytics Server", string.Empty, 100);
+                // Items are found later by their numeric ids.
+                XtremePropertyGrid.PropertyGridItem Child = Codejock.AddChildItem(Category, XtremePropertyGrid.PropertyItemType.PropertyItemString, "Analytics Server", string.Empty, ITEM_CONF_ANALYTICS_SERVER);
                 // Flags are set to 0 so every confirmation item is display-only and cannot be
                 // edited.
                 Child.Flags = 0;
-                Child = Codejock.AddChildItem(Category, XtremePropertyGrid.PropertyItemType.PropertyItemString, "Site description", string.Empty, 101);
+                Child = Codejock.AddChildItem(Category, XtremePropertyGrid.PropertyItemType.PropertyItemString, "Site description", string.Empty, ITEM_CONF_SITE_DESCRIPTION);
                 Child.Flags = 0;
                 Child = Codejock.AddChildItem(Category, XtremePropertyGrid.PropertyItemType.PropertyItemString, "Site locked", string.Empty, ITEM_CONF_SITE_LOCKED);
                 Child.Flags = 0;

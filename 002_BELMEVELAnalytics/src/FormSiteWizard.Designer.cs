@@ -116,7 +116,7 @@ namespace BELMEVEL.Analytics
             this.grpLine.Location = new System.Drawing.Point(-10, 436);
             this.grpLine.Margin = new System.Windows.Forms.Padding(0, 3, 0, 3);
             this.grpLine.Name = "grpLine";
-            this.grpLine.Size = new System.Drawing.Size(742, ITEM_SQL_DB_COLLATION);
+            this.grpLine.Size = new System.Drawing.Size(742, 10);
             this.grpLine.TabIndex = 31;
             this.grpLine.TabStop = false;
             // 
@@ -172,7 +172,7 @@ namespace BELMEVEL.Analytics
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.pnlSiteWizard.Controls.Add(this.tcSiteWizard);
-            this.pnlSiteWizard.Location = new System.Drawing.Point(140, ITEM_OLAP_VERSION);
+            this.pnlSiteWizard.Location = new System.Drawing.Point(140, 12);
             this.pnlSiteWizard.Name = "pnlSiteWizard";
             this.pnlSiteWizard.Size = new System.Drawing.Size(572, 418);
             this.pnlSiteWizard.TabIndex = 40;
@@ -187,7 +187,7 @@ namespace BELMEVEL.Analytics
             this.tcSiteWizard.Controls.Add(this.tpConfirmation);
             this.tcSiteWizard.Controls.Add(this.tpFinal);
             this.tcSiteWizard.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tcSiteWizard.ItemSize = new System.Drawing.Size(58, ITEM_OLAP_COLLATION);
+            this.tcSiteWizard.ItemSize = new System.Drawing.Size(58, 18);
             this.tcSiteWizard.Location = new System.Drawing.Point(0, 0);
             this.tcSiteWizard.Multiline = true;
             this.tcSiteWizard.Name = "tcSiteWizard";
@@ -269,7 +269,7 @@ namespace BELMEVEL.Analytics
             this.lblWelcome4.AutoSize = true;
             this.lblWelcome4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblWelcome4.Location = new System.Drawing.Point(20, 84);
-            this.lblWelcome4.Margin = new System.Windows.Forms.Padding(5, ITEM_SQL_DB_COLLATION, 5, 5);
+            this.lblWelcome4.Margin = new System.Windows.Forms.Padding(5, 10, 5, 5);
             this.lblWelcome4.Name = "lblWelcome4";
             this.lblWelcome4.Size = new System.Drawing.Size(243, 13);
             this.lblWelcome4.TabIndex = 3;
@@ -278,7 +278,7 @@ namespace BELMEVEL.Analytics
             // lblWelcome5
             // 
             this.lblWelcome5.AutoSize = true;
-            this.lblWelcome5.Location = new System.Drawing.Point(52, ITEM_CONF_AUTHENTICATION);
+            this.lblWelcome5.Location = new System.Drawing.Point(52, 106);
             this.lblWelcome5.Margin = new System.Windows.Forms.Padding(3, 5, 3, 3);
             this.lblWelcome5.Name = "lblWelcome5";
             this.lblWelcome5.Size = new System.Drawing.Size(168, 13);
@@ -302,7 +302,7 @@ namespace BELMEVEL.Analytics
             this.lblWelcome7.Margin = new System.Windows.Forms.Padding(3);
             this.lblWelcome7.Name = "lblWelcome7";
             this.lblWelcome7.Size = new System.Drawing.Size(264, 13);
-            this.lblWelcome7.TabIndex = ITEM_OLAP_DB_EXISTING;
+            this.lblWelcome7.TabIndex = 15;
             this.lblWelcome7.Text = "The initial range of dates for the site\'s date dimension";
             // 
             // lblWelcome8
@@ -312,7 +312,7 @@ namespace BELMEVEL.Analytics
             this.lblWelcome8.Margin = new System.Windows.Forms.Padding(3);
             this.lblWelcome8.Name = "lblWelcome8";
             this.lblWelcome8.Size = new System.Drawing.Size(353, 13);
-            this.lblWelcome8.TabIndex = ITEM_SQL_DB_COLLATION;
+            this.lblWelcome8.TabIndex = 10;
             this.lblWelcome8.Text = "The location and authentication information for the Analytics SQL server";
             this.lblWelcome8.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
@@ -344,7 +344,7 @@ namespace BELMEVEL.Analytics
             this.lblWelcome11.Margin = new System.Windows.Forms.Padding(3);
             this.lblWelcome11.Name = "lblWelcome11";
             this.lblWelcome11.Size = new System.Drawing.Size(231, 13);
-            this.lblWelcome11.TabIndex = ITEM_OLAP_COLLATION;
+            this.lblWelcome11.TabIndex = 18;
             this.lblWelcome11.Text = "The location of the Integration Services server";
             this.lblWelcome11.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
@@ -363,7 +363,7 @@ namespace BELMEVEL.Analytics
             this.lblWelcome13.AutoSize = true;
             this.lblWelcome13.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblWelcome13.Location = new System.Drawing.Point(20, 265);
-            this.lblWelcome13.Margin = new System.Windows.Forms.Padding(5, ITEM_SQL_DB_COLLATION, 5, 5);
+            this.lblWelcome13.Margin = new System.Windows.Forms.Padding(5, 10, 5, 5);
             this.lblWelcome13.Name = "lblWelcome13";
             this.lblWelcome13.Size = new System.Drawing.Size(215, 13);
             this.lblWelcome13.TabIndex = 8;
@@ -386,7 +386,7 @@ namespace BELMEVEL.Analytics
             this.lblWelcome15.Margin = new System.Windows.Forms.Padding(3);
             this.lblWelcome15.Name = "lblWelcome15";
             this.lblWelcome15.Size = new System.Drawing.Size(275, 13);
-            this.lblWelcome15.TabIndex = ITEM_OLAP_DB_NEW;
+            this.lblWelcome15.TabIndex = 14;
             this.lblWelcome15.Text = "The list of BELMEVEL Companies that are linked to the site";
             // 
             // chkDontShowWelcome
@@ -494,7 +494,7 @@ namespace BELMEVEL.Analytics
             this.txtOperatorsHelp.Name = "txtOperatorsHelp";
             this.txtOperatorsHelp.ReadOnly = true;
             this.txtOperatorsHelp.Size = new System.Drawing.Size(548, 45);
-            this.txtOperatorsHelp.TabIndex = ITEM_CONF_SQL_SERVER;
+            this.txtOperatorsHelp.TabIndex = 104;
             this.txtOperatorsHelp.TabStop = false;
             this.txtOperatorsHelp.Text = "Allows you to select the BELMEVEL operators that will have access to this site.  Th" +
                 "e operators must already have been set up as Analytics users.";
@@ -506,7 +506,7 @@ namespace BELMEVEL.Analytics
             this.tpCompanies.Name = "tpCompanies";
             this.tpCompanies.Padding = new System.Windows.Forms.Padding(3);
             this.tpCompanies.Size = new System.Drawing.Size(554, 372);
-            this.tpCompanies.TabIndex = ITEM_SQL_DB_COLLATION;
+            this.tpCompanies.TabIndex = 10;
             this.tpCompanies.Text = "Companies";
             this.tpCompanies.UseVisualStyleBackColor = true;
             // 
@@ -529,7 +529,7 @@ namespace BELMEVEL.Analytics
             this.txtCompaniesHelp.Name = "txtCompaniesHelp";
             this.txtCompaniesHelp.ReadOnly = true;
             this.txtCompaniesHelp.Size = new System.Drawing.Size(548, 45);
-            this.txtCompaniesHelp.TabIndex = ITEM_CONF_SQL_SERVER_VER;
+            this.txtCompaniesHelp.TabIndex = 105;
             this.txtCompaniesHelp.TabStop = false;
             this.txtCompaniesHelp.Text = "Allows you to select the list of BELMEVEL companies that will be enabled for this s" +
                 "ite.  The companies must be enabled in Company maintenance before you will be ab" +
@@ -566,7 +566,7 @@ namespace BELMEVEL.Analytics
             this.pgConfirm.Name = "pgConfirm";
             this.pgConfirm.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("pgConfirm.OcxState")));
             this.pgConfirm.Size = new System.Drawing.Size(548, 316);
-            this.pgConfirm.TabIndex = ITEM_CONF_SQL_SERVER_VER;
+            this.pgConfirm.TabIndex = 105;
             // 
             // txtConfirmationHelp
             // 
@@ -577,7 +577,7 @@ namespace BELMEVEL.Analytics
             this.txtConfirmationHelp.Name = "txtConfirmationHelp";
             this.txtConfirmationHelp.ReadOnly = true;
             this.txtConfirmationHelp.Size = new System.Drawing.Size(548, 45);
-            this.txtConfirmationHelp.TabIndex = ITEM_CONF_SQL_SERVER;
+            this.txtConfirmationHelp.TabIndex = 104;
             this.txtConfirmationHelp.TabStop = false;
             this.txtConfirmationHelp.Text = "Confirm all the details entered during the wizard process.  To modify a particula" +
                 "r item press the \'Back\' button until you get to the appropriate stage of the wiza" +
@@ -639,7 +639,7 @@ namespace BELMEVEL.Analytics
             this.label1.Location = new System.Drawing.Point(20, 20);
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(211, 13);
-            this.label1.TabIndex = ITEM_CONF_OLAP_DATABASE;
+            this.label1.TabIndex = 113;
             this.label1.Text = "Select the name of the Analytics Database:";
             // 
             // label2
@@ -649,7 +649,7 @@ namespace BELMEVEL.Analytics
             this.label2.Margin = new System.Windows.Forms.Padding(5);
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size(85, 13);
-            this.label2.TabIndex = ITEM_CONF_START_DATE;
+            this.label2.TabIndex = 114;
             this.label2.Text = "Database name:";
             // 
             // textBox1
@@ -684,10 +684,10 @@ namespace BELMEVEL.Analytics
             // label3
             // 
             this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(20, ITEM_CONF_OLAP_SERVER);
+            this.label3.Location = new System.Drawing.Point(20, 111);
             this.label3.Name = "label3";
             this.label3.Size = new System.Drawing.Size(218, 13);
-            this.label3.TabIndex = ITEM_CONF_OLAP_COLLATION;
+            this.label3.TabIndex = 119;
             this.label3.Text = "Select the collation method for the database:";
             // 
             // label4
@@ -715,7 +715,7 @@ namespace BELMEVEL.Analytics
             this.pbBanner.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)));
             this.pbBanner.Image = global::BELMEVEL.Analytics.Properties.Resources.WizardBannerBig;
-            this.pbBanner.Location = new System.Drawing.Point(ITEM_OLAP_VERSION, ITEM_OLAP_VERSION);
+            this.pbBanner.Location = new System.Drawing.Point(12, 12);
             this.pbBanner.Margin = new System.Windows.Forms.Padding(5);
             this.pbBanner.Name = "pbBanner";
             this.pbBanner.Size = new System.Drawing.Size(125, 415);

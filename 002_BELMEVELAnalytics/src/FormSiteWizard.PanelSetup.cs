@@ -62,8 +62,8 @@ namespace BELMEVEL.Analytics
 				//
 				// Set the confirm connect panel
 				//
-				pgConfirm.FindItem(100).Value		= AnalyticsServer;
-				pgConfirm.FindItem(101).Value		= SiteDescription;
+				pgConfirm.FindItem(ITEM_CONF_ANALYTICS_SERVER).Value		= AnalyticsServer;
+				pgConfirm.FindItem(ITEM_CONF_SITE_DESCRIPTION).Value		= SiteDescription;
 				pgConfirm.FindItem(ITEM_CONF_SITE_LOCKED).Value	= SiteLocked.ToString();
 				pgConfirm.FindItem(ITEM_CONF_LOCKED_REASON).Value	= LockedReason;
 				// The locked reason only shows when the site is locked, and login and password
@@ -198,9 +198,7 @@ namespace BELMEVEL.Analytics
 				while (!asyncSave.IsCompleted)
 				{
 					Application.DoEvents();
-					// The wait uses ITEM_SQL_DB_COLLATION as its millisecond timeout between
-					// DoEvents calls.
-					asyncSave.AsyncWaitHandle.WaitOne(ITEM_SQL_DB_COLLATION, false);
+					asyncSave.AsyncWaitHandle.WaitOne(10, false);
 				}
 
 				if (CreateFailed)

@@ -78,7 +78,7 @@ namespace BELMEVEL.Analytics
                                 while (SQLLoadResult.IsCompleted != true)
                                 {
                                     Application.DoEvents();
-                                    SQLLoadResult.AsyncWaitHandle.WaitOne(ITEM_SQL_DB_COLLATION, false);
+                                    SQLLoadResult.AsyncWaitHandle.WaitOne(10, false);
                                 }
                             }
 
@@ -222,11 +222,11 @@ namespace BELMEVEL.Analytics
                     // a stale failure marker from a previous attempt.
                     SetPgItemErrorState(pgiSQLTestConn, string.Empty, true);
                     if (DisplayConnectionValid)
-                        MsgClass.Display(this, MessageType.ProcessCompleted, MsgClass.Item(ITEM_SQL_DB_COLLATION));
+                        MsgClass.Display(this, MessageType.ProcessCompleted, MsgClass.Item(10));
                 }
                 else
                 {
-                    ErrorMessage = MsgClass.Item(ITEM_OLAP_SERVER) + Environment.NewLine + Environment.NewLine + CheckError;
+                    ErrorMessage = MsgClass.Item(11) + Environment.NewLine + Environment.NewLine + CheckError;
                     MsgClass.Display(this, MessageType.Warning, ErrorMessage);
                     SetPgItemErrorState(pgiSQLTestConn, ErrorMessage, true);
                 }
@@ -240,7 +240,7 @@ namespace BELMEVEL.Analytics
                     LogClass.WriteMethodException(ClassName, methodName, ex.Message, logTime);
 
                 SQLConnectionValid = false;
-                MsgClass.DisplayWarning(this, MsgClass.Item(ITEM_OLAP_SERVER) + Environment.NewLine + Environment.NewLine + ex.Message);
+                MsgClass.DisplayWarning(this, MsgClass.Item(11) + Environment.NewLine + Environment.NewLine + ex.Message);
                 return ErrorMessage;
             }
             finally
@@ -288,7 +288,7 @@ namespace BELMEVEL.Analytics
                     // Collation and server mode are checked only for versions above this
                     // threshold; older servers skip both checks and are accepted once the version
                     // call succeeds.
-                    if (VersionNumber > ITEM_SQL_DB_COLLATION)
+                    if (VersionNumber > (int)OlapApplicationVersion.AnalysisServer2008_v10)
                     {
                         OlapCollation = ServerUtilityTasks.GetOLAPServerCollation(OlapServer, curServer.UtilitiesServicePath);
                         ErrorMessage = Helper.CheckBusinessLayerError(OlapCollation, true, false, this, MsgClass.Item(465, OlapServer));
@@ -503,7 +503,7 @@ namespace BELMEVEL.Analytics
                 // Check site not empty
                 string siteDescription = pgiDescription.Value.ToString();
                 if (string.IsNullOrEmpty(siteDescription))
-                    siteError = MsgClass.Item(ITEM_CONF_OLAP_COLLATION);
+                    siteError = MsgClass.Item(119);
                 else
                 {
                     // Site descriptions must be unique; the comparison is case-sensitive, so a
@@ -588,7 +588,7 @@ namespace BELMEVEL.Analytics
                 if (string.IsNullOrEmpty(pgiSQLServer.Value.ToString()))
                     sqlServerError = MsgClass.Item(121);
                 else if (!NtSecurity && string.IsNullOrEmpty(pgiSQLLogin.Value.ToString()))
-                    sqlLoginError = MsgClass.Item(ITEM_OLAP_VERSION);
+                    sqlLoginError = MsgClass.Item(12);
 
                 if (!SQLConnectionValid)
                     sqlTestError = MsgClass.Item(192);
@@ -617,7 +617,7 @@ namespace BELMEVEL.Analytics
                     if (!string.IsNullOrEmpty(tmpError))
                         sqlDbNameError = MsgClass.Item(60, pgiSQLServer.Value.ToString(), tmpError);
                     else if (!UseExisting && SQLConnectionValid && CheckDatabaseExists(Database))
-                        sqlDbNameError = MsgClass.Item(ITEM_INTEGRATION_SERVER, pgiSQLServer.Value.ToString());
+                        sqlDbNameError = MsgClass.Item(17, pgiSQLServer.Value.ToString());
                 }
 
                 // The same name checks apply to both database choices, but the error is moved onto
@@ -679,7 +679,7 @@ namespace BELMEVEL.Analytics
                                 }
 
                             if (DBExists)
-                                olapDbError = MsgClass.Item(ITEM_INTEGRATION_SERVER, pgiOlapServer.Value.ToString());
+                                olapDbError = MsgClass.Item(17, pgiOlapServer.Value.ToString());
                         }
                     }
                 }

@@ -55,11 +55,11 @@ namespace BELMEVEL.Analytics
                 // refreshes.
                 switch (ColumnNo)
                 {
-                    case 1:
-                        CurrentListItem.SubItems[1].Text = Status;
+                    case COLUMN_STATUS:
+                        CurrentListItem.SubItems[COLUMN_STATUS].Text = Status;
                         break;
-                    case 2:
-                        CurrentListItem.SubItems[2].Text = Status;
+                    case COLUMN_MESSAGE:
+                        CurrentListItem.SubItems[COLUMN_MESSAGE].Text = Status;
                         break;
                 }
                 // Repaints at once so progress shows during long work.

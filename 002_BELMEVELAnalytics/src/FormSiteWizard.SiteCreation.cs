@@ -47,7 +47,7 @@ namespace BELMEVEL.Analytics
           Helper.CheckBusinessLayerError(RetResult, true, true, this, MsgClass.Item(163, new string[] { SQLDatabaseName })); //"An error occured attempting to create the Database " + SQLDatabaseName
           // This updates column 1 of the latest list row, which is the status of the step just
           // added.
-          UpdateColumnValue(1, TransComplete);
+          UpdateColumnValue(COLUMN_STATUS, TransComplete);
         }
         if (LogClass.LogRequired == true) LogClass.WriteMethodMessage(ClassName, Method, "Creating Staging tables");
         AddListItem(MsgClass.Item(85), TransInProgress, string.Empty);  //" Creating staging and temp tables"
@@ -144,7 +144,7 @@ namespace BELMEVEL.Analytics
         }
         // This marks the table step as complete only after every table in the list has been
         // created.
-        UpdateColumnValue(1, TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, TransComplete);
 
         if (LogClass.LogRequired == true) LogClass.WriteMethodMessage(ClassName, Method, "Running SQL script 'Create_Analytics.sql'");
 
@@ -209,7 +209,7 @@ namespace BELMEVEL.Analytics
         // objects made above.
         Helper.CreateSiteIndexes(SqlServer, UseNtSecurity, LoginId, Password, SQLDatabaseName, curServer.UtilitiesServicePath);
 
-        UpdateColumnValue(1, TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, TransComplete);
       }
       catch (Exception ex)
       {
@@ -246,7 +246,7 @@ namespace BELMEVEL.Analytics
                            curServer.AnalyticsDbServicePath
                            );
         Helper.CheckBusinessLayerError(RetResult, true, true, this, MsgClass.Item(166, new string[] { SQLDatabaseName })); //"An error occured attempting to set the date ranges for the Dimension Date lookup on the Database " + SQLDatabaseName
-        UpdateColumnValue(1, Helper.TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
       }
       catch (Exception ex)
       {
@@ -280,11 +280,11 @@ namespace BELMEVEL.Analytics
         string SqlServerVersionScript;
         // Any value that matches neither constant uses the "2005" script. If no row has that
         // version, an empty definition is passed to CreateOlap.
-        if (SqlServerVersion == ITEM_OLAP_SERVER)
+        if (SqlServerVersion == (int)OlapApplicationVersion.AnalysisServer2012_v11)
         {
           SqlServerVersionScript = "2012";
         }
-        else if (SqlServerVersion == ITEM_SQL_DB_COLLATION)
+        else if (SqlServerVersion == (int)OlapApplicationVersion.AnalysisServer2008_v10)
         {
           SqlServerVersionScript = "2008";
         }
@@ -317,7 +317,7 @@ namespace BELMEVEL.Analytics
                                curServer.UtilitiesServicePath
                                );
         Helper.CheckBusinessLayerError(RetResult, true, true, this, MsgClass.Item(167, new string[] { OlapDatabase })); //"An error occured attempting to create Olap Database  " + OlapDatabase
-        UpdateColumnValue(1, Helper.TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
       }
       catch (Exception ex)
       {
@@ -464,7 +464,7 @@ namespace BELMEVEL.Analytics
         RetResult = Helper.MasterDbObj().Site.Company.Update(NewSiteId, CompanyIds);  // Update the master database with the site company info
         Helper.CheckBusinessLayerError(RetResult, true, true, this, MsgClass.Item(155, new string[] { SiteDescription })); //"An error occured attempting to save the Site Company relationship for the site  " + SiteDescription
 
-        UpdateColumnValue(1, TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, TransComplete);
       }
       catch (Exception ex)
       {
@@ -532,7 +532,7 @@ namespace BELMEVEL.Analytics
         // NewSiteId is set here, and the user and company steps use it. That is why SaveSite must
         // run this step before them.
         NewSiteId = GetSiteId(SiteDescription);
-        UpdateColumnValue(1, TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, TransComplete);
       }
       catch (Exception ex)
       {
@@ -636,7 +636,7 @@ namespace BELMEVEL.Analytics
             Helper.CheckBusinessLayerError(RetResult, true, true, this, MsgClass.Item(245, new string[] { SiteDescription })); //"An error occured attempting to save the Template Permissions for the site  " + SiteDescription
           }
         }
-        UpdateColumnValue(1, TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, TransComplete);
       }
       catch (Exception ex)
       {
@@ -760,7 +760,7 @@ namespace BELMEVEL.Analytics
         // and CreateInProgress is cleared in finally whatever the outcome.
         if (LogClass.LogRequired == true) LogClass.WriteMethodException(ClassName, Method, ex.Message, BenchmarkStart);
         // Only the current in-progress list row is marked as failed.
-        if (ListItemAdded == true) UpdateColumnValue(1, TransFailed);
+        if (ListItemAdded == true) UpdateColumnValue(COLUMN_STATUS, TransFailed);
         CreateFailed = true;
         CreateError = ex.Message;
       }
@@ -792,7 +792,7 @@ namespace BELMEVEL.Analytics
         AddListItem(string.IsNullOrEmpty(curServer.UtilitiesServicePath) ? checkLocalDatabaseText : CheckBusinessServerText, TransInProgress, string.Empty);
 
         ServerUtilityTasks.CheckConnection(curServer.UtilitiesServicePath);
-        UpdateColumnValue(1, TransComplete);
+        UpdateColumnValue(COLUMN_STATUS, TransComplete);
       }
       catch (Exception ex)
       {

@@ -324,9 +324,7 @@ namespace BELMEVEL.Analytics
 
                         // Key code 27 is Escape.
                         if (e.keyCode == 27) this.Close();
-                        // The key code is compared against ITEM_OLAP_DB_SOURCE here, not against a
-                        // key constant.
-                        if (e.keyCode == ITEM_OLAP_DB_SOURCE)
+                        if (e.keyCode == (int)Keys.Enter)
                         {
                             // Next is called with null sender and args, so btnNext_Click must not
                             // rely on either.
@@ -363,10 +361,10 @@ namespace BELMEVEL.Analytics
                 switch (ChangedId)
                 {
 
-                    case 3: // Prevent the user from logging into the server's database
+                    case ITEM_SITE_LOCKED: // Prevent the user from logging into the server's database
                         // The value is boxed and parsed as text, so it must print as "True" or
                         // "False", or bool.Parse throws into the catch below.
-                        if (bool.Parse(((object)pgiPreventLogins.Value).ToString()))
+                        if (bool.Parse(pgiPreventLogins.Value.ToString()))
                         {
                             // When logins are prevented, the lock-out reason field is opened for
                             // editing straight away.
@@ -404,7 +402,7 @@ namespace BELMEVEL.Analytics
                     case 0:
 
                         if (e.keyCode == 27) this.Close();
-                        if (e.keyCode == ITEM_OLAP_DB_SOURCE)
+                        if (e.keyCode == (int)Keys.Enter)
                         {
                             if (this.btnNext.Enabled) this.btnNext_Click(null, null);
                             else return;
@@ -438,7 +436,7 @@ namespace BELMEVEL.Analytics
                 int highLevelChange = e.item.Id;
                 switch (highLevelChange)
                 {
-                    case 1:
+                    case ITEM_SQL_SERVER:
                         // Any change to server, authentication, login or password marks the tested
                         // SQL connection as stale, so it must be tested again.
                         SQLConnectionValid = false;
@@ -456,7 +454,7 @@ namespace BELMEVEL.Analytics
                         this.ValidateSqlPanel();
                         break;
 
-                    case 3:
+                    case ITEM_SQL_AUTHENTICATION:
                         SQLConnectionValid = false;
                         this.ValidateSqlPanel();
                         // Authentication value 1 clears the login and password fields. Any other
@@ -468,13 +466,13 @@ namespace BELMEVEL.Analytics
                         }
                         else pgiSQLLogin.StartEdit();
                         break;
-                    case 4:
-                    case 5:
+                    case ITEM_SQL_LOGIN:
+                    case ITEM_SQL_PASSWORD:
                         SQLConnectionValid = false;
                         this.ValidateSqlPanel();
                         break;
 
-                    case 11:
+                    case ITEM_OLAP_SERVER:
                         // The OLAP server name is normalised through CheckServerName and its
                         // tested connection is marked stale. The SQL connection state is left as
                         // it is.
@@ -482,13 +480,13 @@ namespace BELMEVEL.Analytics
                         OLAPConnectionValid = false; 
                         this.ValidateSqlPanel();
                         break;
-                    case 17:
+                    case ITEM_INTEGRATION_SERVER:
                         // The integration server is normalised, but it has no connection flag to
                         // reset.
                         pgiIntegrationServer.Value = CheckServerName(pgiIntegrationServer.Value.ToString());
                         this.ValidateSqlPanel();
                         break;
-                    case 7:
+                    case ITEM_SQL_DB_SOURCE:
                         this.ValidateSqlPanel();
                         // The database source flag decides which field gets focus. True selects
                         // the existing-database list, false the new-database name.
@@ -503,7 +501,7 @@ namespace BELMEVEL.Analytics
                             pgiSQLNewDatabase.StartEdit();
                         }
                         break;
-                    case 13:
+                    case ITEM_OLAP_DB_SOURCE:
                         this.ValidateSqlPanel();
                         if (bool.Parse(pgiOLAPDatabaseSource.Value.ToString()))
                         {
@@ -517,10 +515,10 @@ namespace BELMEVEL.Analytics
                         }
                         break;
 
-                    case 8:
-                    case 9:
-                    case 14:
-                    case 15:
+                    case ITEM_SQL_DB_NEW:
+                    case ITEM_SQL_DB_EXISTING:
+                    case ITEM_OLAP_DB_NEW:
+                    case ITEM_OLAP_DB_EXISTING:
                         this.ValidateSqlPanel();
                         break;
                 }
@@ -551,7 +549,7 @@ namespace BELMEVEL.Analytics
             {
                 switch (e.button.Id)
                 {
-                    case 1:
+                    case TEST_SQL_CONNECTION:
                             this.ValidateSqlPanel();
                             this.Cursor = Cursors.WaitCursor;
                             // A non-empty message means the test failed. The early return still
@@ -575,7 +573,7 @@ namespace BELMEVEL.Analytics
                                 this.SetupSqlServerPanel();
                             }
                             break;
-                    case 2:
+                    case TEST_OLAP_CONNECTION:
                         this.ValidateSqlPanel();
                         this.Cursor = Cursors.WaitCursor;
                         if (!string.IsNullOrEmpty(this.TestOlapConnection(true))) return;
