@@ -42,8 +42,7 @@ namespace BELMEVEL.Analytics
     protected const Int32 CHILDPANE_JOB_HISTORY = 12;
 
     /// <summary>
-    /// These are the toolbar command ids. CommandBars_Execute and CommandBars_UpdateEvent switch on
-    /// the literal numbers, not these names, so a changed value must be changed in both places.
+    /// These are the toolbar command ids. CommandBars_Execute switches on these names.
     /// </summary>
     protected const Int32 BTN_NEW = 100;
     protected const Int32 BTN_SAVE = 101;
@@ -68,9 +67,9 @@ namespace BELMEVEL.Analytics
     protected const Int32 ICO_WARNING = 101;
 
     /// <summary>
-    /// These are the pane menu ids. Each one has a literal case in both CommandBars_Execute and
-    /// CommandBars_UpdateEvent. Ids 238 to 245 follow the column menu range rather than 205 and
-    /// 206.
+    /// These are the pane menu ids. Each one has a case in CommandBars_Execute, and each pane id
+    /// also has one in CommandBars_UpdateEvent. Ids 238 to 245 follow the column menu range rather
+    /// than 205 and 206.
     /// </summary>
     protected const Int32 POPUP_RESET_PANE_LAYOUT = 200;
     protected const Int32 POPUP_SHOW_ALL = 201;
@@ -398,15 +397,14 @@ namespace BELMEVEL.Analytics
             {
               ShowFilterTextBox();
             }
-            if (e.keyCode == BTN_OBJECT_FILTER)
+            if (e.keyCode == (int)Keys.F1)
             {
               ShowColumnPopupMenu();
             }
             break;
-          // 5 is 1 + 4, Shift+Alt. Key code 116 is F5. This gives the same Best Fit as the
-          // Alt+Shift+F5 key binding.
+          // 5 is 1 + 4, Shift+Alt. This gives the same Best Fit as the Alt+Shift+F5 key binding.
           case 5:
-            if (e.keyCode == 116)
+            if (e.keyCode == ID.VK_F5)
             {
               BestFit();
             }
@@ -775,108 +773,108 @@ namespace BELMEVEL.Analytics
       try {
         switch (e.control.Id) {
           // Standard buttons
-          case 100:
+          case BTN_NEW:
             NewItem();
             if (repList.SelectedRows.Count == 0)
               SelectedIndex = -1;   // no row shown, so a click on any row shows it
             break;
-          case 101:
+          case BTN_SAVE:
             repList.Focus();    // focus onto Report Control so that updates will be made on Validated event
             SaveSelected(true);   // if required save details to db
             break;
-          case 102:
+          case BTN_DELETE:
             DeleteSelected();
             break;
-          case 103:
+          case BTN_REFRESH:
             RefreshList();
             break;
-          case 104:
+          case BTN_START:
             StartSelected();
             break;
-          case 105:
+          case BTN_STOP:
             StopSelected();
             break;
-          case 106:
+          case BTN_UPDATE:
             UpdateSelected();
             break;
-          case 107:
+          case BTN_EXECUTE:
             ExecuteSelected();
             break;
-          case 108:
+          case BTN_IMPORT:
             ImportItem();
             break;
-          case 109:
+          case BTN_EXPORT:
             ExportSelected();
             break;
-          case 110:
+          case BTN_OPERATOR_FILTER:
             OperatorFilter();
             break;
-          case 111:
+          case BTN_SITE_REINDEX:
             ReIndexDatabase();
             break;
-          case 112:
+          case BTN_OBJECT_FILTER:
             AnalysisObjectFilter();
             break;
-          case 114:
+          case BTN_OLAP_SITE_LIST:
             SelectSiteOlapAdmin();
             break;
           // Docking Pane buttons
-          case 200:
+          case POPUP_RESET_PANE_LAYOUT:
             // This restores the pane layout captured in CreateChildControl, then runs
             // TranslateForm again.
             DockingPaneManager.SetLayout(DefaultPaneLayout);
             TranslateForm();
             break;
-          case 201:
+          case POPUP_SHOW_ALL:
             ShowAllPanes();
             break;
-          case 202:
+          case POPUP_DETAIL_PANE:
             ShowChildPane(CHILDPANE_DETAIL);
             break;
-          case 203:
+          case POPUP_OPERATOR_PANE:
             ShowChildPane(CHILDPANE_OPERATOR);
             break;
-          case 204:
+          case POPUP_COMPANY_PANE:
             ShowChildPane(CHILDPANE_COMPANY);
             break;
-          case 240:
+          case POPUP_FISCAL_PANE:
             ShowChildPane(CHILDPANE_FISCAL);
             break;
-          case 206:
+          case POPUP_SCRIPT_PANE:
             ShowChildPane(CHILDPANE_SCRIPT);
             break;
-          case 205:
+          case POPUP_OPER_TEMPLATE_PANE:
             ShowChildPane(CHILDPANE_OPER_TEMPLATE);
             break;
-          case 238:
+          case POPUP_OPER_BOOK_PANE:
             ShowChildPane(CHILDPANE_OPER_BOOK);
             break;
-          case 239:
+          case POPUP_OPER_CUBE_PANE:
             ShowChildPane(CHILDPANE_OPER_CUBE);
             break;
-          case 241:
+          case POPUP_OBJ_CUBE_PANE:
             ShowChildPane(CHILDPANE_OBJ_CUBE);
             break;
-          case 242:
+          case POPUP_OBJ_DIMENSION_PANE:
             ShowChildPane(CHILDPANE_OBJ_DIMENSION);
             break;
-          case 243:
+          case POPUP_TEMP_VIEW_PANE:
             ShowChildPane(CHILDPANE_TEMP_MEASURES);
             break;
-          case 244:
+          case POPUP_JOB_SCHEDULE_PANE:
             ShowChildPane(CHILDPANE_JOB_SCHEDULE);
             break;
-          case 245:
+          case POPUP_JOB_HISTORY_PANE:
             ShowChildPane(CHILDPANE_JOB_HISTORY);
             break;
           // Pop Up Menu Buttons
-          case 207:   // Group By Box
+          case POPUP_GROUP_BY_BOX:
             // Toggle commands flip the item's check state and apply it. UpdateEvent later re-reads
             // the real state from repList, so the check mark follows the control.
             e.control.Checked = !e.control.Checked;
             repList.ShowGroupBox = e.control.Checked;
             break;
-          case 208:     // Group by this field
+          case POPUP_GROUP_BY_FIELD:
             if (null != TrackingColumn)
             {
               repList.ShowGroupBox = true;
@@ -887,121 +885,121 @@ namespace BELMEVEL.Analytics
               repList.Populate();
             }
             break;
-          case 209:     // Remove column
+          case POPUP_REMOVE_COLUMN:
             // This needs TrackingColumn, which is set only by a header click. Without one, the
             // command does nothing.
             if (null != TrackingColumn)
               TrackingColumn.Visible = false;
             break;
-          case 210:     // Field Chooser
+          case POPUP_FIELD_CHOOSER:
             ShowFieldChooser();
             break;
-          case 211:     // Auto size
+          case POPUP_AUTO_SIZE:
             e.control.Checked = !e.control.Checked;
             repList.AutoColumnSizing = e.control.Checked;
             break;
-          case 212:     // Best fit
+          case POPUP_BEST_FIT:
             BestFit();
             break;
-          case 213:     // Auto Preview
+          case POPUP_AUTO_PREVIEW:
             e.control.Checked = !e.control.Checked;
             repList.PreviewMode = e.control.Checked;
             break;
-          case 214:     // Multi Line
+          case POPUP_MULTI_LINE:
             e.control.Checked = !e.control.Checked;
             ShowMultiLineLayout(e.control.Checked);
             break;
-          case 215:     // Filter Rows
+          case POPUP_FILTER_ROWS:
             ShowFilterTextBox();
             break;
-          case 216:     // Reset Listview
+          case POPUP_RESET_LISTVIEW:
             // This restores the column layout captured in CreateChildControl, not the user's saved
             // one.
             repList.LoadSettings(DefaultReportLayout);
             break;
-          case 217:     // Headers
+          case POPUP_COL_HEADERS:
             e.control.Checked = !e.control.Checked;
             repList.ShowHeader = e.control.Checked;
             break;
-          case 218:     // Horizontal options
+          case POPUP_H_NO_GRID:     // Horizontal options
             repList.PaintManager.HorizontalGridStyle = XTPReportGridStyle.xtpGridNoLines;
             repList.Redraw();
             break;
-          case 219:
+          case POPUP_H_SMALL_DOTS:
             repList.PaintManager.HorizontalGridStyle = XTPReportGridStyle.xtpGridSmallDots;
             repList.Redraw();
             break;
-          case 220:
+          case POPUP_H_LARGE_DOTS:
             repList.PaintManager.HorizontalGridStyle = XTPReportGridStyle.xtpGridLargeDots;
             repList.Redraw();
             break;
-          case 221:
+          case POPUP_H_DASHES:
             repList.PaintManager.HorizontalGridStyle = XTPReportGridStyle.xtpGridDashes;
             repList.Redraw();
             break;
-          case 222:
+          case POPUP_H_SOLID:
             repList.PaintManager.HorizontalGridStyle = XTPReportGridStyle.xtpGridSolid;
             repList.Redraw();
             break;
-          case 223:     // Vertical options
+          case POPUP_V_NO_GRID:     // Vertical options
             repList.PaintManager.VerticalGridStyle = XTPReportGridStyle.xtpGridNoLines;
             repList.Redraw();
             break;
-          case 224:
+          case POPUP_V_SMALL_DOTS:
             repList.PaintManager.VerticalGridStyle = XTPReportGridStyle.xtpGridSmallDots;
             repList.Redraw();
             break;
-          case 225:
+          case POPUP_V_LARGE_DOTS:
             repList.PaintManager.VerticalGridStyle = XTPReportGridStyle.xtpGridLargeDots;
             repList.Redraw();
             break;
-          case 226:
+          case POPUP_V_DASHES:
             repList.PaintManager.VerticalGridStyle = XTPReportGridStyle.xtpGridDashes;
             repList.Redraw();
             break;
-          case 227:
+          case POPUP_V_SOLID:
             repList.PaintManager.VerticalGridStyle = XTPReportGridStyle.xtpGridSolid;
             repList.Redraw();
             break;
-          case 228:     // Freeze 0
+          case POPUP_FREEZE_0:
             // Freeze 0 turns automatic column sizing back on. Freezing 1 to 5 columns turns it
             // off, so the frozen columns keep their widths while the rest scroll.
             repList.AutoColumnSizing = true;
             repList.FreezeColumnsCount = 0;
             break;
-          case 229:     // Freeze 1
+          case POPUP_FREEZE_1:
             repList.AutoColumnSizing = false;
             repList.FreezeColumnsCount = 1;
             break;
-          case 230:     // Freeze 2
+          case POPUP_FREEZE_2:
             repList.AutoColumnSizing = false;
             repList.FreezeColumnsCount = 2;
             break;
-          case 231:     // Freeze 3
+          case POPUP_FREEZE_3:
             repList.AutoColumnSizing = false;
             repList.FreezeColumnsCount = 3;
             break;
-          case 232:     // Freeze 4
+          case POPUP_FREEZE_4:
             repList.AutoColumnSizing = false;
             repList.FreezeColumnsCount = 4;
             break;
-          case 233:     // Freeze 5
+          case POPUP_FREEZE_5:
             repList.AutoColumnSizing = false;
             repList.FreezeColumnsCount = 5;
             break;
-          case 234:     // Align left
+          case POPUP_ALIGN_LEFT:
             // The alignment commands also act on TrackingColumn, and do nothing without one.
             // Populate rebuilds the rows so the new alignment is drawn.
             if (null == TrackingColumn) break;
             TrackingColumn.Alignment = XTPColumnAlignment.xtpColumnTextLeft;
             repList.Populate();
             break;
-          case 235:     // Align center
+          case POPUP_ALIGN_CENTER:
             if (null == TrackingColumn) break;
             TrackingColumn.Alignment = XTPColumnAlignment.xtpColumnTextCenter;
             repList.Populate();
             break;
-          case 236:     // Align Right
+          case POPUP_ALIGN_RIGHT:
             if (null == TrackingColumn) break;
             TrackingColumn.Alignment = XTPColumnAlignment.xtpColumnTextRight;
             repList.Populate();
@@ -1051,69 +1049,69 @@ namespace BELMEVEL.Analytics
         {
           // A pane's menu item is enabled only while that pane is closed, and it is checked while
           // the pane is open. A pane that does not exist counts as closed.
-          case 202:
+          case POPUP_DETAIL_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_DETAIL);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 203:
+          case POPUP_OPERATOR_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_OPERATOR);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 204:
+          case POPUP_COMPANY_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_COMPANY);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 240:
+          case POPUP_FISCAL_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_FISCAL);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 206:
+          case POPUP_SCRIPT_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_SCRIPT);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 205:
+          case POPUP_OPER_TEMPLATE_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_OPER_TEMPLATE);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 238:
+          case POPUP_OPER_BOOK_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_OPER_BOOK);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 239:
+          case POPUP_OPER_CUBE_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_OPER_CUBE);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 241:
+          case POPUP_OBJ_CUBE_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_OBJ_CUBE);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 242:
+          case POPUP_OBJ_DIMENSION_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_OBJ_DIMENSION);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 243:
+          case POPUP_TEMP_VIEW_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_TEMP_MEASURES);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 244:
+          case POPUP_JOB_SCHEDULE_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_JOB_SCHEDULE);
             e.control.Checked = !e.control.Enabled;
             break;
-          case 245:
+          case POPUP_JOB_HISTORY_PANE:
             e.control.Enabled = GetPaneClosedState(CHILDPANE_JOB_HISTORY);
             e.control.Checked = !e.control.Enabled;
             break;
           // Pop Up Menu Buttons
-          case 207:   // Group By Box
+          case POPUP_GROUP_BY_BOX:
             e.control.Checked = repList.ShowGroupBox;
             CommandBars.RecalcLayout();
             break;
-          case 208:     // Group by this field
+          case POPUP_GROUP_BY_FIELD:
             // The item is checked when TrackingColumn is already in the group order. IndexOf
             // returns -1 when it is not.
             e.control.Checked = !(repList.GroupsOrder.IndexOf(TrackingColumn) == -1);
             break;
-          case 210:       // Field Chooser
+          case POPUP_FIELD_CHOOSER:
             if (null == frmFieldChooser)
             {
               e.control.Checked = false;
@@ -1123,18 +1121,18 @@ namespace BELMEVEL.Analytics
               e.control.Checked = frmFieldChooser.Visible;
             }
             break;
-          case 211:     // Auto size
+          case POPUP_AUTO_SIZE:
             e.control.Checked = repList.AutoColumnSizing;
             break;
-          case 213:     // Auto Preview
+          case POPUP_AUTO_PREVIEW:
             e.control.Checked = repList.PreviewMode;
             break;
-          case 214:     // Multi Line
+          case POPUP_MULTI_LINE:
             // Multi-line state is read from the first column alone, because ShowMultiLineLayout
             // sets every column the same way. This needs at least one column.
             e.control.Checked = (XTPColumnAlignment.xtpColumnWordBreak == repList.Columns[0].Alignment);
             break;
-          case 215:     // Filter Rows
+          case POPUP_FILTER_ROWS:
             if (null == frmFilterRows)
             {
               e.control.Checked = false;
@@ -1144,64 +1142,64 @@ namespace BELMEVEL.Analytics
               e.control.Checked = frmFilterRows.Visible;
             }
             break;
-          case 217:
+          case POPUP_COL_HEADERS:
             e.control.Checked = repList.ShowHeader;
             break;
-          case 218:     // Horizontal options
+          case POPUP_H_NO_GRID:     // Horizontal options
             e.control.Checked = (repList.PaintManager.HorizontalGridStyle == XTPReportGridStyle.xtpGridNoLines);
             break;
-          case 219:
+          case POPUP_H_SMALL_DOTS:
             e.control.Checked = (repList.PaintManager.HorizontalGridStyle == XTPReportGridStyle.xtpGridSmallDots);
             break;
-          case 220:
+          case POPUP_H_LARGE_DOTS:
             e.control.Checked = (repList.PaintManager.HorizontalGridStyle == XTPReportGridStyle.xtpGridLargeDots);
             break;
-          case 221:
+          case POPUP_H_DASHES:
             e.control.Checked = (repList.PaintManager.HorizontalGridStyle == XTPReportGridStyle.xtpGridDashes);
             break;
-          case 222:
+          case POPUP_H_SOLID:
             e.control.Checked = (repList.PaintManager.HorizontalGridStyle == XTPReportGridStyle.xtpGridSolid);
             break;
-          case 223:     // Vertical options
+          case POPUP_V_NO_GRID:     // Vertical options
             e.control.Checked = (repList.PaintManager.VerticalGridStyle == XTPReportGridStyle.xtpGridNoLines);
             break;
-          case 224:
+          case POPUP_V_SMALL_DOTS:
             e.control.Checked = (repList.PaintManager.VerticalGridStyle == XTPReportGridStyle.xtpGridSmallDots);
             break;
-          case 225:
+          case POPUP_V_LARGE_DOTS:
             e.control.Checked = (repList.PaintManager.VerticalGridStyle == XTPReportGridStyle.xtpGridLargeDots);
             break;
-          case 226:
+          case POPUP_V_DASHES:
             e.control.Checked = (repList.PaintManager.VerticalGridStyle == XTPReportGridStyle.xtpGridDashes);
             break;
-          case 227:
+          case POPUP_V_SOLID:
             e.control.Checked = (repList.PaintManager.VerticalGridStyle == XTPReportGridStyle.xtpGridSolid);
             break;
-          case 228:     // Freeze 0
+          case POPUP_FREEZE_0:
             e.control.Checked = repList.FreezeColumnsCount == 0;
             break;
-          case 229:     // Freeze 1
+          case POPUP_FREEZE_1:
             e.control.Checked = repList.FreezeColumnsCount == 1;
             break;
-          case 230:     // Freeze 2
+          case POPUP_FREEZE_2:
             e.control.Checked = repList.FreezeColumnsCount == 2;
             break;
-          case 231:     // Freeze 3
+          case POPUP_FREEZE_3:
             e.control.Checked = repList.FreezeColumnsCount == 3;
             break;
-          case 232:     // Freeze 4
+          case POPUP_FREEZE_4:
             e.control.Checked = repList.FreezeColumnsCount == 4;
             break;
-          case 233:     // Freeze 5
+          case POPUP_FREEZE_5:
             e.control.Checked = repList.FreezeColumnsCount == 5;
             break;
-          case 234:     // Align left
+          case POPUP_ALIGN_LEFT:
             e.control.Checked = null != TrackingColumn && XTPColumnAlignment.xtpColumnTextLeft == TrackingColumn.Alignment;
             break;
-          case 235:     // Align center
+          case POPUP_ALIGN_CENTER:
             e.control.Checked = null != TrackingColumn && XTPColumnAlignment.xtpColumnTextCenter == TrackingColumn.Alignment;
             break;
-          case 236:     // Align Right
+          case POPUP_ALIGN_RIGHT:
             e.control.Checked = null != TrackingColumn && XTPColumnAlignment.xtpColumnTextRight == TrackingColumn.Alignment;
             break;
         }
@@ -2032,13 +2030,12 @@ namespace BELMEVEL.Analytics
         Codejock.AddButton(controls, XTPControlType.xtpControlButton, POPUP_FILTER_ROWS, "&Filter Rows", true);
         Codejock.AddButton(controls, XTPControlType.xtpControlButton, POPUP_RESET_LISTVIEW, "Reset &View", false);
 
-        // KeyBindings takes accelerator flags, not the event shift mask: 4 is Shift, 8 is Ctrl and
-        // 16 is Alt. So 20 is 16 + 4, Alt+Shift, and 12 is 8 + 4, Ctrl+Shift. Key 116 is F5, 70 is
-        // F and 86 is V. Each binding raises Execute with the given command id.
-        CommandBars.KeyBindings.Add(20, 116, POPUP_BEST_FIT);         // Alt+Shift+F5
-        CommandBars.KeyBindings.Add(8, 70, POPUP_FILTER_ROWS);        // Ctrl+F
-        CommandBars.KeyBindings.Add(12, 86, POPUP_COL_HEADERS);       // Ctrl+Shift+V
-        CommandBars.KeyBindings.Add(8, 116, POPUP_RESET_LISTVIEW);    // Ctrl+F5
+        // KeyBindings takes the ID accelerator flags, not the event shift mask. Key 70 is F and 86
+        // is V. Each binding raises Execute with the given command id.
+        CommandBars.KeyBindings.Add(ID.FALTSHIFT, ID.VK_F5, POPUP_BEST_FIT);            // Alt+Shift+F5
+        CommandBars.KeyBindings.Add(ID.FCONTROL, 70, POPUP_FILTER_ROWS);                // Ctrl+F
+        CommandBars.KeyBindings.Add(ID.FCONTROL | ID.FSHIFT, 86, POPUP_COL_HEADERS);    // Ctrl+Shift+V
+        CommandBars.KeyBindings.Add(ID.FCONTROL, ID.VK_F5, POPUP_RESET_LISTVIEW);       // Ctrl+F5
       } catch (Exception ex) {
         if (LogClass.ServerLogRequired)
           LogClass.WriteMethodException(ClassName, strMethodName, ex.Message, startTime);
