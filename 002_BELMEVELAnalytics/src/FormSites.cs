@@ -1407,10 +1407,10 @@ namespace BELMEVEL.Analytics
 											);  
 						if (updateVersion)
 						{
-							// Icon 101 is the Warning.ico loaded in SetupReportControl.
+							// ICO_WARNING is the Warning.ico loaded in SetupReportControl.
 							// ShowSelected tests for this icon id to decide whether to show the
-							// convert button, so the two must stay equal.
-							record[COLUMN_SITE_VERSION].Icon = 101;
+							// convert button.
+							record[COLUMN_SITE_VERSION].Icon = ICO_WARNING;
 							record[COLUMN_SITE_VERSION].Tooltip = MsgClass.Item(456, Helper.AnalyticsRelease); 
 						}
 					}
@@ -1966,97 +1966,96 @@ namespace BELMEVEL.Analytics
 				base.SetupPropertyGrid();
 
 				string FilePath = Application.StartupPath; 
-				// Icon 100 marks errors and 101 marks warnings. The same ids are loaded into
-				// repList.
-				this.pgFiscalPeriods.Icons.LoadIcon(Path.Combine(FilePath, "Error.ico"), 100, XTPImageState.Normal);
-				this.pgFiscalPeriods.Icons.LoadIcon(Path.Combine(FilePath, "Warning.ico"), 101, XTPImageState.Normal); 
+				// The same icon ids are loaded into repList.
+				this.pgFiscalPeriods.Icons.LoadIcon(Path.Combine(FilePath, "Error.ico"), ICO_ERROR, XTPImageState.xtpImageNormal);
+				this.pgFiscalPeriods.Icons.LoadIcon(Path.Combine(FilePath, "Warning.ico"), ICO_WARNING, XTPImageState.xtpImageNormal); 
 
 				this.pgFiscalPeriods.Categories.Clear(); 
 
 				pgiSiteDetailsGroup = Codejock.AddCategory(pgDetail, "Site Details", true);
 
-				pgiDescription = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Text, "Description", string.Empty, ITEM_SITE_DESC, true, false, false);
-				pgiAnalyticsServer = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Text, "Analytics server name", string.Empty, ITEM_SERVER_NAME, true, false, true);
+				pgiDescription = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Description", string.Empty, ITEM_SITE_DESC, true, false, false);
+				pgiAnalyticsServer = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Analytics server name", string.Empty, ITEM_SERVER_NAME, true, false, true);
 				pgiAnalyticsServer.Flags = PropertyItemFlags.None; 
-				pgiVersion = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Text, "Site version", string.Empty, ITEM_SITE_VERSION, true, false, true);
+				pgiVersion = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Site version", string.Empty, ITEM_SITE_VERSION, true, false, true);
 				pgiVersion.Flags = PropertyItemFlags.None; 
 
 				// The initial value 2 is replaced by 0 or 1 as soon as a site is shown.
-				pgiPreventLogins = (PropertyGridItemBool)Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Checkbutton, "Prevent further logins", 2, ITEM_SITE_LOCKED, true, false, false);
+				pgiPreventLogins = (PropertyGridItemBool)Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemBool, "Prevent further logins", 2, ITEM_SITE_LOCKED, true, false, false);
 				pgiPreventLogins.CheckBoxStyle = true;
 
-				pgiLockedReason = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Text, "Reason", string.Empty, ITEM_SITE_LOCK_REASON, true, false, false);
+				pgiLockedReason = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemString, "Reason", string.Empty, ITEM_SITE_LOCK_REASON, true, false, false);
 
 				pgiConvertSiteItem = Codejock.AddChildButtonItem(pgiSiteDetailsGroup, "Convert Site to latest version", ITEM_CONVERT_SITE, BTN_CONVERT_SITE);
 				// Kept so SetDetailState can enable or disable the convert button itself, not only
 				// its row.
 				pgiConvertSite = (PropertyGridInplaceButton)pgiConvertSiteItem.InplaceButtons[1];
 
-				pgiMoreDetailsGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Category, "Additional detail", string.Empty, 0, false, false, false, true);
+				pgiMoreDetailsGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemCategory, "Additional detail", string.Empty, 0, false, false, false, true);
 
-				pgiSQLDatabase = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.Text, "SQL database", string.Empty, ITEM_SITE_SQL_DB, true, false, true);
+				pgiSQLDatabase = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.PropertyItemString, "SQL database", string.Empty, ITEM_SITE_SQL_DB, true, false, true);
 				pgiSQLDatabase.Flags = PropertyItemFlags.None;
 
-				pgiSQLCollation = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.Text, "SQL database Collation", string.Empty, ITEM_SITE_SQL_COLLATION, true, false, true);
+				pgiSQLCollation = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.PropertyItemString, "SQL database Collation", string.Empty, ITEM_SITE_SQL_COLLATION, true, false, true);
 				pgiSQLCollation.Flags = PropertyItemFlags.None;
 
-				pgiOLAPServer = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.Text, "Analysis server name", string.Empty, ITEM_SITE_OLAP_SERVER, true, false, true);
+				pgiOLAPServer = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.PropertyItemString, "Analysis server name", string.Empty, ITEM_SITE_OLAP_SERVER, true, false, true);
 				pgiOLAPServer.Flags = PropertyItemFlags.None;
 
-				pgiOLAPVersion = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.Text, "Analysis server version", string.Empty, ITEM_SITE_OLAP_SERVER_VER, true, false, true);
+				pgiOLAPVersion = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.PropertyItemString, "Analysis server version", string.Empty, ITEM_SITE_OLAP_SERVER_VER, true, false, true);
 				pgiOLAPVersion.Flags = PropertyItemFlags.None;
 
-				pgiOLAPCollation = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.Text, "Analysis server collation", string.Empty, ITEM_SITE_OLAP_SERVER_VER, true, false, true);
+				pgiOLAPCollation = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.PropertyItemString, "Analysis server collation", string.Empty, ITEM_SITE_OLAP_SERVER_VER, true, false, true);
 				pgiOLAPCollation.Flags = PropertyItemFlags.None;
 
 				pgiTestOlapConn = Codejock.AddChildButtonItem(pgiMoreDetailsGroup, "Test Analysis Server Connection", ITEM_TEST_OLAP_BUTTON, BTN_TEST_OLAP_CONNECTION);
 
-				pgiOLAPDatabase = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.Text, "Analysis database", string.Empty, ITEM_SITE_OLAP_DB, true, false, true);
+				pgiOLAPDatabase = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.PropertyItemString, "Analysis database", string.Empty, ITEM_SITE_OLAP_DB, true, false, true);
 				pgiOLAPDatabase.Flags = PropertyItemFlags.None;
 
-				pgiSSISServer = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.Text, "SSIS server name", string.Empty, ITEM_SITE_SSIS_SERVER, true, false, true);
+				pgiSSISServer = Codejock.AddChildItem(pgiMoreDetailsGroup, PropertyItemType.PropertyItemString, "SSIS server name", string.Empty, ITEM_SITE_SSIS_SERVER, true, false, true);
 				pgiSSISServer.Flags = PropertyItemFlags.None;
 
-				pgiDateRangeGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Category, "Date dimension range", string.Empty, ITEM_DATE_GROUP, false, false, false, true);
+				pgiDateRangeGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemCategory, "Date dimension range", string.Empty, ITEM_DATE_GROUP, false, false, false, true);
 
-				pgiStartDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.Date, "Start date", string.Empty, ITEM_DATE_START, true, false, false);
+				pgiStartDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.PropertyItemDate, "Start date", string.Empty, ITEM_DATE_START, true, false, false);
 				((PropertyGridInplaceButton)pgiStartDate.InplaceButtons[1]).TabStop = false; 
-				pgiEndDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.Date, "End date", string.Empty, ITEM_DATE_END, true, false, false);
+				pgiEndDate = Codejock.AddChildItem(pgiDateRangeGroup, PropertyItemType.PropertyItemDate, "End date", string.Empty, ITEM_DATE_END, true, false, false);
 				((PropertyGridInplaceButton)pgiEndDate.InplaceButtons[1]).TabStop = false; 
 
 				pgiSetDates = Codejock.AddChildButtonItem(pgiDateRangeGroup, "Set Date dimension range", ITEM_SET_DATES_BUTTON, BTN_SET_DATES);
 
-				pgiSQLDetailsGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.Category, "SQL Authentication", string.Empty, ITEM_SQL_SERVER_GROUP, true, false, false, true);
-				pgiSQLServer = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.Text, "SQL server", string.Empty, ITEM_SITE_SQL_SERVER, true, false, true);
+				pgiSQLDetailsGroup = Codejock.AddChildItem(pgiSiteDetailsGroup, PropertyItemType.PropertyItemCategory, "SQL Authentication", string.Empty, ITEM_SQL_SERVER_GROUP, true, false, false, true);
+				pgiSQLServer = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.PropertyItemString, "SQL server", string.Empty, ITEM_SITE_SQL_SERVER, true, false, true);
 				pgiSQLServer.Flags = PropertyItemFlags.None;
-				pgiSQLVersion = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.Text, "SQL server version", string.Empty, ITEM_SITE_SQL_SERVER_VER, true, false, true);
+				pgiSQLVersion = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.PropertyItemString, "SQL server version", string.Empty, ITEM_SITE_SQL_SERVER_VER, true, false, true);
 				pgiSQLVersion.Flags = PropertyItemFlags.None;
 
 				// Value 1 is Windows NT and 2 is SQL Server. GetCurrentValues and ShowSelected
 				// rely on these values.
-				pgiSQLAuthentication = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.List, "Authentication method", 1, ITEM_SITE_SQL_AUTH, true, false, false);
+				pgiSQLAuthentication = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.PropertyItemEditEnum, "Authentication method", 1, ITEM_SITE_SQL_AUTH, true, false, false);
 				pgiSQLAuthentication.Constraints.Add(Helper.Translate("Windows NT"), 1);
 				pgiSQLAuthentication.Constraints.Add(Helper.Translate("SQL Server"), 2);
 				pgiSQLAuthentication.MultiLinesCount = 2;
 
-				pgiSQLLogin = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.Text, "Login id", string.Empty, ITEM_SITE_SQL_LOGINID, true, false, false);
-				pgiSQLPassword = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.Text, "Password", string.Empty, ITEM_SITE_SQL_PASSWORD, true, false, false);
+				pgiSQLLogin = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.PropertyItemString, "Login id", string.Empty, ITEM_SITE_SQL_LOGINID, true, false, false);
+				pgiSQLPassword = Codejock.AddChildItem(pgiSQLDetailsGroup, PropertyItemType.PropertyItemString, "Password", string.Empty, ITEM_SITE_SQL_PASSWORD, true, false, false);
 				pgiSQLPassword.PasswordMask = true;
 				pgiTestSqlConn = Codejock.AddChildButtonItem(pgiSQLDetailsGroup, "Test SQL Connection", ITEM_TEST_SQL_BUTTON, BTN_TEST_SQL_CONNECTION);
 
 				pgiFiscalDetailsGroup = Codejock.AddCategory(pgFiscalPeriods, "Fiscal Period Definition", true);
-				pgiFiscalPeriod1 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 1", string.Empty, ITEM_FISCAL_PERIOD_1, true, false, false);
-				pgiFiscalPeriod2 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 2", string.Empty, ITEM_FISCAL_PERIOD_2, true, false, false);
-				pgiFiscalPeriod3 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 3", string.Empty, ITEM_FISCAL_PERIOD_3, true, false, false);
-				pgiFiscalPeriod4 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 4", string.Empty, ITEM_FISCAL_PERIOD_4, true, false, false);
-				pgiFiscalPeriod5 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 5", string.Empty, ITEM_FISCAL_PERIOD_5, true, false, false);
-				pgiFiscalPeriod6 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 6", string.Empty, ITEM_FISCAL_PERIOD_6, true, false, false);
-				pgiFiscalPeriod7 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 7", string.Empty, ITEM_FISCAL_PERIOD_7, true, false, false);
-				pgiFiscalPeriod8 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 8", string.Empty, ITEM_FISCAL_PERIOD_8, true, false, false);
-				pgiFiscalPeriod9 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 9", string.Empty, ITEM_FISCAL_PERIOD_9, true, false, false);
-				pgiFiscalPeriod10 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 10", string.Empty, ITEM_FISCAL_PERIOD_10, true, false, false);
-				pgiFiscalPeriod11 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 11", string.Empty, ITEM_FISCAL_PERIOD_11, true, false, false);
-				pgiFiscalPeriod12 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.Text, "Fiscal Period 12", string.Empty, ITEM_FISCAL_PERIOD_12, true, false, false);
+				pgiFiscalPeriod1 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 1", string.Empty, ITEM_FISCAL_PERIOD_1, true, false, false);
+				pgiFiscalPeriod2 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 2", string.Empty, ITEM_FISCAL_PERIOD_2, true, false, false);
+				pgiFiscalPeriod3 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 3", string.Empty, ITEM_FISCAL_PERIOD_3, true, false, false);
+				pgiFiscalPeriod4 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 4", string.Empty, ITEM_FISCAL_PERIOD_4, true, false, false);
+				pgiFiscalPeriod5 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 5", string.Empty, ITEM_FISCAL_PERIOD_5, true, false, false);
+				pgiFiscalPeriod6 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 6", string.Empty, ITEM_FISCAL_PERIOD_6, true, false, false);
+				pgiFiscalPeriod7 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 7", string.Empty, ITEM_FISCAL_PERIOD_7, true, false, false);
+				pgiFiscalPeriod8 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 8", string.Empty, ITEM_FISCAL_PERIOD_8, true, false, false);
+				pgiFiscalPeriod9 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 9", string.Empty, ITEM_FISCAL_PERIOD_9, true, false, false);
+				pgiFiscalPeriod10 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 10", string.Empty, ITEM_FISCAL_PERIOD_10, true, false, false);
+				pgiFiscalPeriod11 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 11", string.Empty, ITEM_FISCAL_PERIOD_11, true, false, false);
+				pgiFiscalPeriod12 = Codejock.AddChildItem(pgiFiscalDetailsGroup, PropertyItemType.PropertyItemString, "Fiscal Period 12", string.Empty, ITEM_FISCAL_PERIOD_12, true, false, false);
 				
 			}
 			catch (Exception ex)
@@ -2084,8 +2083,8 @@ namespace BELMEVEL.Analytics
 				repList.MultipleSelection = false;
 
 				string FilePath = Application.StartupPath; 
-				this.repList.Icons.LoadIcon(Path.Combine(FilePath, "Error.ico"), 100, XTPImageState.Normal);
-				this.repList.Icons.LoadIcon(Path.Combine(FilePath, "Warning.ico"), 101, XTPImageState.Normal); 
+				this.repList.Icons.LoadIcon(Path.Combine(FilePath, "Error.ico"), ICO_ERROR, XTPImageState.xtpImageNormal);
+				this.repList.Icons.LoadIcon(Path.Combine(FilePath, "Warning.ico"), ICO_WARNING, XTPImageState.xtpImageNormal); 
 
 				Codejock.AddColumn(repList, COLUMN_SITE_ID, Helper.Translate("Site Id"), 60, true, false, false, false, true);
 				Codejock.AddColumn(repList, COLUMN_SERVER_ID, Helper.Translate("Server Id"), 60, true, false, false, false, true);
@@ -2194,9 +2193,9 @@ namespace BELMEVEL.Analytics
 
 				SetDetailState(true);
 				ClearDetails();
-				// The convert button shows only for rows flagged with warning icon 101 in
+				// The convert button shows only for rows flagged with the warning icon in
 				// LoadItems.
-				this.pgiConvertSiteItem.Hidden = !(repList.SelectedRows[0].Record[COLUMN_SITE_VERSION].Icon == 101);
+				this.pgiConvertSiteItem.Hidden = !(repList.SelectedRows[0].Record[COLUMN_SITE_VERSION].Icon == ICO_WARNING);
 				this.SelectedIndex = repList.SelectedRows[0].Index;
 				this.CurrentRecord = repList.SelectedRows[0].Record;
 				this.repList.SelectedRows[0].EnsureVisible();
@@ -3087,7 +3086,7 @@ namespace BELMEVEL.Analytics
 				// message.
 				returnmessage = Helper.CheckSQLServerVersion(curServer.UtilitiesServicePath, SqlServer, UseNtSecurity, LoginId, Password, out SqlServerVersion, out MajorVersion);
 
-				((PropertyGridItem)this.pgiSQLVersion).Value = SqlServerVersion;
+				this.pgiSQLVersion.Value = SqlServerVersion;
 
 				return returnmessage;
 			}
@@ -3110,10 +3109,10 @@ namespace BELMEVEL.Analytics
 			if (LogClass.LogRequired) { start = LogClass.WriteMethodStart(ClassName, methodName); }
 			try
 			{
-				string olapServerName = ((PropertyGridItem)this.pgiOLAPServer).Value.ToString();
-				string olapSqlServerName = ((PropertyGridItem)this.pgiSQLServer).Value.ToString(); 
-				string olapSqlServerCollation = ((PropertyGridItem)this.pgiSQLCollation).Value.ToString();
-				string olapSqlServerDbName = ((PropertyGridItem)this.pgiSQLDatabase).Value.ToString(); 
+				string olapServerName = this.pgiOLAPServer.Value.ToString();
+				string olapSqlServerName = this.pgiSQLServer.Value.ToString(); 
+				string olapSqlServerCollation = this.pgiSQLCollation.Value.ToString();
+				string olapSqlServerDbName = this.pgiSQLDatabase.Value.ToString(); 
 
 				string olapServerVersion = string.Empty;
 				string olapServerCollation = string.Empty;
@@ -3159,8 +3158,8 @@ namespace BELMEVEL.Analytics
 
 				OlapServerVersion = serverMajorVersion;
 
-				((PropertyGridItem)this.pgiOLAPVersion).Value = olapServerVersion;
-				((PropertyGridItem)this.pgiOLAPCollation).Value = olapServerCollation;
+				this.pgiOLAPVersion.Value = olapServerVersion;
+				this.pgiOLAPCollation.Value = olapServerCollation;
 			}
 			catch (Exception ex)
 			{
@@ -3184,7 +3183,7 @@ namespace BELMEVEL.Analytics
 			if (LogClass.LogRequired) { start = LogClass.WriteMethodStart(ClassName, methodName); }
 			try
 			{
-				string SqlCollation = ((PropertyGridItem)this.pgiSQLCollation).Value.ToString();
+				string SqlCollation = this.pgiSQLCollation.Value.ToString();
 				List<string> listOfCollations = new List<string>();
 				string code;
 				string name; 

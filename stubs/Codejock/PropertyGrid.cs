@@ -12,8 +12,7 @@ namespace XtremePropertyGrid
     public enum PropertyItemType
     {
         PropertyItemString, PropertyItemNumber, PropertyItemBool, PropertyItemDate, PropertyItemEditEnum, PropertyItemCategory,
-        Text = PropertyItemString, Checkbutton = PropertyItemBool, Date = PropertyItemDate, Category = PropertyItemCategory,
-        List = PropertyItemEditEnum, PropertyItemConstraint = PropertyItemEditEnum, PropertyItemOption = PropertyItemEditEnum
+        PropertyItemConstraint = PropertyItemEditEnum, PropertyItemOption = PropertyItemEditEnum
     }
 
     [Flags]

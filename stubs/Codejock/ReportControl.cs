@@ -12,7 +12,7 @@ namespace XtremeReportControl
     using System.Linq;
 
     public enum XTPColumnAlignment { xtpColumnTextLeft = 0, xtpColumnTextCenter = 1, xtpColumnTextRight = 2, xtpColumnWordBreak = 16, xtpColumnNoWrap = 32 }
-    public enum XTPImageState { xtpImageNormal = 0, Normal = 0 }
+    public enum XTPImageState { xtpImageNormal = 0 }
     public enum XTPReportColumnStyle { xtpColumnShaded, xtpColumnFlat, xtpColumnExplorer, xtpColumnOffice2003, xtpColumnOffice2007 }
     public enum XTPReportGridStyle { xtpGridNoLines, xtpGridSmallDots, xtpGridLargeDots, xtpGridDashes, xtpGridSolid }
 
