@@ -127,7 +127,7 @@ namespace BELMEVEL.Analytics
                 {
                     // The prompt names the template from the details pane, which still holds the
                     // value being edited.
-                    string tmp = ((object)pgiName.Value).ToString();
+                    string tmp = pgiName.Value.ToString();
                     if (MsgClass.DisplayQuery(Helper.MainForm, MsgClass.Item(242, tmp)) == DialogResult.Yes)
                     {
                         SaveSelected(false);
@@ -413,7 +413,7 @@ namespace BELMEVEL.Analytics
             {
 		        this.Cursor = Cursors.WaitCursor;
 
-		        string tmp = ((object)pgiName.Value).ToString();
+		        string tmp = pgiName.Value.ToString();
 		        string Name = string.Empty;
 
 		        // A single selected row is removed with no check on standard templates here; the
@@ -562,7 +562,7 @@ namespace BELMEVEL.Analytics
 
 					        // The error caption uses the template in the details pane rather than
 					        // the row being exported.
-					        if (string.IsNullOrEmpty(Helper.CheckBusinessLayerError(ds, true, false, Helper.MainForm, MsgClass.Item(259, ((object)pgiName.Value).ToString()))))
+					        if (string.IsNullOrEmpty(Helper.CheckBusinessLayerError(ds, true, false, Helper.MainForm, MsgClass.Item(259, pgiName.Value.ToString()))))
 					        {
 						        DataTable dt = ds.Tables["TemplateDefinitionsDetails"];
 
@@ -631,9 +631,9 @@ namespace BELMEVEL.Analytics
                 Start = LogClass.WriteMethodStart(ClassName, MethodName);
             try
             {
-		        TemplateName = ((object)pgiName.Value).ToString();
-		        TemplateDescription = ((object)pgiDescription.Value).ToString();
-		        TemplateStandard = string.Compare(((object)pgiStandard.Value).ToString(), TransStandard, true) == 0;
+		        TemplateName = pgiName.Value.ToString();
+		        TemplateDescription = pgiDescription.Value.ToString();
+		        TemplateStandard = string.Compare(pgiStandard.Value.ToString(), TransStandard, true) == 0;
             }
             catch (Exception ex)
             {
@@ -730,7 +730,7 @@ namespace BELMEVEL.Analytics
 				        // inserted with id -1 as a custom template.
 				        if (CheckTemplate(TemplateName, TemplateDescription, out TemplateName, out OldTemplateId))
 				        {
-					        DataSet ds = Helper.MasterDbObj().Template.Update(-1, TemplateName, TemplateDescription, (short)0);
+					        DataSet ds = Helper.MasterDbObj().Template.Update(-1, TemplateName, TemplateDescription, 0);
 					        Helper.CheckBusinessLayerError(ds, true, true, Helper.MainForm, MsgClass.Item(273, TemplateName));
 
 					        DataTable dt = ds.Tables["TemplateDetails"];
@@ -1047,7 +1047,7 @@ namespace BELMEVEL.Analytics
 			        // returned table.
 			        TemplateId = -1;
 		        }
-		        DataSet ds = Helper.MasterDbObj().Template.Update(TemplateId, TemplateName, TemplateDescription, (short)0);
+		        DataSet ds = Helper.MasterDbObj().Template.Update(TemplateId, TemplateName, TemplateDescription, 0);
 		        Helper.CheckBusinessLayerError(ds, true, true, Helper.MainForm, MsgClass.Item(273, TemplateName));
 
                 DataTable dt = ds.Tables["TemplateDetails"];
@@ -1342,7 +1342,7 @@ namespace BELMEVEL.Analytics
 
                 btnMeasureAdd = Codejock.AddButton(mTool.Controls, XTPControlType.xtpControlButton, BTN_ADD, "New", true, "Add a new measure");
                 btnMeasureMaintain = Codejock.AddButton(mTool.Controls, XTPControlType.xtpControlButton, BTN_MAINTAIN, string.Empty, false, "Maintain the selected measure");
-                btnMeasureDelete = Codejock.AddButton(mTool.Controls, XTPControlType.xtpControlButton, 102, string.Empty, true, "Delete the selected measure");
+                btnMeasureDelete = Codejock.AddButton(mTool.Controls, XTPControlType.xtpControlButton, BTN_DELETE, string.Empty, true, "Delete the selected measure");
             }
             catch (Exception ex)
             {
@@ -1371,9 +1371,9 @@ namespace BELMEVEL.Analytics
 
                 pgiTemplateGroup = Codejock.AddCategory(pgDetail, "Template Details", true);
 
-		        pgiName = Codejock.AddChildItem(pgiTemplateGroup, PropertyItemType.PropertyItemString, "Name", string.Empty, (int)ITEM_NAME, true, false, true, false);
-		        pgiDescription = Codejock.AddChildItem(pgiTemplateGroup, PropertyItemType.PropertyItemString, "Description", string.Empty, (int)ITEM_DESCRIPTION, true, false, false, false);
-		        pgiStandard = Codejock.AddChildItem(pgiTemplateGroup, PropertyItemType.PropertyItemString, "Type", string.Empty, (int)ITEM_STANDARD, true, false, true, false);
+		        pgiName = Codejock.AddChildItem(pgiTemplateGroup, PropertyItemType.PropertyItemString, "Name", string.Empty, ITEM_NAME, true, false, true, false);
+		        pgiDescription = Codejock.AddChildItem(pgiTemplateGroup, PropertyItemType.PropertyItemString, "Description", string.Empty, ITEM_DESCRIPTION, true, false, false, false);
+		        pgiStandard = Codejock.AddChildItem(pgiTemplateGroup, PropertyItemType.PropertyItemString, "Type", string.Empty, ITEM_STANDARD, true, false, true, false);
             }
             catch (Exception ex)
             {
@@ -1669,10 +1669,10 @@ namespace BELMEVEL.Analytics
 			        // The standard item is read-only, so only the name and description are tracked
 			        // here.
 			        case (ITEM_NAME):
-				        TemplateName = ((object)pgiName.Value).ToString();
+				        TemplateName = pgiName.Value.ToString();
 				        break;
 			        case (ITEM_DESCRIPTION):
-                        TemplateDescription = ((object)pgiDescription.Value).ToString();
+                        TemplateDescription = pgiDescription.Value.ToString();
 				        break;
 		        }
 
@@ -1927,7 +1927,7 @@ namespace BELMEVEL.Analytics
 		        {
 			        DataSet ds = Helper.MasterDbObj().Template.Definitions.SelectAll(TemplateId);
 
-			        if (string.IsNullOrEmpty(Helper.CheckBusinessLayerError(ds, true, false, Helper.MainForm, MsgClass.Item(259, ((object)pgiName.Value).ToString()))))
+			        if (string.IsNullOrEmpty(Helper.CheckBusinessLayerError(ds, true, false, Helper.MainForm, MsgClass.Item(259, pgiName.Value.ToString()))))
 			        {
 				        DataTable dt = ds.Tables["TemplateDefinitionsDetails"];
 
@@ -2067,9 +2067,7 @@ namespace BELMEVEL.Analytics
 			        case (BTN_MAINTAIN):
 				        MaintainMeasure();
 				        break;
-			        // 102 is the delete button id set in SetupCommandBars; these two values must
-			        // stay equal.
-			        case (102):
+			        case (BTN_DELETE):
 				        DeleteMeasure();
 				        break;
 			        // Id 101 is handled as a no-op.
