@@ -155,9 +155,9 @@ namespace BELMEVEL.Analytics
                 // The detail level depends on the branch. Templates and cubes hold their items at
                 // level 2, while books hold views at level 3 (book 1, category 2, view 3).
                 DetailLevelSelected =
-                    ((TemplateSelected == true && TreeLevel == 2)
-                    || (BookSelected == true && TreeLevel == 3)
-                    || (CubeSelected == true && TreeLevel == 2));
+                    ((TemplateSelected == true && TreeLevel == TemplateViewerLevel)
+                    || (BookSelected == true && TreeLevel == BookViewerLevel)
+                    || (CubeSelected == true && TreeLevel == CubeViewerLevel));
             }
             catch (Exception ex)
             {

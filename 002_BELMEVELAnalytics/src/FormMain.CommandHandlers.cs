@@ -286,12 +286,12 @@ namespace BELMEVEL.Analytics
                         break;
                     case Commandbar.eEvent.ShowViewerPane:
                         // ShowViewerPane and WindowShowConfigurationPane both call
-                        // ShowChildPane(2). ShowAdminPane and WindowShowMenuPane both call
-                        // ShowChildPane(1).
-                        ShowChildPane(2);
+                        // ShowChildPane(PANE_SUMMARY). ShowAdminPane and WindowShowMenuPane both
+                        // call ShowChildPane(PANE_MENU).
+                        ShowChildPane(PANE_SUMMARY);
                         break;
                     case Commandbar.eEvent.ShowAdminPane:
-                        ShowChildPane(1);
+                        ShowChildPane(PANE_MENU);
                         break;
                     case Commandbar.eEvent.ShowMasterDB:
                         ShowMasterDBControl();
@@ -360,10 +360,10 @@ namespace BELMEVEL.Analytics
                         ShowAllPanes();
                         break;
                     case Commandbar.eEvent.WindowShowMenuPane:
-                        ShowChildPane(1);
+                        ShowChildPane(PANE_MENU);
                         break;
                     case Commandbar.eEvent.WindowShowConfigurationPane:
-                        ShowChildPane(2);
+                        ShowChildPane(PANE_SUMMARY);
                         break;
                     default:
                         break;
@@ -631,10 +631,10 @@ namespace BELMEVEL.Analytics
                         e.control.Enabled = ValidSiteSelected && BookSelected && TreeLevel > 0;
                         break;
                     case Commandbar.eEvent.ExportPPoint:
-                        e.control.Enabled = ValidSiteSelected && BookSelected && TreeLevel ==3;
+                        e.control.Enabled = ValidSiteSelected && BookSelected && TreeLevel == BookViewerLevel;
                         break;
                     case Commandbar.eEvent.ExportWord:
-                        e.control.Enabled = ValidSiteSelected && BookSelected && TreeLevel == 3;
+                        e.control.Enabled = ValidSiteSelected && BookSelected && TreeLevel == BookViewerLevel;
                         break;
                     default:
                         break;

@@ -544,8 +544,8 @@ namespace BELMEVEL.Analytics
             {
                 // Both panes are rewritten on every tick, so the date shown rolls over after
                 // midnight without a restart.
-                _StatusBar.SetPaneText(4, this.TransAnalyticsVersion + ": " + Helper.AnalyticsRelease);
-                _StatusBar.SetPaneText(6, DateTime.Today.Date.ToShortDateString());
+                _StatusBar.SetPaneText(STATUS_VERSION, this.TransAnalyticsVersion + ": " + Helper.AnalyticsRelease);
+                _StatusBar.SetPaneText(STATUS_DATETIME, DateTime.Today.Date.ToShortDateString());
             }
             catch (Exception ex)
             {
@@ -690,7 +690,7 @@ namespace BELMEVEL.Analytics
                 if (this.trvShortCut != null)
                 {
                     // Get the selected ID
-                    string itemID = repList.SelectedRows[0].Record[3].Value.ToString();
+                    string itemID = repList.SelectedRows[0].Record[COLUMN_SUMMARY_TAG].Value.ToString();
 
                     // Find tree node with the name/key for the selected row
                     TreeNode[] foundNode = trvShortCut.Nodes.Find(itemID, true);
@@ -779,7 +779,7 @@ namespace BELMEVEL.Analytics
                 }
 
                 // Hide the loaded panel (can be shown again) or close depending on the pane requtested
-                if (e.action == DockingPaneAction.xtpPaneActionClosing)
+                if (e.action == DockingPaneAction.PaneActionClosing)
                 {
                     // Get the shortcut for the current pane and close it, otherwise other panes will be open still
                     switch (e.pane.Id)

@@ -147,13 +147,13 @@ namespace BELMEVEL.Analytics
         // Each pane's settings are saved only if that pane has been shown, because its control may
         // never have been created. The current pane is skipped here, since its settings are saved
         // by a separate path.
-        if (CurrentPane != 4 && ServersShown)
+        if (CurrentPane != PANE_SERVERS && ServersShown)
           ServerControl.SaveControlSettings();
-        if (CurrentPane != 5 && SitesShown)
+        if (CurrentPane != PANE_SITES && SitesShown)
           SiteControl.SaveControlSettings();
-        if (CurrentPane != 6 && CompaniesShown)
+        if (CurrentPane != PANE_COMPANIES && CompaniesShown)
           CompanyControl.SaveControlSettings();
-        if (CurrentPane != 7 && OperatorsShown)
+        if (CurrentPane != PANE_OPERATORS && OperatorsShown)
           OperatorControl.SaveControlSettings();
         if (CurrentPane != PANE_VARIABLES && VariablesShown)
           VariablesControl.SaveControlSettings();
@@ -161,9 +161,9 @@ namespace BELMEVEL.Analytics
           AnalysisObjectsControl.SaveControlSettings();
         if (CurrentPane != PANE_TEMPLATES && TemplatesShown)
           TemplatesControl.SaveControlSettings();
-        if (CurrentPane != 16 && OLAPObjectsShown)
+        if (CurrentPane != PANE_OLAP_OBJECTS && OLAPObjectsShown)
           OLAPObjectsControl.SaveControlSettings();
-        if (CurrentPane != 8 && DiagnosticsShown)
+        if (CurrentPane != PANE_DIAGNOSTICS && DiagnosticsShown)
           DiagnosticsControl.SaveControlSettings();
         if (CurrentPane != PANE_JOBS && JobsShown)
           JobsControl.SaveControlSettings();
@@ -196,7 +196,7 @@ namespace BELMEVEL.Analytics
 
       try
       {
-        TreeNode MatchingNode, RetVal;
+        TreeNode MatchingNode;
         string LocalNodeText, LocalParentText;
 
         MatchingNode = null;
@@ -225,8 +225,7 @@ namespace BELMEVEL.Analytics
           }
         }
 
-        RetVal = MatchingNode;
-        return RetVal;
+        return MatchingNode;
       }
       catch (Exception ex)
       {
@@ -399,18 +398,18 @@ namespace BELMEVEL.Analytics
       {
         // The menu and summary panes, ids 1 and 2, are closed for single-task use. Their prior
         // closed state is kept first so it can be restored later.
-        if (DockingPaneManager.FindPane(1) != null)
+        if (DockingPaneManager.FindPane(PANE_MENU) != null)
         {
           // This is read before Close() is called; reading it afterwards would always report
           // closed.
-          StoreMenuState = ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(1))).Closed;
-          ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(1))).Close();
+          StoreMenuState = ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(PANE_MENU))).Closed;
+          ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(PANE_MENU))).Close();
         }
 
-        if (DockingPaneManager.FindPane(2) != null)
+        if (DockingPaneManager.FindPane(PANE_SUMMARY) != null)
         {
-          StoreSummaryState = ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(2))).Closed;
-          ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(2))).Close();
+          StoreSummaryState = ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(PANE_SUMMARY))).Closed;
+          ((XtremeDockingPane.Pane)(DockingPaneManager.FindPane(PANE_SUMMARY))).Close();
         }
 
         ((XtremeCommandBars.CommandBar)mainToolBar).Visible = false;

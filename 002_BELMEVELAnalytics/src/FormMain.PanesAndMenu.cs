@@ -38,59 +38,59 @@ namespace BELMEVEL.Analytics
                     if (CurrentPane != NewPane)
                     {
                         // Each case is the pane id of one work control. A pane with no case here,
-                        // such as the viewer or 16, is never asked to save when the user leaves
-                        // it. A control that was never created is skipped.
+                        // such as the viewer or PANE_OLAP_OBJECTS, is never asked to save when the
+                        // user leaves it. A control that was never created is skipped.
                         switch (CurrentPane)
                         {
-                            case 4:
+                            case PANE_SERVERS:
                                 if (ServerControl != null)
                                 {
                                     ServerControl.CheckSave();
                                 }
                                 break;
-                            case 5:
+                            case PANE_SITES:
                                 if (SiteControl != null)
                                 {
                                     SiteControl.CheckSave();
                                 }
                                 break;
-                            case 6:
+                            case PANE_COMPANIES:
                                 if (CompanyControl != null)
                                 {
                                     CompanyControl.CheckSave();
                                 }
                                 break;
-                            case 7:
+                            case PANE_OPERATORS:
                                 if (OperatorControl != null)
                                 {
                                     OperatorControl.CheckSave();
                                 }
                                 break;
-                            case 11:
+                            case PANE_VARIABLES:
                                 if (VariablesControl != null)
                                 {
                                     VariablesControl.CheckSave();
                                 }
                                 break;
-                            case 12:
+                            case PANE_ANALYSIS_OBJECTS:
                                 if (AnalysisObjectsControl != null)
                                 {
                                     AnalysisObjectsControl.CheckSave();
                                 }
                                 break;
-                            case 13:
+                            case PANE_TEMPLATES:
                                 if (TemplatesControl != null)
                                 {
                                     TemplatesControl.CheckSave();
                                 }
                                 break;
-                            case 8:
+                            case PANE_DIAGNOSTICS:
                                 if (DiagnosticsControl != null)
                                 {
                                     DiagnosticsControl.CheckSave();
                                 }
                                 break;
-                            case 14:
+                            case PANE_JOBS:
                                 if (JobsControl != null)
                                 {
                                     JobsControl.CheckSave();
@@ -282,7 +282,7 @@ namespace BELMEVEL.Analytics
 
                     # region Form Panes
 
-                    pane = DockingPaneManager.FindPane(4);
+                    pane = DockingPaneManager.FindPane(PANE_SERVERS);
                     if (pane != null)
                     {
                         if (ServerControl != null)
@@ -293,7 +293,7 @@ namespace BELMEVEL.Analytics
                         pane.Close();
                     }
 
-                    pane = DockingPaneManager.FindPane(5);
+                    pane = DockingPaneManager.FindPane(PANE_SITES);
                     if (pane != null)
                     {
                         if (SiteControl != null)
@@ -304,7 +304,7 @@ namespace BELMEVEL.Analytics
                         pane.Close();
                     }
 
-                    pane = DockingPaneManager.FindPane(6);
+                    pane = DockingPaneManager.FindPane(PANE_COMPANIES);
                     if (pane != null)
                     {
                         if (CompanyControl != null)
@@ -315,7 +315,7 @@ namespace BELMEVEL.Analytics
                         pane.Close();
                     }
 
-                    pane = DockingPaneManager.FindPane(7);
+                    pane = DockingPaneManager.FindPane(PANE_OPERATORS);
                     if (pane != null)
                     {
                         if (OperatorControl != null)
@@ -359,7 +359,7 @@ namespace BELMEVEL.Analytics
                         pane.Close();
                     }
 
-                    pane = DockingPaneManager.FindPane(16);
+                    pane = DockingPaneManager.FindPane(PANE_OLAP_OBJECTS);
                     if (pane != null)
                     {
                         if (OLAPObjectsControl != null)
@@ -370,7 +370,7 @@ namespace BELMEVEL.Analytics
                         pane.Close();
                     }
 
-                    pane = DockingPaneManager.FindPane(8);
+                    pane = DockingPaneManager.FindPane(PANE_DIAGNOSTICS);
                     if (pane != null)
                     {
                         if (DiagnosticsControl != null)
@@ -406,7 +406,7 @@ namespace BELMEVEL.Analytics
 
                     #region User Panes
 
-                    pane = DockingPaneManager.FindPane(3);
+                    pane = DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer);
                     if (pane != null)
                     {
                         if (ServerControl != null)
@@ -559,7 +559,7 @@ namespace BELMEVEL.Analytics
                         objPane.Options = XtremeDockingPane.PaneOptions.dpOptionNoPin;
 
                         // Attach the pane to the top pane in the stack
-                        objPane.AttachTo(DockingPaneManager.FindPane(2));
+                        objPane.AttachTo(DockingPaneManager.FindPane(PANE_SUMMARY));
                     }
 
                     // Set the title 

@@ -53,7 +53,7 @@ namespace BELMEVEL.Analytics
 				// Id 200 is reused by btnNewBook and btnPopupNewBook. Controls with the same id
 				// raise the same command, so the menu, the toolbar and the pop-up all trigger one
 				// action.
-				mnuFileNewBook = fileCommandBarControls.AddButton(XTPControlType.xtpControlButton, 200, "&New Book", true);
+				mnuFileNewBook = fileCommandBarControls.AddButton(XTPControlType.xtpControlButton, FILE_NEW_BOOK, "&New Book", true);
                 mnuFileMaintainBook = fileCommandBarControls.AddButton(XTPControlType.xtpControlButton, FILE_MAINTAIN_BOOK, "&Maintain Book", false);
 				mnuFilePrint = fileCommandBarControls.AddButton(XTPControlType.xtpControlButton, FILE_PRINT, "&Print", true);
 				mnuFilePrintPreview = fileCommandBarControls.AddButton(XTPControlType.xtpControlButton, FILE_PRINT_PREVIEW, "Print P&review"); 
@@ -70,9 +70,9 @@ namespace BELMEVEL.Analytics
 				CommandBarControls viewCommandBarControls = mnuView.CommandBar.Controls;
 				// Ids 302, 303 and 304 are repeated on the viewer toolbar's View menu and on the
 				// pop-up's View menu. Renumber all three places together.
-				mnuViewTemplates = viewCommandBarControls.AddButton(XTPControlType.xtpControlButton, 302, "&Templates", true);
-				mnuViewBooks = viewCommandBarControls.AddButton(XTPControlType.xtpControlButton, 303, "&Books");
-				mnuViewCubes = viewCommandBarControls.AddButton(XTPControlType.xtpControlButton, 304, "&Olap Cubes");
+				mnuViewTemplates = viewCommandBarControls.AddButton(XTPControlType.xtpControlButton, VIEW_TEMPLATE, "&Templates", true);
+				mnuViewBooks = viewCommandBarControls.AddButton(XTPControlType.xtpControlButton, VIEW_BOOKS, "&Books");
+				mnuViewCubes = viewCommandBarControls.AddButton(XTPControlType.xtpControlButton, VIEW_CUBES, "&Olap Cubes");
 																									
 			// build menu
                 mnuBuild = (CommandBarPopup)CommandBars.ActiveMenuBar.Controls.Add(XTPControlType.xtpControlPopup, 0, Helper.Translate("&Build"), -1, false);
@@ -144,13 +144,13 @@ namespace BELMEVEL.Analytics
 				// Pane 0 uses the markup style, which works because EnableMarkup was turned on
 				// above.
 				_StatusBar.SetPaneStyle(0, XTPStatusPaneStyle.xtpStatusMarkup);
-				AddStatusPane(1, "Message");
-				AddStatusPane(2, "Site");
-				AddStatusPane(3, "User name");
-				AddStatusPane(4, "Analytics Version");
-				AddStatusPane(5, "Viewers");
+				AddStatusPane(STATUS_MESSAGE, "Message");
+				AddStatusPane(STATUS_SITE, "Site");
+				AddStatusPane(STATUS_USERNAME, "User name");
+				AddStatusPane(STATUS_VERSION, "Analytics Version");
+				AddStatusPane(STATUS_VIEWERS, "Viewers");
 				// Only the date-time pane is right-aligned and passes true as the extra flag.
-				AddStatusPane(6, "Date time", true, XTPTextAlignment.xtpAlignRight);
+				AddStatusPane(STATUS_DATETIME, "Date time", true, XTPTextAlignment.xtpAlignRight);
 
 				#region viewer menu
 
@@ -170,7 +170,7 @@ namespace BELMEVEL.Analytics
 
 				// The viewer toolbar buttons have empty captions, so they show icons only. Their
 				// descriptions serve as tooltips.
-				btnNewBook = viewerToolBarControls.AddButton(XTPControlType.xtpControlButton, 200, string.Empty, false, "Create a new Book");
+				btnNewBook = viewerToolBarControls.AddButton(XTPControlType.xtpControlButton, VIEW_NEW_BOOK, string.Empty, false, "Create a new Book");
 				btnMaintainBook = viewerToolBarControls.AddButton(XTPControlType.xtpControlButton, VIEW_CHANGE_BOOK, string.Empty, false, "Maintain the selected Book's properties");
 				btnDeleteBook = viewerToolBarControls.AddButton(XTPControlType.xtpControlButton, VIEW_DELETE_BOOK, string.Empty, false, "Delete the selected item");
 				btnReloadViewerMenu = viewerToolBarControls.AddButton(XTPControlType.xtpControlButton, VIEW_REFRESH, string.Empty, false, "Reload Viewer menu");
@@ -180,11 +180,11 @@ namespace BELMEVEL.Analytics
 				                                                         false);
 				btnViewMenu.BeginGroup = true;
 				CommandBarControls btnViewMenuControls = btnViewMenu.CommandBar.Controls;
-				btnViewTemplates = (CommandBarButton) btnViewMenuControls.AddButton(XTPControlType.xtpControlButton, 302, "&Templates", false,
+				btnViewTemplates = (CommandBarButton) btnViewMenuControls.AddButton(XTPControlType.xtpControlButton, VIEW_VIEW_TEMPLATES, "&Templates", false,
 				                                                                    "Toggle the view of templates in the viewer menu");
-				btnViewBooks = (CommandBarButton) btnViewMenuControls.AddButton(XTPControlType.xtpControlButton, 303, "&Books", false,
+				btnViewBooks = (CommandBarButton) btnViewMenuControls.AddButton(XTPControlType.xtpControlButton, VIEW_VIEW_BOOKS, "&Books", false,
 				                                                                "Toggle the view of books in the viewer menu");
-				btnViewCubes = (CommandBarButton) btnViewMenuControls.AddButton(XTPControlType.xtpControlButton, 304, "&Olap Cubes", false,
+				btnViewCubes = (CommandBarButton) btnViewMenuControls.AddButton(XTPControlType.xtpControlButton, VIEW_VIEW_CUBES, "&Olap Cubes", false,
 				                                                                "Toggle the view of cubes in the viewer menu");				
 
                 #endregion viewer menu
@@ -196,7 +196,7 @@ namespace BELMEVEL.Analytics
 				ViewerPopup = ViewerBar.Add("PanePopup", XTPBarPosition.xtpBarPopup);
 				CommandBarControls popupControls = ViewerPopup.Controls;
 
-				btnPopupNewBook = popupControls.AddButton(XTPControlType.xtpControlButton, 200, "&New Book", false, "Create a new Book");
+				btnPopupNewBook = popupControls.AddButton(XTPControlType.xtpControlButton, VIEW_NEW_BOOK, "&New Book", false, "Create a new Book");
 				btnPopupMaintainBook = popupControls.AddButton(XTPControlType.xtpControlButton, VIEW_CHANGE_BOOK, "&Maintain Book", false, "Maintain the selected Book's properties");
 				btnPopupAddCategory = popupControls.AddButton(XTPControlType.xtpControlButton, POPUP_ADD_CATEGORY, "Add &Category", false, "Add a new category to the selected book");
 				btnPopupAddView = popupControls.AddButton(XTPControlType.xtpControlButton, POPUP_ADD_VIEW, "Add &View", false, "Add a new view to the selected category");
@@ -212,11 +212,11 @@ namespace BELMEVEL.Analytics
 				btnPopupViewMenu.BeginGroup = true;
 				var btnPopupViewMenuControls = btnPopupViewMenu.CommandBar.Controls;
 
-				btnPopupViewTemplates = (CommandBarButton) btnPopupViewMenuControls.AddButton(XTPControlType.xtpControlButton, 302, "&Templates", 
+				btnPopupViewTemplates = (CommandBarButton) btnPopupViewMenuControls.AddButton(XTPControlType.xtpControlButton, VIEW_VIEW_TEMPLATES, "&Templates", 
 				                                                                              false, "Toggle the view of templates in the viewer menu");
-				btnPopupViewBooks = (CommandBarButton) btnPopupViewMenuControls.AddButton(XTPControlType.xtpControlButton, 303, "&Books", false,
+				btnPopupViewBooks = (CommandBarButton) btnPopupViewMenuControls.AddButton(XTPControlType.xtpControlButton, VIEW_VIEW_BOOKS, "&Books", false,
 				                                                                          "Toggle the view of books in the viewer menu");
-				btnPopupViewCubes = (CommandBarButton)btnPopupViewMenuControls.AddButton(XTPControlType.xtpControlButton, 304, "&Olap Cubes", false,
+				btnPopupViewCubes = (CommandBarButton)btnPopupViewMenuControls.AddButton(XTPControlType.xtpControlButton, VIEW_VIEW_CUBES, "&Olap Cubes", false,
 																						  "Toggle the view of cubes in the viewer menu");
 				btnPopupReloadViewerMenu = popupControls.AddButton(XTPControlType.xtpControlButton, VIEW_REFRESH, "Reload &Menu", false, "Reload Viewer menu");
 
@@ -422,12 +422,12 @@ namespace BELMEVEL.Analytics
 				// Existing columns are cleared first, so calling this method again does not
 				// duplicate them.
 				repList.Columns.DeleteAll();
-				repList.AddColumn(0, "Task", 200, true, false, true, false, true, false);
-				repList.AddColumn(1, "Description", BUILD_EXECUTE, true, false, true, false, true, false);
+				repList.AddColumn(COLUMN_SUMMARY_TASK, "Task", 200, true, false, true, false, true, false);
+				repList.AddColumn(COLUMN_SUMMARY_DESCRIPTION, "Description", 400, true, false, true, false, true, false);
 				// The Name and Tag columns have zero width and pass false in the visibility
 				// position. They hold data for the rows without being shown.
-				repList.AddColumn(2, "Name", 0, false, false, false, false, true);
-				repList.AddColumn(3, "Tag", 0, false, false, false, false, true);
+				repList.AddColumn(COLUMN_SUMMARY_NAME, "Name", 0, false, false, false, false, true);
+				repList.AddColumn(COLUMN_SUMMARY_TAG, "Tag", 0, false, false, false, false, true);
 			}
 			catch (Exception oEx)
 			{
@@ -453,16 +453,16 @@ namespace BELMEVEL.Analytics
 			{
 				// The Message and Site panes start empty and hidden. They appear only once other
 				// code sets them.
-				_StatusBar.SetPaneText(1, string.Empty);
-				_StatusBar.FindPane(1).Visible = false;
-				_StatusBar.SetPaneText(4, TransAnalyticsVersion + ": " + Helper.AnalyticsRelease);
-				_StatusBar.SetPaneText(2, string.Empty);
-				_StatusBar.FindPane(2).Visible = false;
-				_StatusBar.SetPaneText(3, CurrentUser.UserName);
-				_StatusBar.SetPaneText(5, Helper.Translate("Viewer seats") + ": " + Helper.ViewerSeats);
+				_StatusBar.SetPaneText(STATUS_MESSAGE, string.Empty);
+				_StatusBar.FindPane(STATUS_MESSAGE).Visible = false;
+				_StatusBar.SetPaneText(STATUS_VERSION, TransAnalyticsVersion + ": " + Helper.AnalyticsRelease);
+				_StatusBar.SetPaneText(STATUS_SITE, string.Empty);
+				_StatusBar.FindPane(STATUS_SITE).Visible = false;
+				_StatusBar.SetPaneText(STATUS_USERNAME, CurrentUser.UserName);
+				_StatusBar.SetPaneText(STATUS_VIEWERS, Helper.Translate("Viewer seats") + ": " + Helper.ViewerSeats);
 				// The date pane shows only the start-up date, in the short date format of the
 				// current culture. It is not refreshed here.
-				_StatusBar.SetPaneText(6, DateTime.Today.Date.ToShortDateString());
+				_StatusBar.SetPaneText(STATUS_DATETIME, DateTime.Today.Date.ToShortDateString());
 				CommandBars.StatusBar.Visible = true;
 			}
 			catch (Exception oEx)

@@ -505,7 +505,7 @@ namespace BELMEVEL.Analytics
                     // "><a/></xml>". No quotes are added, so cstEXCEL must supply its own.
                     sView_Source = "<xml xmlns:x=" + cstEXCEL + ">" + sView_Source + "</xml>";
 
-                    TreeNode CategoryViewNode = CategoryNode.Nodes.Add(sView_Description, sView_Description, PANE_VARIABLES, PANE_VARIABLES);
+                    TreeNode CategoryViewNode = CategoryNode.Nodes.Add(sView_Description, sView_Description, 11, 11);
                     CategoryViewNode.Tag = new cViewDetails(iView_Id, sView_Source);
                 }
             }
@@ -587,7 +587,7 @@ namespace BELMEVEL.Analytics
                                             string measured = drTemplateDefinition["Template_Measured"].ToString();
                                             string evalstr = drTemplateDefinition["Template_OlapStatement"].ToString();
 
-                                            TreeNode TemplateDefinitionNode = TemplateNode.Nodes.Add(measured, measured, PANE_VARIABLES, PANE_VARIABLES);
+                                            TreeNode TemplateDefinitionNode = TemplateNode.Nodes.Add(measured, measured, 11, 11);
 
                                             // A leading "with " in any case has only its first
                                             // four characters removed, and the space is kept. For

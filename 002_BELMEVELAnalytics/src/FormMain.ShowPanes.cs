@@ -48,7 +48,7 @@ namespace BELMEVEL.Analytics
                         DockingPaneManager.PaintManager.SplitterSize = 8;
                         break;
                     case 2:
-                        DockingPaneManager.PaintManager.SplitterSize = PANE_ANALYSIS_OBJECTS;
+                        DockingPaneManager.PaintManager.SplitterSize = 12;
                         break;
                 }
 
@@ -108,8 +108,8 @@ namespace BELMEVEL.Analytics
             {
                 // Panes 1 and 2 are the only ones this shows. Setup and admin panes are left as
                 // they are.
-                ShowChildPane(1);
-                ShowChildPane(2);
+                ShowChildPane(PANE_MENU);
+                ShowChildPane(PANE_SUMMARY);
             }
             catch (Exception ex)
             {
@@ -353,11 +353,11 @@ namespace BELMEVEL.Analytics
                 }
                 // The pane being left is checked for saving before CurrentPane changes. Reversing
                 // the two would check the new pane instead of the old one.
-                CheckSaveCurrentPane(6);
-                CurrentPane = 6;
+                CheckSaveCurrentPane(PANE_COMPANIES);
+                CurrentPane = PANE_COMPANIES;
                 // Separate panes give each screen its own id. Otherwise every setup and admin
                 // screen shares pane 3. With SeperatePanes off, this screen is created as pane 3.
-                CreatePaneObject("BELMEVEL Companies", CurrentUser.SeperatePanes ? 6 : 3);
+                CreatePaneObject("BELMEVEL Companies", CurrentUser.SeperatePanes ? PANE_COMPANIES : Pane_IDs.xtpPaneTabContainer);
                 CompanyControl.LoadControl();
                 CompaniesShown = true;
                 // Settings are saved after LoadControl and after CurrentPane is set, so they are
@@ -368,14 +368,14 @@ namespace BELMEVEL.Analytics
                 // selecting. The other screens stay loaded in their panes, so their shown flags
                 // are left alone.
                 if (CurrentUser.SeperatePanes)
-                    DockingPaneManager.FindPane(6).Select();
+                    DockingPaneManager.FindPane(PANE_COMPANIES).Select();
                 else
                 {
                     // With shared panes, pane 3 is one host for every setup screen, so it is
                     // pointed at this control's window handle. The other setup flags are then
                     // cleared so only Companies counts as shown in that pane.
-                    DockingPaneManager.FindPane(3).Handle = (int)CompanyControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)CompanyControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     ServersShown = SitesShown = OperatorsShown = VariablesShown = AnalysisShown = TemplatesShown = OLAPObjectsShown = false;
                 }
             }
@@ -412,19 +412,19 @@ namespace BELMEVEL.Analytics
                     OperatorControl = new FormOperators(ControlType.Operators) { Dock = DockStyle.Fill };
                     OperatorControl.CreateChildControl();
                 }
-                CheckSaveCurrentPane(7);
-                CurrentPane = 7;
-                CreatePaneObject("Operators", CurrentUser.SeperatePanes ? 7 : 3);
+                CheckSaveCurrentPane(PANE_OPERATORS);
+                CurrentPane = PANE_OPERATORS;
+                CreatePaneObject("Operators", CurrentUser.SeperatePanes ? PANE_OPERATORS : Pane_IDs.xtpPaneTabContainer);
                 OperatorControl.LoadControl();
                 OperatorsShown = true;
                 SaveCurrentPaneSettings();
 
                 if (CurrentUser.SeperatePanes)
-                    DockingPaneManager.FindPane(7).Select();
+                    DockingPaneManager.FindPane(PANE_OPERATORS).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)OperatorControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)OperatorControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     ServersShown = SitesShown = CompaniesShown = VariablesShown = AnalysisShown = TemplatesShown = OLAPObjectsShown = false;
                 }
             }
@@ -461,19 +461,19 @@ namespace BELMEVEL.Analytics
                     ServerControl = new FormServers(ControlType.Servers) { Dock = DockStyle.Fill };
                     ServerControl.CreateChildControl();
                 }
-                CheckSaveCurrentPane(4);
-                CurrentPane = 4;
-                CreatePaneObject("BELMEVEL Analytics Servers", CurrentUser.SeperatePanes ? 4 : 3);
+                CheckSaveCurrentPane(PANE_SERVERS);
+                CurrentPane = PANE_SERVERS;
+                CreatePaneObject("BELMEVEL Analytics Servers", CurrentUser.SeperatePanes ? PANE_SERVERS : Pane_IDs.xtpPaneTabContainer);
                 ServerControl.LoadControl();
                 ServersShown = true;
                 SaveCurrentPaneSettings();
 
                 if (CurrentUser.SeperatePanes)
-                    DockingPaneManager.FindPane(4).Select();
+                    DockingPaneManager.FindPane(PANE_SERVERS).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)ServerControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)ServerControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     SitesShown = CompaniesShown = OperatorsShown = VariablesShown = AnalysisShown = TemplatesShown = OLAPObjectsShown = false;
                 }
             }
@@ -510,19 +510,19 @@ namespace BELMEVEL.Analytics
                     SiteControl = new FormSites(ControlType.Sites) { Dock = DockStyle.Fill };
                     SiteControl.CreateChildControl();
                 }
-                CheckSaveCurrentPane(5);
-                CurrentPane = 5;
-                CreatePaneObject("BELMEVEL Analytics Sites", CurrentUser.SeperatePanes ? 5 : 3);
+                CheckSaveCurrentPane(PANE_SITES);
+                CurrentPane = PANE_SITES;
+                CreatePaneObject("BELMEVEL Analytics Sites", CurrentUser.SeperatePanes ? PANE_SITES : Pane_IDs.xtpPaneTabContainer);
                 SiteControl.LoadControl();
                 SitesShown = true;
                 SaveCurrentPaneSettings();
 
                 if (CurrentUser.SeperatePanes)
-                    DockingPaneManager.FindPane(5).Select();
+                    DockingPaneManager.FindPane(PANE_SITES).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)SiteControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)SiteControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     ServersShown = CompaniesShown = OperatorsShown = VariablesShown = AnalysisShown = TemplatesShown = OLAPObjectsShown = false;
                 }
             }
@@ -563,7 +563,7 @@ namespace BELMEVEL.Analytics
                 // PANE_VARIABLES. Any change to the sequence should be made in all of them alike.
                 CheckSaveCurrentPane(PANE_VARIABLES);
                 CurrentPane = PANE_VARIABLES;
-                CreatePaneObject("Global Variables", CurrentUser.SeperatePanes ? PANE_VARIABLES : 3);
+                CreatePaneObject("Global Variables", CurrentUser.SeperatePanes ? PANE_VARIABLES : Pane_IDs.xtpPaneTabContainer);
                 VariablesControl.LoadControl();
                 VariablesShown = true;
                 SaveCurrentPaneSettings();
@@ -572,8 +572,8 @@ namespace BELMEVEL.Analytics
                     DockingPaneManager.FindPane(PANE_VARIABLES).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)VariablesControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)VariablesControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     ServersShown = SitesShown = CompaniesShown = OperatorsShown = AnalysisShown = TemplatesShown = OLAPObjectsShown = false;
                 }
             }
@@ -612,7 +612,7 @@ namespace BELMEVEL.Analytics
                 }
                 CheckSaveCurrentPane(PANE_ANALYSIS_OBJECTS);
                 CurrentPane = PANE_ANALYSIS_OBJECTS;
-                CreatePaneObject("Analysis Objects", CurrentUser.SeperatePanes ? PANE_ANALYSIS_OBJECTS : 3);
+                CreatePaneObject("Analysis Objects", CurrentUser.SeperatePanes ? PANE_ANALYSIS_OBJECTS : Pane_IDs.xtpPaneTabContainer);
                 AnalysisObjectsControl.LoadControl();
                 AnalysisShown = true;
                 SaveCurrentPaneSettings();
@@ -621,8 +621,8 @@ namespace BELMEVEL.Analytics
                     DockingPaneManager.FindPane(PANE_ANALYSIS_OBJECTS).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)AnalysisObjectsControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)AnalysisObjectsControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     ServersShown = SitesShown = CompaniesShown = OperatorsShown = VariablesShown = TemplatesShown = OLAPObjectsShown = false;
                 }
             }
@@ -661,7 +661,7 @@ namespace BELMEVEL.Analytics
                 }
                 CheckSaveCurrentPane(PANE_TEMPLATES);
                 CurrentPane = PANE_TEMPLATES;
-                CreatePaneObject("Templates", CurrentUser.SeperatePanes ? PANE_TEMPLATES : 3);
+                CreatePaneObject("Templates", CurrentUser.SeperatePanes ? PANE_TEMPLATES : Pane_IDs.xtpPaneTabContainer);
                 TemplatesControl.LoadControl();
                 TemplatesShown = true;
                 SaveCurrentPaneSettings();
@@ -670,8 +670,8 @@ namespace BELMEVEL.Analytics
                     DockingPaneManager.FindPane(PANE_TEMPLATES).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)TemplatesControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)TemplatesControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     ServersShown = SitesShown = CompaniesShown = OperatorsShown = VariablesShown = AnalysisShown = OLAPObjectsShown = false;
                 }
             }
@@ -710,19 +710,19 @@ namespace BELMEVEL.Analytics
                 }
                 // This screen uses pane id 16 when panes are separate and falls back to shared
                 // pane 3 otherwise, like the other setup screens.
-                CheckSaveCurrentPane(16);
-                CurrentPane = 16;
-                CreatePaneObject("Analysis Database Objects", CurrentUser.SeperatePanes ? 16 : 3);
+                CheckSaveCurrentPane(PANE_OLAP_OBJECTS);
+                CurrentPane = PANE_OLAP_OBJECTS;
+                CreatePaneObject("Analysis Database Objects", CurrentUser.SeperatePanes ? PANE_OLAP_OBJECTS : Pane_IDs.xtpPaneTabContainer);
                 OLAPObjectsControl.LoadControl();
                 OLAPObjectsShown = true;
                 SaveCurrentPaneSettings();
 
                 if (CurrentUser.SeperatePanes)
-                    DockingPaneManager.FindPane(16).Select();
+                    DockingPaneManager.FindPane(PANE_OLAP_OBJECTS).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)OLAPObjectsControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)OLAPObjectsControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     ServersShown = SitesShown = CompaniesShown = OperatorsShown = AnalysisShown = TemplatesShown = VariablesShown = false;
                 }
             }
@@ -765,19 +765,19 @@ namespace BELMEVEL.Analytics
                 }
                 // Diagnostics uses pane id 8 when panes are separate and shares pane 3 with the
                 // setup screens otherwise.
-                CheckSaveCurrentPane(8);
-                CurrentPane = 8;
-                CreatePaneObject("Run Diagnostics", CurrentUser.SeperatePanes ? 8 : 3);
+                CheckSaveCurrentPane(PANE_DIAGNOSTICS);
+                CurrentPane = PANE_DIAGNOSTICS;
+                CreatePaneObject("Run Diagnostics", CurrentUser.SeperatePanes ? PANE_DIAGNOSTICS : Pane_IDs.xtpPaneTabContainer);
                 DiagnosticsControl.LoadControl();
                 DiagnosticsShown = true;
                 SaveCurrentPaneSettings();
 
                 if (CurrentUser.SeperatePanes)
-                    DockingPaneManager.FindPane(8).Select();
+                    DockingPaneManager.FindPane(PANE_DIAGNOSTICS).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)DiagnosticsControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)DiagnosticsControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     // The admin screens clear only each other's flags, Jobs and Diagnostics. The
                     // setup flags are left as they are even when pane 3 now shows an admin screen.
                     JobsShown = false;
@@ -820,11 +820,11 @@ namespace BELMEVEL.Analytics
                 // up when panes are separate.
                 CheckSaveCurrentPane(PANE_JOBS);
                 CurrentPane = PANE_JOBS;
-                CreatePaneObject("Job Maintenance", CurrentUser.SeperatePanes ? PANE_JOBS : 3);
+                CreatePaneObject("Job Maintenance", CurrentUser.SeperatePanes ? PANE_JOBS : Pane_IDs.xtpPaneTabContainer);
 
                 //*** UPDATE GUI ACCORDING TO FACILITIES ***
                 if (Helper.Action == ActionType.JobWizard)
-                    DockingPaneManager.FindPane(CurrentUser.SeperatePanes ? PANE_JOBS : 3).Options =
+                    DockingPaneManager.FindPane(CurrentUser.SeperatePanes ? PANE_JOBS : Pane_IDs.xtpPaneTabContainer).Options =
                         XtremeDockingPane.PaneOptions.PaneNoCloseable | XtremeDockingPane.PaneOptions.PaneNoHideable |
                         XtremeDockingPane.PaneOptions.PaneNoFloatable | XtremeDockingPane.PaneOptions.PaneNoDockable;
 
@@ -836,8 +836,8 @@ namespace BELMEVEL.Analytics
                     DockingPaneManager.FindPane(PANE_JOBS).Select();
                 else
                 {
-                    DockingPaneManager.FindPane(3).Handle = (int)JobsControl.Handle;
-                    DockingPaneManager.FindPane(3).Select();
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Handle = (int)JobsControl.Handle;
+                    DockingPaneManager.FindPane(Pane_IDs.xtpPaneTabContainer).Select();
                     // Only the Diagnostics flag is cleared here. The setup screen flags are
                     // untouched, just as ShowAdminDiagnostics clears only JobsShown.
                     DiagnosticsShown = false;

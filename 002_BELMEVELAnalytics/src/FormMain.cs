@@ -627,7 +627,7 @@ namespace BELMEVEL.Analytics
 							SetInterfaceForSingleApp();
 							break;
 						case ActionType.Viewer:
-							sbMain.Selected = sbMain.FindItem(3);
+							sbMain.Selected = sbMain.FindItem((int)eShortCut.Analytics);
 							break;
 					}
 				}

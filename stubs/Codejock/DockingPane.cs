@@ -10,7 +10,7 @@ namespace XtremeDockingPane
 
     public enum DockingContextStickerStyle { xtpPaneStickerStyleVS2005, xtpDockingContextStickerStyleSmall, xtpDockingContextStickerStyleNew, xtpContextStickerStyleVisioStudio }
     public enum DockingDirection { xtpPaneDockLeft = 0, xtpPaneDockRight = 1, dpRight = 1, DockTopOf = 2, xtpPaneDockBottom = 3, DockBottomOf = 3 }
-    public enum DockingPaneAction { xtpPaneActionClosing = 0, PaneActionClosing = 0, xtpPaneActionActivated, xtpPaneActionDragging }
+    public enum DockingPaneAction { PaneActionClosing = 0, xtpPaneActionActivated, xtpPaneActionDragging }
     public enum DockingPaneKeyboardNavigate { xtpPaneNavigateAll, xtpPaneKeyboardUseCtrlTab, xtpPaneNavigateCycleGroup, DockingPaneKeyboardNavigateCircularGroup = xtpPaneNavigateCycleGroup }
     public enum DockingPaneSplitterStyle { xtpPaneSplitterGradient, xtpPaneSplitterManual, xtpPaneSplitterOffice2003, xtpPaneSplitterOffice2007, xtpPaneSplitterGripDotted, xtpPaneSplitterStrong3D }
     [Flags]
@@ -406,7 +406,7 @@ namespace AxXtremeDockingPane
         internal void UserClose(Pane pane)
         {
             if (pane == null) return;
-            var e = new _DDockingPaneEvents_ActionEvent(DockingPaneAction.xtpPaneActionClosing, pane, false);
+            var e = new _DDockingPaneEvents_ActionEvent(DockingPaneAction.PaneActionClosing, pane, false);
             Action?.Invoke(this, e);
             if (!e.cancel) pane.Close();
         }
