@@ -31,10 +31,8 @@ namespace BELMEVEL.Analytics
       {
         string SystemRoot = Application.StartupPath;
 
-        // Icon ids 100 and 101 are the indexes SetPgItemErrorState assigns: 100 marks a critical
-        // error and 101 a warning. Changing them here means changing them there too.
-        pgDetails.Icons.LoadIcon(Path.Combine(SystemRoot, "Error.ico"), 100, 0);
-        pgDetails.Icons.LoadIcon(Path.Combine(SystemRoot, "Warning.ico"), 101, 0);
+        pgDetails.Icons.LoadIcon(Path.Combine(SystemRoot, "Error.ico"), ICO_ERROR, 0);
+        pgDetails.Icons.LoadIcon(Path.Combine(SystemRoot, "Warning.ico"), ICO_WARNING, 0);
 
         // Clearing first lets this setup run again without duplicating categories and items.
         pgDetails.Categories.Clear();
@@ -48,7 +46,7 @@ namespace BELMEVEL.Analytics
         pgiJobStepGroup = Codejock.AddCategory(pgDetails, "Job Step Options");
         pgiJobStepGroup.Description = Helper.Translate("Allows you to specify the steps that will be added to the job");
 
-        pgiAnalyticsSite = Codejock.AddChildItem(pgiJobSiteGroup, PropertyItemType.PropertyItemString, "Analytics site name", string.Empty, 1);
+        pgiAnalyticsSite = Codejock.AddChildItem(pgiJobSiteGroup, PropertyItemType.PropertyItemString, "Analytics site name", string.Empty, ITEM_SITE_NAME);
         // The site is picked from a combo with autocomplete. The tab stop is removed from the
         // combo button so tabbing moves between entries.
         pgiAnalyticsSite.Flags = PropertyItemFlags.ItemHasComboButton;
@@ -56,21 +54,21 @@ namespace BELMEVEL.Analytics
         pgiAnalyticsSite.AutoComplete = true;
         pgiAnalyticsSite.Description = Helper.Translate("Specify the name of the previously configured Analytics Site that this job will be linked to");
 
-        pgiName = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Job name", string.Empty, 2);
+        pgiName = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Job name", string.Empty, ITEM_JOB_NAME);
         pgiName.Description = Helper.Translate("Enter a name that will uniquely identify this Job");
 
-        pgiDescription = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Description", string.Empty, 3);
+        pgiDescription = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Description", string.Empty, ITEM_JOB_DESC);
         pgiDescription.Description = Helper.Translate("Enter a description for this job");
 
         pgiCategory = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "SQL category", string.Empty, 3);
         pgiCategory.Description = Helper.Translate("Enter a category for this job (optional)");
 
-        pgiJobEnabled = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemBool, "Enable job", 2, 5);
+        pgiJobEnabled = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemBool, "Enable job", 2, ITEM_JOB_ENABLED);
         pgiJobEnabled.CheckBoxStyle = true;
         pgiJobEnabled.Description = Helper.Translate("Check this item to have the job enabled as soon as it is created.");
 
 
-       pgiObjectType = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Build type", string.Empty, 6);
+       pgiObjectType = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Build type", string.Empty, ITEM_OBJECT_TYPE);
         pgiObjectType.Flags = PropertyItemFlags.ItemHasComboButton;
         pgiObjectType.InplaceButtons[1].TabStop = false;
         pgiObjectType.AutoComplete = true;
@@ -81,7 +79,7 @@ namespace BELMEVEL.Analytics
         pgiObjectType.Constraints.Add(TransCubes, 0);
         pgiObjectType.Constraints.Add(TransObjects, 1);
 
-        pgiDimensionProcess = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Dimension Process type", string.Empty, 9);
+        pgiDimensionProcess = Codejock.AddChildItem(pgiJobDetailsGroup, PropertyItemType.PropertyItemString, "Dimension Process type", string.Empty, ITEM_DIM_OPTIONS);
         pgiDimensionProcess.Flags = PropertyItemFlags.ItemHasComboButton;
         pgiDimensionProcess.InplaceButtons[1].TabStop = false;
         pgiDimensionProcess.AutoComplete = true;
@@ -100,15 +98,15 @@ namespace BELMEVEL.Analytics
         pgiRunAsTransaction.CheckBoxStyle = true;
         pgiRunAsTransaction.Description = Helper.Translate("Check this item to have each SSIS package run within a transaction.");
 
-        pgiETLSteps = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobStepGroup, PropertyItemType.PropertyItemBool, "Process ETL packages", 2, 7);
+        pgiETLSteps = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobStepGroup, PropertyItemType.PropertyItemBool, "Process ETL packages", 2, ITEM_ETL_STEPS);
         pgiETLSteps.CheckBoxStyle = true;
         pgiETLSteps.Description = Helper.Translate("Check this item to add steps to execute the SSIS ETL packages in order to copy data from the BELMEVEL database to the Analytics database");
 
-        pgiDimensionSteps = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobStepGroup, PropertyItemType.PropertyItemBool, "Process Dimensions", 2, 8);
+        pgiDimensionSteps = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobStepGroup, PropertyItemType.PropertyItemBool, "Process Dimensions", 2, ITEM_DIM_STEPS);
         pgiDimensionSteps.CheckBoxStyle = true;
         pgiDimensionSteps.Description = Helper.Translate("Check this item to add steps to process the dimensions that affect the cube(s) selected");
 
-        pgiCubeSteps = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobStepGroup, PropertyItemType.PropertyItemBool, "Process Cubes", 2, 10);
+        pgiCubeSteps = (PropertyGridItemBool)Codejock.AddChildItem(pgiJobStepGroup, PropertyItemType.PropertyItemBool, "Process Cubes", 2, ITEM_CUBE_STEPS);
         pgiCubeSteps.CheckBoxStyle = true;
         pgiCubeSteps.Description = Helper.Translate("Check this item to add steps to process the cube(s) selected");
 
@@ -157,30 +155,30 @@ namespace BELMEVEL.Analytics
         repSchedule.MultipleSelection = false;
         repSchedule.ShowFooter = true;
         repSchedule.PaintManager.NoItemsText = Helper.Translate("There are no Schedules to show");
-        Codejock.AddColumn(repSchedule, 0, string.Empty, 60, false, false, true, false, false );
-        Codejock.AddColumn(repSchedule, 1, "Id", 40, true, false, false, false, true);
-        Codejock.AddColumn(repSchedule, 2, "Name", 150, true, false, true, false, true, false);
-        Codejock.AddColumn(repSchedule, 3, "Description", 200, true, false, true, false, true, false);
-        Codejock.AddColumn(repSchedule, 4, "Enabled", 80, true, false, true, false, true, false);
-        // Schedules sort by the Name column, index 2.
-        repSchedule.SortOrder.Add(repSchedule.Columns[2]);
+        Codejock.AddColumn(repSchedule, COLUMN_CHECK, string.Empty, 60, false, false, true, false, false );
+        Codejock.AddColumn(repSchedule, COLUMN_ID, "Id", 40, true, false, false, false, true);
+        Codejock.AddColumn(repSchedule, COLUMN_NAME, "Name", 150, true, false, true, false, true, false);
+        Codejock.AddColumn(repSchedule, COLUMN_DESCRIPTION, "Description", 200, true, false, true, false, true, false);
+        Codejock.AddColumn(repSchedule, COLUMN_ENABLED, "Enabled", 80, true, false, true, false, true, false);
+        // Schedules sort by the Name column.
+        repSchedule.SortOrder.Add(repSchedule.Columns[COLUMN_NAME]);
 
         repCompanies.Columns.DeleteAll();
         repCompanies.ShowFooter = true;
         repCompanies.PaintManager.NoItemsText = Helper.Translate("There are no Companies to show");
         // Column 0 has no caption; it is the narrow leading column of each row.
-        Codejock.AddColumn(repCompanies, 0, string.Empty, 60, false, false, true, false, false);
-        Codejock.AddColumn(repCompanies, 1, "Id", 40, true, false, false, false, true);
-        Codejock.AddColumn(repCompanies, 2, "Code", 50, true, false, true, false, true, false);
+        Codejock.AddColumn(repCompanies, COLUMN_CHECK, string.Empty, 60, false, false, true, false, false);
+        Codejock.AddColumn(repCompanies, COLUMN_ID, "Id", 40, true, false, false, false, true);
+        Codejock.AddColumn(repCompanies, COLUMN_CODE, "Code", 50, true, false, true, false, true, false);
         Codejock.AddColumn(repCompanies, 3, "Name", 150, true, false, true, false, true, false);
-        Codejock.AddColumn(repCompanies, 4, "Enabled", 50, true, false, true, false, true, false);
+        Codejock.AddColumn(repCompanies, COLUMN_ENABLED, "Enabled", 50, true, false, true, false, true, false);
         // The zero-width columns from here down carry each company's connection details on the row
         // without displaying them.
-        Codejock.AddColumn(repCompanies, 5, "Use NT Security", 0, false, false, false, false, false, false);
-        Codejock.AddColumn(repCompanies, 6, "Sql Server", 0, false, false, false, false, false, false);
-        Codejock.AddColumn(repCompanies, 7, "Database", 0, false, false, false, false, false, false);
-        Codejock.AddColumn(repCompanies, 8, "Login Id", 0, false, false, false, false, false);
-        Codejock.AddColumn(repCompanies, 9, "Password", 0, false, false, false, false, false);
+        Codejock.AddColumn(repCompanies, COLUMN_USENT, "Use NT Security", 0, false, false, false, false, false, false);
+        Codejock.AddColumn(repCompanies, COLUMN_SERVER, "Sql Server", 0, false, false, false, false, false, false);
+        Codejock.AddColumn(repCompanies, COLUMN_DATABASE, "Database", 0, false, false, false, false, false, false);
+        Codejock.AddColumn(repCompanies, COLUMN_LOGINID, "Login Id", 0, false, false, false, false, false);
+        Codejock.AddColumn(repCompanies, COLUMN_PASSWORD, "Password", 0, false, false, false, false, false);
 
 
       }
@@ -224,8 +222,8 @@ namespace BELMEVEL.Analytics
         }
         else
         {
-          // Critical errors show the error icon (100), others the warning icon (101).
-          aItem.CaptionMetrics.IconIndex = Critical ? 100 : 101;
+          // Critical errors show the error icon, others the warning icon.
+          aItem.CaptionMetrics.IconIndex = Critical ? ICO_ERROR : ICO_WARNING;
         }
       }
       catch (Exception e)
@@ -255,7 +253,7 @@ namespace BELMEVEL.Analytics
         }
         else
         {
-          aItem.CaptionMetrics.IconIndex = Critical ? 100 : 101;
+          aItem.CaptionMetrics.IconIndex = Critical ? ICO_ERROR : ICO_WARNING;
         }
       }
       catch (Exception e)

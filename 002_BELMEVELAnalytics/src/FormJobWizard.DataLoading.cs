@@ -471,7 +471,7 @@ namespace BELMEVEL.Analytics
               
                  // Record item 2 holds the schedule name, the same column order that LoadSchedules
                  // writes.
-                 SelectedScheduleName = ((XtremeReportControl.ReportRow)repSchedule.SelectedRows[0]).Record[2].Value.ToString();
+                 SelectedScheduleName = ((XtremeReportControl.ReportRow)repSchedule.SelectedRows[0]).Record[COLUMN_NAME].Value.ToString();
                    
 
                 ScheduleForm = new FormSchedule(dsSchedules, SelectedScheduleName);
@@ -668,9 +668,9 @@ namespace BELMEVEL.Analytics
                 scheduleCommandBar.ShowGripper = false;
                 scheduleCommandBar.DefaultButtonStyle = XTPButtonStyle.xtpButtonIconAndCaption;
                 
-                btnNew = BELMEVEL.Analytics.Classes.Codejock.AddButton(scheduleCommandBar.Controls, XTPControlType.xtpControlButton, 100, "New", false, "Add a new schedule");
-                btnMaintain = BELMEVEL.Analytics.Classes.Codejock.AddButton(scheduleCommandBar.Controls, XTPControlType.xtpControlButton, 113, string.Empty, true, "Maintain the selected schedule");
-                btnDelete = BELMEVEL.Analytics.Classes.Codejock.AddButton(scheduleCommandBar.Controls, XTPControlType.xtpControlButton, 102, string.Empty, true, "Delete the selected schedule");
+                btnNew = BELMEVEL.Analytics.Classes.Codejock.AddButton(scheduleCommandBar.Controls, XTPControlType.xtpControlButton, (int)AnalyticsJobWizardScheduleCommandBarIDs.AddSchedule, "New", false, "Add a new schedule");
+                btnMaintain = BELMEVEL.Analytics.Classes.Codejock.AddButton(scheduleCommandBar.Controls, XTPControlType.xtpControlButton, (int)AnalyticsJobWizardScheduleCommandBarIDs.EditSchedule, string.Empty, true, "Maintain the selected schedule");
+                btnDelete = BELMEVEL.Analytics.Classes.Codejock.AddButton(scheduleCommandBar.Controls, XTPControlType.xtpControlButton, (int)AnalyticsJobWizardScheduleCommandBarIDs.DeleteSchedule, string.Empty, true, "Delete the selected schedule");
 
                 //Command BAr for Company Grid Control
                 // Set my CommandBar properties
@@ -678,8 +678,8 @@ namespace BELMEVEL.Analytics
                 cmdCompanies.Options.ShowContextMenuAccelerators = true;
 
                 CommandBar companyCommandBar = cmdCompanies.Add("CompanyBar", XTPBarPosition.xtpBarTop);
-                btnSelectAllCmp = BELMEVEL.Analytics.Classes.Codejock.AddButton(companyCommandBar.Controls, XTPControlType.xtpControlButton, 100, "Select All", false, "Select all companies");
-                btnDeselectAllCmp = BELMEVEL.Analytics.Classes.Codejock.AddButton(companyCommandBar.Controls, XTPControlType.xtpControlButton, 103, "Deselect All", true, "Deselect all compaies");
+                btnSelectAllCmp = BELMEVEL.Analytics.Classes.Codejock.AddButton(companyCommandBar.Controls, XTPControlType.xtpControlButton, (int)AnalyticsSystemCompanyCommandBarIDs.SelectAll, "Select All", false, "Select all companies");
+                btnDeselectAllCmp = BELMEVEL.Analytics.Classes.Codejock.AddButton(companyCommandBar.Controls, XTPControlType.xtpControlButton, (int)AnalyticsSystemCompanyCommandBarIDs.DeselectAll, "Deselect All", true, "Deselect all compaies");
 
                 //Command BAr for Object Grid Control
                 // Set my CommandBar properties
@@ -687,8 +687,8 @@ namespace BELMEVEL.Analytics
                 cmdObjects.Options.ShowContextMenuAccelerators = true;
 
                 CommandBar objectCommandBar = cmdObjects.Add("ObjectBar", XTPBarPosition.xtpBarTop);
-                btnSelectAllObj = BELMEVEL.Analytics.Classes.Codejock.AddButton(objectCommandBar.Controls, XTPControlType.xtpControlButton, 104, "Select All", false, "Select all objects");
-                btnDeselectAllObj = BELMEVEL.Analytics.Classes.Codejock.AddButton(objectCommandBar.Controls, XTPControlType.xtpControlButton, 107, "Deselect All", true, "Deselect all objects");
+                btnSelectAllObj = BELMEVEL.Analytics.Classes.Codejock.AddButton(objectCommandBar.Controls, XTPControlType.xtpControlButton, (int)AnalyticsObjectCommandBarIDs.SelectAll, "Select All", false, "Select all objects");
+                btnDeselectAllObj = BELMEVEL.Analytics.Classes.Codejock.AddButton(objectCommandBar.Controls, XTPControlType.xtpControlButton, (int)AnalyticsObjectCommandBarIDs.DeselectAll, "Deselect All", true, "Deselect all objects");
             }
             catch (Exception ex)
             {

@@ -114,7 +114,7 @@ namespace BELMEVEL.Analytics
 						{
 							// Column 2 holds the schedule name and column 0 the check box; names
 							// are compared case-sensitively.
-							string rowValue = row.Record[2].Value.ToString();
+							string rowValue = row.Record[COLUMN_NAME].Value.ToString();
 							if (String.Compare(rowValue, newScheduleName) == 0)
 							{
 								repSchedule.SelectedRows.Add(row);
@@ -162,7 +162,7 @@ namespace BELMEVEL.Analytics
 					{
 						if (!row.GroupRow)
 						{
-							string rowValue = row.Record[2].Value.ToString();
+							string rowValue = row.Record[COLUMN_NAME].Value.ToString();
 							if (String.Compare(rowValue, updatedScheduleName) == 0)
 							{
 								repSchedule.SelectedRows.Add(row);
@@ -228,7 +228,7 @@ namespace BELMEVEL.Analytics
 					LogClass.WriteMethodException(ClassName, "SaveJob", ex.Message, startTime);
 				// Marks the status row failed only when a row was added, so no earlier row is
 				// overwritten.
-				if (ListItemAdded) UpdateColumnValue(1, Helper.TransFailed);
+				if (ListItemAdded) UpdateColumnValue(COLUMN_STATUS, Helper.TransFailed);
 				CreateFailed = true;
 				CreateError = ex.Message;
 			}
@@ -341,7 +341,7 @@ namespace BELMEVEL.Analytics
 						AddedETLPackages.Add(strResult);
 					}
 				}
-				UpdateColumnValue(1, TransComplete);
+				UpdateColumnValue(COLUMN_STATUS, TransComplete);
 			}
 			catch (Exception ex)
 			{
@@ -385,7 +385,7 @@ namespace BELMEVEL.Analytics
 				if (ProcessCubes && SelectedCubes.Count > 0)
 					AddCubeJobSteps();
 				AddJobSchedules();
-				UpdateColumnValue(1, TransComplete);
+				UpdateColumnValue(COLUMN_STATUS, TransComplete);
 			}
 			catch (Exception ex)
 			{
@@ -557,14 +557,14 @@ namespace BELMEVEL.Analytics
 						sbDimCommand.AppendLine("xmlns:ddl400=\"http://schemas.microsoft.com/analysisservices/2012/engine/400\" ");
 						sbDimCommand.AppendLine("xmlns:ddl400_400=\"http://schemas.microsoft.com/analysisservices/2012/engine/400/400\">");
 						break;
-					case 11:
+					case (int)OlapApplicationVersion.AnalysisServer2012_v11:
 						sbDimCommand.AppendLine("xmlns:ddl100_100=\"http://schemas.microsoft.com/analysisservices/2008/engine/100/100\" ");
 						sbDimCommand.AppendLine("xmlns:ddl200=\"http://schemas.microsoft.com/analysisservices/2010/engine/200\" ");
 						sbDimCommand.AppendLine("xmlns:ddl200_200=\"http://schemas.microsoft.com/analysisservices/2010/engine/200/200\" ");
 						sbDimCommand.AppendLine("xmlns:ddl300=\"http://schemas.microsoft.com/analysisservices/2011/engine/300\" ");
 						sbDimCommand.AppendLine("xmlns:ddl300_300=\"http://schemas.microsoft.com/analysisservices/2011/engine/300/300\">");
 						break;
-					case 10:
+					case (int)OlapApplicationVersion.AnalysisServer2008_v10:
 						// Version 10 covers two releases, told apart only by "r2" in the version
 						// string.
 						if (SiteOlapVersionString.ToLower().Contains("r2"))

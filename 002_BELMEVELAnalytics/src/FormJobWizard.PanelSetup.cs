@@ -34,15 +34,15 @@ namespace BELMEVEL.Analytics {
 				this.EnableJob = Boolean.Parse(pgiJobEnabled.Value.ToString());
 				this.CreateTransaction = Boolean.Parse(pgiRunAsTransaction.Value.ToString());
 				bool cubes = (String.Compare(this.BuildType, TransCubes) == 0);
-				pgConfirm.FindItem(100).Value = this.SiteDescription;
-				pgConfirm.FindItem(101).Value = this.JobName;
-				pgConfirm.FindItem(102).Value = string.IsNullOrEmpty(this.JobDescription) ? TransNone : this.JobDescription;
-				pgConfirm.FindItem(103).Value = string.IsNullOrEmpty(this.SQLCategory) ? TransNone : this.SQLCategory;
+				pgConfirm.FindItem(ITEM_CONF_SITE_DESCRIPTION).Value = this.SiteDescription;
+				pgConfirm.FindItem(ITEM_CONF_JOB_NAME).Value = this.JobName;
+				pgConfirm.FindItem(ITEM_CONF_JOB_DESCRIPTION).Value = string.IsNullOrEmpty(this.JobDescription) ? TransNone : this.JobDescription;
+				pgConfirm.FindItem(ITEM_CONF_SQL_CATEGORY).Value = string.IsNullOrEmpty(this.SQLCategory) ? TransNone : this.SQLCategory;
 				pgConfirm.FindItem(ITEM_CONF_TRANSACTION).Value = (this.CreateTransaction) ? Helper.TransYes : Helper.TransNo;
-				pgConfirm.FindItem(107).Value = (this.EnableJob) ? Helper.TransYes : Helper.TransNo;
-				pgConfirm.FindItem(104).Value = this.BuildType;
-				pgConfirm.FindItem(105).Value = this.DimensionType;
-				pgConfirm.FindItem(106).Value = (this.RecreateSSIS) ? Helper.TransYes : Helper.TransNo;
+				pgConfirm.FindItem(ITEM_CONF_JOB_ENABLED).Value = (this.EnableJob) ? Helper.TransYes : Helper.TransNo;
+				pgConfirm.FindItem(ITEM_CONF_BUILD_TYPE).Value = this.BuildType;
+				pgConfirm.FindItem(ITEM_CONF_DIMENSION_TYPE).Value = this.DimensionType;
+				pgConfirm.FindItem(ITEM_CONF_RECREATE_PACKAGES).Value = (this.RecreateSSIS) ? Helper.TransYes : Helper.TransNo;
 				// "Yes" is the default for object builds. The cubes branch below overwrites it
 				// from ProcessETL.
 				pgConfirm.FindItem(ITEM_CONF_PROCESS_ETL).Value = Helper.TransYes;
@@ -57,7 +57,7 @@ namespace BELMEVEL.Analytics {
 					pgConfirm.FindItem(ITEM_CONF_UPD_STEP_COUNT).Value = (this.ProcessCubes) ? this.SelectedProcedures.Count : 0;
 					pgConfirm.FindItem(ITEM_CONF_PROCESS_DIMENSIONS).Value = (this.ProcessDims) ? Helper.TransYes : Helper.TransNo;
 					pgConfirm.FindItem(ITEM_CONF_DIM_STEP_COUNT).Value = (this.ProcessDims) ? this.SelectedDimensions.Count : 0;
-					pgConfirm.FindItem(113).Value = (this.ProcessCubes) ? Helper.TransYes : Helper.TransNo;
+					pgConfirm.FindItem(ITEM_CONF_PROCESS_CUBES).Value = (this.ProcessCubes) ? Helper.TransYes : Helper.TransNo;
 					pgConfirm.FindItem(ITEM_CONF_CUB_STEP_COUNT).Value = (this.ProcessCubes) ? this.SelectedCubes.Count : 0;
 				}
 				pgConfirm.FindItem(ITEM_CONF_STEP_COUNT).Value = this.TotalStepCount;
@@ -87,7 +87,7 @@ namespace BELMEVEL.Analytics {
 				if(cubes) {
 					pgConfirm.FindItem(ITEM_CONF_ETL_STEP_COUNT).Hidden = (this.ProcessETL) ? false : true;
 					pgConfirm.FindItem(ITEM_CONF_TRANSACTION).Hidden = (this.ProcessETL) ? false : true;
-					pgConfirm.FindItem(105).Hidden = (this.ProcessDims) ? false : true;//cubes
+					pgConfirm.FindItem(ITEM_CONF_DIMENSION_TYPE).Hidden = (this.ProcessDims) ? false : true;//cubes
 					pgConfirm.FindItem(ITEM_CONF_DIM_STEP_COUNT).Hidden = (this.ProcessDims) ? false : true;
 					pgConfirm.FindItem(ITEM_CONF_UPD_STEP_COUNT).Hidden = (this.ProcessCubes) ? false : true;
 					pgConfirm.FindItem(ITEM_CONF_CUB_STEP_COUNT).Hidden = (this.ProcessCubes) ? false : true;
@@ -96,10 +96,10 @@ namespace BELMEVEL.Analytics {
 					// item is hidden in a single chained assignment.
 					pgConfirm.FindItem(ITEM_CONF_PROCESS_ETL).Hidden = 
 						pgConfirm.FindItem(ITEM_CONF_UPD_STEP_COUNT).Hidden = 
-						pgConfirm.FindItem(105).Hidden = //cubes
+						pgConfirm.FindItem(ITEM_CONF_DIMENSION_TYPE).Hidden = //cubes
 						pgConfirm.FindItem(ITEM_CONF_PROCESS_DIMENSIONS).Hidden = 
 						pgConfirm.FindItem(ITEM_CONF_DIM_STEP_COUNT).Hidden = 
-						pgConfirm.FindItem(113).Hidden = 
+						pgConfirm.FindItem(ITEM_CONF_PROCESS_CUBES).Hidden = 
 						pgConfirm.FindItem(ITEM_CONF_CUB_STEP_COUNT).Hidden = true;
 				}
 				pgConfirm.Refresh();
@@ -125,25 +125,24 @@ namespace BELMEVEL.Analytics {
 			if (LogClass.LogRequired) logEntryTime = LogClass.WriteMethodStart(ClassName, MethodName);
 			try {
 				// Clearing the categories first means repeated calls rebuild the summary instead
-				// of adding duplicates. The numeric ids and ITEM_CONF_* constants given here are
-				// the keys that SetupConfirmPanel passes to FindItem, so the two methods must stay
-				// in step.
+				// of adding duplicates. The ITEM_CONF_* constants given here are the keys that
+				// SetupConfirmPanel passes to FindItem, so the two methods must stay in step.
 				pgConfirm.Categories.Clear();
 				PropertyGridItem objPG = Codejock.AddCategory(pgConfirm, "Site", true);
-				PropertyGridItem objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Site description", string.Empty, 100, true, false, true, false);
+				PropertyGridItem objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Site description", string.Empty, ITEM_CONF_SITE_DESCRIPTION, true, false, true, false);
 				objPGChild.Flags = 0;
 				objPG = Codejock.AddCategory(pgConfirm, "Job", true);
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Job name", string.Empty, 101, true, false, true, false);
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Job name", string.Empty, ITEM_CONF_JOB_NAME, true, false, true, false);
 				objPGChild.Flags = 0;
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Job description", string.Empty, 102, true, false, true, false);
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Job description", string.Empty, ITEM_CONF_JOB_DESCRIPTION, true, false, true, false);
 				objPGChild.Flags = 0;
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "SQL category", string.Empty, 103, true, false, true, false);
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "SQL category", string.Empty, ITEM_CONF_SQL_CATEGORY, true, false, true, false);
 				objPGChild.Flags = 0;
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Enable job", string.Empty, 107, true, false, true, false);
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Enable job", string.Empty, ITEM_CONF_JOB_ENABLED, true, false, true, false);
 				objPGChild.Flags = 0;
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Build type", string.Empty, 104, true, false, true, false);
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Build type", string.Empty, ITEM_CONF_BUILD_TYPE, true, false, true, false);
 				objPGChild.Flags = 0;
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Recreate SSIS packages", string.Empty, 106, true, false, true, false);
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Recreate SSIS packages", string.Empty, ITEM_CONF_RECREATE_PACKAGES, true, false, true, false);
 				objPGChild.Flags = 0;
 				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Process ETL packages", string.Empty, ITEM_CONF_PROCESS_ETL, true, false, true, false);//cubes
 				objPGChild.Flags = 0;
@@ -151,11 +150,11 @@ namespace BELMEVEL.Analytics {
 				objPGChild.Flags = 0;
 				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Process dimensions", string.Empty, ITEM_CONF_PROCESS_DIMENSIONS, true, false, true, false);//cubes
 				objPGChild.Flags = 0;
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Process cubes", string.Empty, 113, true, false, true, false);
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Process cubes", string.Empty, ITEM_CONF_PROCESS_CUBES, true, false, true, false);
 				objPGChild.Flags = 0;
-				// Item 105 is created last in the Job category, but it is filled in and hidden by
-				// the same id in SetupConfirmPanel.
-				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Dimension process type", string.Empty, 105, true, false, true, false);//cubes
+				// ITEM_CONF_DIMENSION_TYPE is created last in the Job category, but it is filled in
+				// and hidden by the same id in SetupConfirmPanel.
+				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "Dimension process type", string.Empty, ITEM_CONF_DIMENSION_TYPE, true, false, true, false);//cubes
 				objPGChild.Flags = 0;
 				objPG = Codejock.AddCategory(pgConfirm, "Steps", true);
 				objPGChild = Codejock.AddChildItem(objPG, PropertyItemType.PropertyItemString, "ETL step count", string.Empty, ITEM_CONF_ETL_STEP_COUNT, true, false, true, false);
@@ -353,22 +352,22 @@ namespace BELMEVEL.Analytics {
 					if(!this.StoreShowingCubes) {
 						repObjects.Columns.DeleteAll();
 						repObjects.PaintManager.NoItemsText = Helper.Translate("There are no Cubes to show");
-						Codejock.AddColumn(repObjects, 0, string.Empty, 60, false, false, true);
-						Codejock.AddColumn(repObjects, 1, "Id", 40, true, false, false, true);
-						Codejock.AddColumn(repObjects, 2, "Name", 100, true, false, true, false, true);
-						// Rows are sorted by the Name column, which has index 2 in both layouts.
-						repObjects.SortOrder.Add(repObjects.Columns.get_Column(2));
+						Codejock.AddColumn(repObjects, COLUMN_CHECK, string.Empty, 60, false, false, true);
+						Codejock.AddColumn(repObjects, COLUMN_ID, "Id", 40, true, false, false, true);
+						Codejock.AddColumn(repObjects, COLUMN_NAME, "Name", 100, true, false, true, false, true);
+						// Rows are sorted by the Name column, which is COLUMN_NAME in both layouts.
+						repObjects.SortOrder.Add(repObjects.Columns.get_Column(COLUMN_NAME));
 						txtObjectsHelp.Text = this.TransCubesHelp;
 						this.LoadCubes();
 					}
 				} else if(this.StoreShowingCubes) {
 					repObjects.Columns.DeleteAll();
 					repObjects.PaintManager.NoItemsText = Helper.Translate("There are no Analysis Objects to show");
-					Codejock.AddColumn(repObjects, 0, string.Empty, 60, false, false, true);
-					Codejock.AddColumn(repObjects, 1, "Id", 40, true, false, false, true);
-					Codejock.AddColumn(repObjects, 2, "Name", 100, true, false, true, false, true);
-					Codejock.AddColumn(repObjects, 3, "Description", 200, true, false, true, false, true);
-					repObjects.SortOrder.Add(repObjects.Columns.get_Column(2));
+					Codejock.AddColumn(repObjects, COLUMN_CHECK, string.Empty, 60, false, false, true);
+					Codejock.AddColumn(repObjects, COLUMN_ID, "Id", 40, true, false, false, true);
+					Codejock.AddColumn(repObjects, COLUMN_NAME, "Name", 100, true, false, true, false, true);
+					Codejock.AddColumn(repObjects, COLUMN_DESCRIPTION, "Description", 200, true, false, true, false, true);
+					repObjects.SortOrder.Add(repObjects.Columns.get_Column(COLUMN_NAME));
 					txtObjectsHelp.Text = this.TransObjectsHelp;
 					this.LoadAnalysisObjects();
 				}

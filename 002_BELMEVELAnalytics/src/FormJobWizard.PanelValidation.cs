@@ -165,12 +165,12 @@ namespace BELMEVEL.Analytics
                 // number other than 1 or 2 changes no text.
                 switch (ColumnNo)
                 {
-                    case 1:
-                        CurrentListItem.SubItems[1].Text = Status;
+                    case COLUMN_STATUS:
+                        CurrentListItem.SubItems[COLUMN_STATUS].Text = Status;
                         break;
 
-                    case 2:
-                        CurrentListItem.SubItems[2].Text = Status;
+                    case COLUMN_MESSAGE:
+                        CurrentListItem.SubItems[COLUMN_MESSAGE].Text = Status;
                         break;
                 }
                 lvFinal.Refresh();

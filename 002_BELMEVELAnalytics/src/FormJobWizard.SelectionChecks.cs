@@ -80,7 +80,7 @@ namespace BELMEVEL.Analytics
 						sbCubeProc.AppendLine("xmlns:ddl400_400=\"http://schemas.microsoft.com/analysisservices/2012/engine/400/400\">");
 						break;
 
-					case 11:
+					case (int)OlapApplicationVersion.AnalysisServer2012_v11:
 						sbCubeProc.AppendLine("xmlns:ddl100_100=\"http://schemas.microsoft.com/analysisservices/2008/engine/100/100\" ");
 						sbCubeProc.AppendLine("xmlns:ddl200=\"http://schemas.microsoft.com/analysisservices/2010/engine/200\" ");
 						sbCubeProc.AppendLine("xmlns:ddl200_200=\"http://schemas.microsoft.com/analysisservices/2010/engine/200/200\" ");
@@ -88,7 +88,7 @@ namespace BELMEVEL.Analytics
 						sbCubeProc.AppendLine("xmlns:ddl300_300=\"http://schemas.microsoft.com/analysisservices/2011/engine/300/300\">");
 						break;
 
-					case 10:
+					case (int)OlapApplicationVersion.AnalysisServer2008_v10:
 						// Version 10 is split on the version string: when it contains "r2", the
 						// 200 namespaces are declared as well.
 						if (SiteOlapVersionString.ToLower().Contains("r2"))
@@ -637,7 +637,7 @@ namespace BELMEVEL.Analytics
 				}
 				
 				CheckScheduleSelected();
-				string strScheduleName = repSchedule.SelectedRows[0].Record[2].Value.ToString();
+				string strScheduleName = repSchedule.SelectedRows[0].Record[COLUMN_NAME].Value.ToString();
 
 				bool blnHasJobs = false;
 
