@@ -97,7 +97,7 @@ namespace BELMEVEL.Analytics
 
                 // The major version maps to the SQL release of the conversion data: 12 is 2014, 11
                 // is 2012, 10 is 2008, and 9 falls back to 2005.
-                string SqlVer = OlapVersion == 12 ? "2014" : OlapVersion == 11 ? "2012" : OlapVersion == 10 ? "2008" : "2005";
+                string SqlVer = OlapVersion == 12 ? "2014" : OlapVersion == (int)OlapApplicationVersion.AnalysisServer2012_v11 ? "2012" : OlapVersion == (int)OlapApplicationVersion.AnalysisServer2008_v10 ? "2008" : "2005";
                 ConversionData = Helper.GetAppServerFile("CV", SqlVer);
 
                 CheckBoReturnString(ConversionData);
@@ -233,13 +233,13 @@ namespace BELMEVEL.Analytics
                 Script7Update1Content = Helper.GetAppServerFile("SF", @"SAN_Convert_Site_To_7_Update_1.sql");
                 if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, method, "Retreived SAN_Convert_Site_To_7_Update_1.sql");
 
-                UpdateColumnValue(1, Helper.TransComplete);
+                UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                 if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, method, "Creating conversion class");
                 AddListItem("Creating conversion class", Helper.TransInProgress);
 
                 myConvert = new ConversionClass(ConversionData, SiteDataDictionary);
-                UpdateColumnValue(1, Helper.TransComplete);
+                UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
                 
                 // Setup the diagnostic tables
                 if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, method, "Performing Site database analysis");
@@ -602,7 +602,7 @@ namespace BELMEVEL.Analytics
                     CheckReturnString(DS, true, MsgClass.Item(441, SiteDescription));
                     DataTable userObjects = DS.Tables[0];
 
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, method, "Loading Site database analysis information");
                     AddListItem("Loading Site database analysis information", Helper.TransInProgress);
@@ -649,7 +649,7 @@ namespace BELMEVEL.Analytics
                         }
                     }
 
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     // Setup the status bar for progress bars for SQL, OLAP and SSIS processing:
                     StatusBarMax = (diagUserObjects.Rows.Count + userObjects.Rows.Count +
@@ -1178,7 +1178,7 @@ namespace BELMEVEL.Analytics
 
                     if (Helper.SaveBuildAndBOInfo) Helper.SaveDebugFile(filterBuilder.ToString(), "8 - Source Filter.sql");
 
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     // Reset the status bar
                     StatusBarMax = StatusBarValue = 0;
@@ -1188,7 +1188,7 @@ namespace BELMEVEL.Analytics
                     string olapSql = string.Empty;
                     // This mapping has no 2014 case, so OLAP 12 selects the 2005 script, unlike
                     // SqlVer above.
-                    string sqlVersion = OlapVersion == 11 ? "2012" : OlapVersion == 10 ? "2008" : "2005";
+                    string sqlVersion = OlapVersion == (int)OlapApplicationVersion.AnalysisServer2012_v11 ? "2012" : OlapVersion == (int)OlapApplicationVersion.AnalysisServer2008_v10 ? "2008" : "2005";
 
                     if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, method, "OLAP Script version: " + sqlVersion);
                     foreach (DataRow row in scriptDT.Rows)
@@ -1294,7 +1294,7 @@ namespace BELMEVEL.Analytics
                     AddListItem("Converting Site SQL Database", Helper.TransInProgress);
                     boReturnString = ServerUtilityTasks.ConvertSiteSQL(ExportFile, SqlServer, SQLDb, UseNtSecurity, LoginId, Password, SQLSB.ToString(), WebServicePath);
                     CheckReturnString(boReturnString, true, MsgClass.Item(454, SQLDb, Helper.AnalyticsRelease));
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     // ***************************************
                     // *  Perform the Master SQL filter update
@@ -1312,7 +1312,7 @@ namespace BELMEVEL.Analytics
                         WebServicePath);
 
                     CheckReturnString(boReturnString, true, MsgClass.Item(454, SQLDb, Helper.AnalyticsRelease));
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     // ***********************************
                     // * Create the OLAP and SSIS databases
@@ -1333,7 +1333,7 @@ namespace BELMEVEL.Analytics
                     boReturnString = ServerUtilityTasks.DropDatabase(OlapServer, OlapDb, WebServicePath);
                     Helper.CheckBusinessLayerError(boReturnString, true, true, this, MsgClass.Item(460, OlapDb));
 
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     AddListItem("Creating Site OLAP Database", Helper.TransInProgress);
                     if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, method, "Creating OLAP DatabaseTable");
@@ -1342,7 +1342,7 @@ namespace BELMEVEL.Analytics
                         OlapServer, OlapDb, olapSql, WebServicePath);
                     Helper.CheckBusinessLayerError(boReturnString, true, true, this, MsgClass.Item(167, OlapDb));
 
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     if (ConvertSSIS)
                     {
@@ -1487,7 +1487,7 @@ namespace BELMEVEL.Analytics
                             }
                         }
 
-                        UpdateColumnValue(1, Helper.TransComplete);
+                        UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
                     }
 
                     // ****************************************
@@ -1499,7 +1499,7 @@ namespace BELMEVEL.Analytics
                     // have been rebuilt.
                     boReturnString = ServerUtilityTasks.ConvertSiteSQL(ExportFile, SqlServer, SQLDb, UseNtSecurity, LoginId, Password, Script7Update1Content, WebServicePath);
                     CheckReturnString(boReturnString, true, MsgClass.Item(454, SQLDb, Helper.AnalyticsRelease));
-                    UpdateColumnValue(1, Helper.TransComplete);
+                    UpdateColumnValue(COLUMN_STATUS, Helper.TransComplete);
 
                     // ***********************************
                     // * Turn off maintenance mode for the required site
@@ -1521,7 +1521,7 @@ namespace BELMEVEL.Analytics
                 // Show an error
                 if (LogClass.LogRequired) LogClass.WriteMethodException(ClassName, method, err.Message, entryTime);
                 // The failure mark is set only when a progress row exists to hold it.
-                if (ListItemAdded) UpdateColumnValue(1, Helper.TransFailed);
+                if (ListItemAdded) UpdateColumnValue(COLUMN_STATUS, Helper.TransFailed);
                 ConvertFailed = true;
                 ConvertError = err.Message;
             }

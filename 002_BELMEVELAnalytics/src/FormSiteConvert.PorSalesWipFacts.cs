@@ -552,11 +552,11 @@ namespace BELMEVEL.Analytics
       {
         switch (ColumnNo)
         {
-          case 1:
-            this.CurrentListItem.SubItems[1].Text = Status;
+          case COLUMN_STATUS:
+            this.CurrentListItem.SubItems[COLUMN_STATUS].Text = Status;
             break;
-          case 2:
-            this.CurrentListItem.SubItems[2].Text = Status;
+          case COLUMN_ERROR:
+            this.CurrentListItem.SubItems[COLUMN_ERROR].Text = Status;
             break;
         }
         this.CurrentListItem.EnsureVisible();

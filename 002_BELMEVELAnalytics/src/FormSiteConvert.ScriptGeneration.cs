@@ -101,7 +101,7 @@ namespace BELMEVEL.Analytics
                 {
                     // The error is written to column 2 before any throw, so it is shown even when
                     // ThrowError is false.
-                    UpdateColumnValue(2, errorMessage);
+                    UpdateColumnValue(COLUMN_ERROR, errorMessage);
                     if (ThrowError)
                     {
                         // A ClientError, when given, is placed above the server message with one
