@@ -539,8 +539,7 @@ namespace BELMEVEL.Analytics
                 {
                     if (record[COLUMN_CHECK].Checked)
                     {
-                        // Indexes 1, 2 and 4 are COLUMN_CODE, COLUMN_NAME and COLUMN_DATABASE.
-                        if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, ProcedureName, "Adding '" + record[1].Value.ToString() + "', " + record[2].Value.ToString() + "', " + record[4].Value.ToString());
+                        if (LogClass.LogRequired) LogClass.WriteMethodMessage(ClassName, ProcedureName, "Adding '" + record[COLUMN_CODE].Value.ToString() + "', " + record[COLUMN_NAME].Value.ToString() + "', " + record[COLUMN_DATABASE].Value.ToString());
                         DataRow myRow = dtSettings.NewRow();
                         myRow["Code"] = record[COLUMN_CODE].Value.ToString();
                         myRow["Name"] = record[COLUMN_NAME].Value.ToString();

@@ -1307,7 +1307,7 @@ namespace BELMEVEL.Analytics
 					AnalysisObjectName,
 					AnalysisObjectDescription,
 					AnalysisObjectPackage,
-					(short)0,
+					0,
 					AnalysisObjectHistoryType,
 					AnalysisObjectHistoryPeriod
 					);
@@ -1821,21 +1821,21 @@ namespace BELMEVEL.Analytics
 
 				AnalysisObjectId = 0;
 
-				int.TryParse(((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_ID]).Value.ToString(), out AnalysisObjectId);
-				this.pgiName.Value = ((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_NAME]).Value.ToString();
-				this.pgiDescription.Value = ((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_DESCRIPTION]).Value.ToString();
-				this.pgiPackageName.Value = ((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_PACKAGE_NAME]).Value.ToString();
-				this.pgiStandard.Value = ((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_STANDARD]).Value.ToString();
-				this.pgiHistoryType.Value = ((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_HISTORY_TYPE]).Value.ToString();
+				int.TryParse(((ReportRecordItem)pRecord[COLUMN_ID]).Value.ToString(), out AnalysisObjectId);
+				this.pgiName.Value = ((ReportRecordItem)pRecord[COLUMN_NAME]).Value.ToString();
+				this.pgiDescription.Value = ((ReportRecordItem)pRecord[COLUMN_DESCRIPTION]).Value.ToString();
+				this.pgiPackageName.Value = ((ReportRecordItem)pRecord[COLUMN_PACKAGE_NAME]).Value.ToString();
+				this.pgiStandard.Value = ((ReportRecordItem)pRecord[COLUMN_STANDARD]).Value.ToString();
+				this.pgiHistoryType.Value = ((ReportRecordItem)pRecord[COLUMN_HISTORY_TYPE]).Value.ToString();
 				// An empty period cell becomes 0, so the numeric field and later int.Parse get a
 				// number.
-				if (string.IsNullOrEmpty(((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_HISTORY_PERIOD]).Value.ToString()))
+				if (string.IsNullOrEmpty(((ReportRecordItem)pRecord[COLUMN_HISTORY_PERIOD]).Value.ToString()))
 				{
 					this.pgiHistoryPeriod.Value = 0;
 				}
 				else
 				{
-					this.pgiHistoryPeriod.Value = ((ReportRecordItem)((ReportRecord)pRecord)[COLUMN_HISTORY_PERIOD]).Value.ToString();
+					this.pgiHistoryPeriod.Value = ((ReportRecordItem)pRecord[COLUMN_HISTORY_PERIOD]).Value.ToString();
 				}
 
 				this.LoadCubes();

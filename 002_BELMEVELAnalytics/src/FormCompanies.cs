@@ -246,10 +246,10 @@ namespace BELMEVEL.Analytics {
             }
             try {
 	            this.Cursor = Cursors.WaitCursor;
-				// Pane 1 holds the details panel. It is created only once, so repeated calls do
-				// not add duplicate panes. AttachPaneEvent binds the panel by the same id.
-				if (DockingPaneManager.FindPane(1) == null) {
-					DockingPaneManager.CreatePane(1, 420, 370,
+				// CHILDPANE_DETAIL holds the details panel. It is created only once, so repeated
+				// calls do not add duplicate panes. AttachPaneEvent binds the panel by the same id.
+				if (DockingPaneManager.FindPane(CHILDPANE_DETAIL) == null) {
+					DockingPaneManager.CreatePane(CHILDPANE_DETAIL, 420, 370,
 						DockingDirection.DockBottomOf, null);
 				}
 				//-----------
@@ -353,9 +353,9 @@ namespace BELMEVEL.Analytics {
                 Entering = LogClass.WriteMethodStart(ClassName, Method);
             }
             try {
-                // Only pane 1 receives the details panel's window handle. Any other pane is left
-                // unbound.
-                if (Item.Id == 1) {
+                // Only CHILDPANE_DETAIL receives the details panel's window handle. Any other pane
+                // is left unbound.
+                if (Item.Id == CHILDPANE_DETAIL) {
                     Item.Handle = pnlDetails.Handle.ToInt32();
                 }
             }
@@ -402,7 +402,7 @@ namespace BELMEVEL.Analytics {
 				pgiSQLServer.Value             = string.Empty;
 				// Value 1 is the "Windows NT" option, which makes NT authentication the default
 				// after a clear.
-				pgiNtAuthentication.Value      = (int) 1;
+				pgiNtAuthentication.Value      = 1;
 				pgiLoginId.Value               = string.Empty;
 				pgiPassword.Value              = string.Empty;
 				//---------
@@ -1483,38 +1483,38 @@ namespace BELMEVEL.Analytics {
 				CurrentRecord  = repList.SelectedRows[0].Record;
 
 				repList.SelectedRows[0].EnsureVisible();
-				ReportRecord RecordItem               = (ReportRecord) repList.SelectedRows[0].Record;
+				ReportRecord RecordItem               = repList.SelectedRows[0].Record;
 
-				CompanyCode                           = ((ReportRecord) RecordItem)[COLUMN_COMPANY_CODE].Value.ToString();
+				CompanyCode                           = RecordItem[COLUMN_COMPANY_CODE].Value.ToString();
 				// int.Parse and bool.Parse rely on LoadItems having stored numeric and
 				// "true"/"false" text in these columns. An unconfigured company has id 0.
-				AnalyticsId                           = int.Parse(((ReportRecord) RecordItem)[COLUMN_ANALYTICS_ID].Value.ToString());
-				CompanyValid                          = bool.Parse(((ReportRecord) RecordItem)[COLUMN_VALID].Value.ToString());
+				AnalyticsId                           = int.Parse(RecordItem[COLUMN_ANALYTICS_ID].Value.ToString());
+				CompanyValid                          = bool.Parse(RecordItem[COLUMN_VALID].Value.ToString());
 				//-----
-				pgiAnalyticsName.Value                = ((ReportRecord) RecordItem)[COLUMN_ANALYTICS_NAME].Value.ToString();
-				pgiCompanyName.Value                  = ((ReportRecord) RecordItem)[COLUMN_COMPANY_NAME].Value.ToString();
-				pgiVersion.Value                      = ((ReportRecord) RecordItem)[COLUMN_VERSION].Value.ToString();
-				pgiDatabaseFormat.Value               = ((ReportRecord) RecordItem)[COLUMN_DATABASE_FORMAT].Value.ToString();
-				pgiDatabaseName.Value                 = ((ReportRecord) RecordItem)[COLUMN_DATABASE_NAME].Value.ToString();
+				pgiAnalyticsName.Value                = RecordItem[COLUMN_ANALYTICS_NAME].Value.ToString();
+				pgiCompanyName.Value                  = RecordItem[COLUMN_COMPANY_NAME].Value.ToString();
+				pgiVersion.Value                      = RecordItem[COLUMN_VERSION].Value.ToString();
+				pgiDatabaseFormat.Value               = RecordItem[COLUMN_DATABASE_FORMAT].Value.ToString();
+				pgiDatabaseName.Value                 = RecordItem[COLUMN_DATABASE_NAME].Value.ToString();
 				// Enabled is stored as translated Yes/No text, so it is compared with
 				// Helper.TransYes.
-				pgiEnabled.Value                      = (string.Compare(((ReportRecord) RecordItem)[COLUMN_ENABLED].Value.ToString(), Helper.TransYes) == 0 ? true : false);
+				pgiEnabled.Value                      = (string.Compare(RecordItem[COLUMN_ENABLED].Value.ToString(), Helper.TransYes) == 0 ? true : false);
 				// The SQL server always comes from the application's current server, not from the
 				// row.
 				pgiSQLServer.Value                    = Helper.SQLServerName;
 				// bool.Parse throws if the stored value is not a bool string.
-				pgiCredentials.Value                  = bool.Parse(((ReportRecord) RecordItem)[COLUMN_CREDENTIALS].Value.ToString());
+				pgiCredentials.Value                  = bool.Parse(RecordItem[COLUMN_CREDENTIALS].Value.ToString());
 				//---------
-				pgiNtAuthentication.Value             = (bool.Parse(((ReportRecord) RecordItem)[COLUMN_NT_SECURITY].Value.ToString()) ? 1 : 2);
+				pgiNtAuthentication.Value             = (bool.Parse(RecordItem[COLUMN_NT_SECURITY].Value.ToString()) ? 1 : 2);
 				//---------
 				if ((int) pgiNtAuthentication.Value == 1) {
 					pgiLoginId.Value                  = string.Empty;
 					pgiPassword.Value                 = string.Empty;
 				}
 				else {
-					pgiLoginId.Value                  = ((ReportRecord) RecordItem)[COLUMN_LOGINID].Value.ToString();
+					pgiLoginId.Value                  = RecordItem[COLUMN_LOGINID].Value.ToString();
 
-					string Password                   = ((ReportRecord) RecordItem)[COLUMN_PASSWORD].Value.ToString();
+					string Password                   = RecordItem[COLUMN_PASSWORD].Value.ToString();
 
 					// A stored password that equals the operator's own password is treated as
 					// already plain text (the default LoadItems copies from CurrentUser). Any
@@ -1528,7 +1528,7 @@ namespace BELMEVEL.Analytics {
 				}
 
 				// Kept for SaveSelected, which passes it to the master database unchanged.
-				FullCompanyVersion                    = ((ReportRecord) RecordItem)[COLUMN_VERSION_FULL].Value.ToString();
+				FullCompanyVersion                    = RecordItem[COLUMN_VERSION_FULL].Value.ToString();
 				//----
 				GetCurrentValues();
 
@@ -1576,7 +1576,7 @@ namespace BELMEVEL.Analytics {
             try {
                 DockingPaneManager.Options.FloatingFrameCaption = Helper.Translate("Maintain Companies");
                 //----------
-                DockingPaneManager.FindPane(1).Title            = Helper.Translate("Company Details");
+                DockingPaneManager.FindPane(CHILDPANE_DETAIL).Title            = Helper.Translate("Company Details");
                 //----
 				TransCompanyMsg1 = MsgClass.Item(124);
 				TransCompanyMsg2 = MsgClass.Item(125);

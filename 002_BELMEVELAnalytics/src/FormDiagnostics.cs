@@ -416,13 +416,13 @@ namespace BELMEVEL.Analytics
                 Pane MainPane;
                 
                 // Refreshing already loaded forms?
-                if ((MainPane = DockingPaneManager.FindPane(1)) == null)
-                { MainPane = DockingPaneManager.CreatePane(1, 420, 220, DockingDirection.DockBottomOf, null); }
+                if ((MainPane = DockingPaneManager.FindPane(CHILDPANE_DETAIL)) == null)
+                { MainPane = DockingPaneManager.CreatePane(CHILDPANE_DETAIL, 420, 220, DockingDirection.DockBottomOf, null); }
                 
-                if (DockingPaneManager.FindPane(5) == null)
+                if (DockingPaneManager.FindPane(CHILDPANE_SCRIPT) == null)
                 {
-                    DockingPaneManager.CreatePane(5, 420, 300, DockingDirection.DockBottomOf, null);
-                    DockingPaneManager.FindPane(5).AttachTo(MainPane);
+                    DockingPaneManager.CreatePane(CHILDPANE_SCRIPT, 420, 300, DockingDirection.DockBottomOf, null);
+                    DockingPaneManager.FindPane(CHILDPANE_SCRIPT).AttachTo(MainPane);
                 }
                 
                 base.CreateChildControl();
@@ -559,16 +559,16 @@ namespace BELMEVEL.Analytics
             
             try
             {
-                // Pane 1 hosts the property grid panel and pane 5 hosts the script editor. The Ids
-                // must match those used in CreateChildControl, TranslateForm and OpenScript.
-                if (Item.Id == 1)
+                // CHILDPANE_DETAIL hosts the property grid panel and CHILDPANE_SCRIPT hosts the
+                // script editor.
+                if (Item.Id == CHILDPANE_DETAIL)
                 {
                     // Main detail panel - properties
                     Item.Handle = pnlDetails.Handle.ToInt32();
                 }
 
                 // Additional panels
-                if (Item.Id == 5)
+                if (Item.Id == CHILDPANE_SCRIPT)
                 {
                     pnlScriptParent.Visible = true;
                     Item.Handle = pnlScriptParent.Handle.ToInt32();
@@ -1182,7 +1182,7 @@ namespace BELMEVEL.Analytics
                 Loading = false;
                 ValidateControl(true);
                 
-                DockingPaneManager.FindPane(1).Select();
+                DockingPaneManager.FindPane(CHILDPANE_DETAIL).Select();
                 
                 pnlScriptParent.Enabled = true;
                 
@@ -1220,10 +1220,8 @@ namespace BELMEVEL.Analytics
                 // Track the current descriptions
                 string CurrentDescription = string.Empty;
                 
-                // The description is read from CurrentRecord using ITEM_DESCRIPTION, which equals
-                // COLUMN_DESCRIPTION (both 1).
                 if (CurrentRecord != null)
-                { CurrentDescription = ((ReportRecordItemText)CurrentRecord[ITEM_DESCRIPTION]).Value.ToString(); }
+                { CurrentDescription = ((ReportRecordItemText)CurrentRecord[COLUMN_DESCRIPTION]).Value.ToString(); }
                 
                 LoadItems();
                 SelectRow(CurrentDescription);
@@ -1338,7 +1336,7 @@ namespace BELMEVEL.Analytics
                             break;
                         }
                         
-                        if (string.Compare(((ReportRecordItemText)((ReportRecord)repList.Rows[MI].Record).Item[ITEM_DESCRIPTION]).Value.ToString(), Description) == 0)
+                        if (string.Compare(((ReportRecordItemText)((ReportRecord)repList.Rows[MI].Record).Item[COLUMN_DESCRIPTION]).Value.ToString(), Description) == 0)
                         {
                             repList.Rows[MI].Selected = true;
                             CurrentRecord = repList.Rows[MI].Record;
@@ -1728,8 +1726,8 @@ namespace BELMEVEL.Analytics
                 
                 DockingPaneManager.Options.FloatingFrameCaption = Helper.Translate("Maintain Diagnostics");
                 
-                DockingPaneManager.FindPane(1).Title = Helper.Translate("Diagnostic Details");
-                DockingPaneManager.FindPane(5).Title = Helper.Translate("Scripts");
+                DockingPaneManager.FindPane(CHILDPANE_DETAIL).Title = Helper.Translate("Diagnostic Details");
+                DockingPaneManager.FindPane(CHILDPANE_SCRIPT).Title = Helper.Translate("Scripts");
                 
                 // The translated names are also used as combo values and as the values compared
                 // against when executing, so they must be set before any row is shown.
@@ -2010,7 +2008,7 @@ namespace BELMEVEL.Analytics
                     using (StreamReader Reader = new StreamReader(ScriptDialog.FileName))
                     {
                         // Jump to SQL details tab
-                        DockingPaneManager.FindPane(5).Select();
+                        DockingPaneManager.FindPane(CHILDPANE_SCRIPT).Select();
                         
                         // Appending inserts a line break between the existing text and the file
                         // contents, even when the box is empty.

@@ -813,7 +813,7 @@ namespace BELMEVEL.Analytics
                 return;
             }
 
-            ((ReportRecordItem)((ReportRecord)aRecord)[ColumnNo]).Value = Status;
+            ((ReportRecordItem)aRecord[ColumnNo]).Value = Status;
             repExecute.Populate();
         }
         #endregion

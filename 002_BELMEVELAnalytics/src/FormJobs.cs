@@ -621,14 +621,14 @@ namespace BELMEVEL.Analytics
 			{
 				// Each pane hosts its panel by window handle. Schedule and History stay hidden
 				// until their pane attaches.
-				if ((int) Item.Id == (int) ChildPaneType.Details)
+				if (Item.Id == (int) ChildPaneType.Details)
 					Item.Handle = pnlDetails.Handle.ToInt32();
-				if ((int) Item.Id == (int) ChildPaneType.Schedule)
+				if (Item.Id == (int) ChildPaneType.Schedule)
 				{
 					pnlSchedule.Visible = true;
 					Item.Handle = pnlSchedule.Handle.ToInt32();
 				}
-				if ((int) Item.Id == (int) ChildPaneType.History)
+				if (Item.Id == (int) ChildPaneType.History)
 				{
 					pnlHistory.Visible = true;
 					Item.Handle = pnlHistory.Handle.ToInt32();

@@ -576,37 +576,37 @@ namespace BELMEVEL.Analytics
 				Pane pnPane;
 
 				// Details
-				if ((pnPane = this.DockingPaneManager.FindPane(1)) == null)
+				if ((pnPane = this.DockingPaneManager.FindPane(CHILDPANE_DETAIL)) == null)
 				{
-					pnPane = this.DockingPaneManager.CreatePane(1, 420, 300, DockingDirection.DockBottomOf, null);
+					pnPane = this.DockingPaneManager.CreatePane(CHILDPANE_DETAIL, 420, 300, DockingDirection.DockBottomOf, null);
 				}
 					
 				// Templates
-				if (this.DockingPaneManager.FindPane(4) == null)
+				if (this.DockingPaneManager.FindPane(CHILDPANE_OPER_TEMPLATE) == null)
 				{
-					this.DockingPaneManager.CreatePane(4, 420, 300, DockingDirection.DockBottomOf, null);
-					this.DockingPaneManager.FindPane(4).AttachTo(pnPane);
+					this.DockingPaneManager.CreatePane(CHILDPANE_OPER_TEMPLATE, 420, 300, DockingDirection.DockBottomOf, null);
+					this.DockingPaneManager.FindPane(CHILDPANE_OPER_TEMPLATE).AttachTo(pnPane);
 				}
 
 				// Books
-				if (this.DockingPaneManager.FindPane(6) == null)
+				if (this.DockingPaneManager.FindPane(CHILDPANE_OPER_BOOK) == null)
 				{
-					this.DockingPaneManager.CreatePane(6, 420, 300, DockingDirection.DockBottomOf, null);
-					this.DockingPaneManager.FindPane(6).AttachTo(pnPane);
+					this.DockingPaneManager.CreatePane(CHILDPANE_OPER_BOOK, 420, 300, DockingDirection.DockBottomOf, null);
+					this.DockingPaneManager.FindPane(CHILDPANE_OPER_BOOK).AttachTo(pnPane);
 				}
 
 				// Cubes
-				if (this.DockingPaneManager.FindPane(7) == null)
+				if (this.DockingPaneManager.FindPane(CHILDPANE_OPER_CUBE) == null)
 				{
-					this.DockingPaneManager.CreatePane(7, 420, 300, DockingDirection.DockBottomOf, null);
-					this.DockingPaneManager.FindPane(7).AttachTo(pnPane);
+					this.DockingPaneManager.CreatePane(CHILDPANE_OPER_CUBE, 420, 300, DockingDirection.DockBottomOf, null);
+					this.DockingPaneManager.FindPane(CHILDPANE_OPER_CUBE).AttachTo(pnPane);
 				}
 
  				// The details pane is brought to the front only while it is open, because
  				// selecting a closed pane would reopen it.
- 				if (!this.DockingPaneManager.FindPane(1).Closed)
+ 				if (!this.DockingPaneManager.FindPane(CHILDPANE_DETAIL).Closed)
 				{
-					this.DockingPaneManager.FindPane(1).Select();
+					this.DockingPaneManager.FindPane(CHILDPANE_DETAIL).Select();
 				}
 
 				base.CreateChildControl();
@@ -753,20 +753,20 @@ namespace BELMEVEL.Analytics
 			{
                  switch (Item.Id) 
 				{
-					case 1:		// Details
+					case CHILDPANE_DETAIL:		// Details
 						// Each pane id maps to a fixed panel. The three permission panels are made
 						// visible here because LoadControl hides them until they are docked.
 						Item.Handle = this.pnlDetails.Handle.ToInt32();
 						break;
-					case 4:		// Templates
+					case CHILDPANE_OPER_TEMPLATE:		// Templates
 						this.pnlTemplates.Visible  = true;
 						Item.Handle = this.pnlTemplates.Handle.ToInt32();
 						break;
-					case 6:		// Books
+					case CHILDPANE_OPER_BOOK:		// Books
 						this.pnlBooks.Visible		= true;
 						Item.Handle = this.pnlBooks.Handle.ToInt32();
 						break;
-					case 7:		// Cubes
+					case CHILDPANE_OPER_CUBE:		// Cubes
 						this.pnlCubes.Visible		= true;
 						Item.Handle = this.pnlCubes.Handle.ToInt32();
 						break;
@@ -1820,12 +1820,12 @@ namespace BELMEVEL.Analytics
 
 			try
 			{
-				this.ShowChildPane(1);
-				this.ShowChildPane(4);
-				this.ShowChildPane(6);
-				this.ShowChildPane(7);
+				this.ShowChildPane(CHILDPANE_DETAIL);
+				this.ShowChildPane(CHILDPANE_OPER_TEMPLATE);
+				this.ShowChildPane(CHILDPANE_OPER_BOOK);
+				this.ShowChildPane(CHILDPANE_OPER_CUBE);
 				
-				this.DockingPaneManager.FindPane(1).Select();
+				this.DockingPaneManager.FindPane(CHILDPANE_DETAIL).Select();
 			}
 			catch (Exception ex)
 			{
@@ -1889,10 +1889,10 @@ namespace BELMEVEL.Analytics
 				// OperId falls back to 0 when the id cell is empty, which is the case for
 				// operators with no analytics user row. Those operators get only the "{none}"
 				// default-site choice and no permission rows.
-				int.TryParse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_ID]).Value.ToString(), out this.OperId);
+				int.TryParse(((ReportRecordItem)RecSelected[this.COLUMN_ID]).Value.ToString(), out this.OperId);
 				string selectDefault	= string.Empty;
 
-				this.pgiName.Value		= ((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_NAME]).Value.ToString();
+				this.pgiName.Value		= ((ReportRecordItem)RecSelected[this.COLUMN_NAME]).Value.ToString();
 
 				// The "{none}" entry has site id 0 and is the default selection. GetDefaultSite
 				// finds no site with that description, so it returns 0 for it.
@@ -1908,7 +1908,7 @@ namespace BELMEVEL.Analytics
 				{
 					int defaultSite				= 0;
 
-					int.TryParse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_DEFAULT_SITE]).Value.ToString(), out defaultSite);
+					int.TryParse(((ReportRecordItem)RecSelected[this.COLUMN_DEFAULT_SITE]).Value.ToString(), out defaultSite);
 					DataSet ds = Helper.MasterDbObj().Site.User.SelectByUser(this.OperId);
 
 					BELMEVEL.Analytics.Classes.Helper.CheckBusinessLayerError(ds, true, true, BELMEVEL.Analytics.Classes.Helper.MainForm, MsgClass.Item(181, new string[] {pgiName.Value.ToString()}));
@@ -1958,69 +1958,69 @@ namespace BELMEVEL.Analytics
 
 				// The locked flag is taken from the display column, which holds Helper.TransYes or
 				// an empty string as written in LoadItems.
-				this.pgiLocked.Value					= string.Compare(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_LOCKED]).Value.ToString(), Helper.TransYes) == 0;
-				this.pgiLockedReason.Value				= ((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_LOCKED_REASON]).Value.ToString();
+				this.pgiLocked.Value					= string.Compare(((ReportRecordItem)RecSelected[this.COLUMN_LOCKED]).Value.ToString(), Helper.TransYes) == 0;
+				this.pgiLockedReason.Value				= ((ReportRecordItem)RecSelected[this.COLUMN_LOCKED_REASON]).Value.ToString();
 
 				this.pgiDefaultSite.Value				= selectDefault;
 
 				// An empty permission cell means the operator has no analytics user row. It maps
 				// to false, because bool.Parse would throw on an empty string.
-				if (string.IsNullOrEmpty(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_VIEW_TEMPLATES]).Value.ToString()))
+				if (string.IsNullOrEmpty(((ReportRecordItem)RecSelected[this.COLUMN_VIEW_TEMPLATES]).Value.ToString()))
 				{
 					this.pgiViewTemplates.Value				= false;
 				}
 				else
 				{
-					this.pgiViewTemplates.Value				= bool.Parse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_VIEW_TEMPLATES]).Value.ToString());
+					this.pgiViewTemplates.Value				= bool.Parse(((ReportRecordItem)RecSelected[this.COLUMN_VIEW_TEMPLATES]).Value.ToString());
 				}
 
-				if (string.IsNullOrEmpty(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_VIEW_BOOKS]).Value.ToString()))
+				if (string.IsNullOrEmpty(((ReportRecordItem)RecSelected[this.COLUMN_VIEW_BOOKS]).Value.ToString()))
 				{
 					this.pgiViewBooks.Value					= false;
 				}
 				else
 				{
-					this.pgiViewBooks.Value					= bool.Parse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_VIEW_BOOKS]).Value.ToString());
+					this.pgiViewBooks.Value					= bool.Parse(((ReportRecordItem)RecSelected[this.COLUMN_VIEW_BOOKS]).Value.ToString());
 				}
 
-				if (string.IsNullOrEmpty(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_CREATE_BOOKS]).Value.ToString()))
+				if (string.IsNullOrEmpty(((ReportRecordItem)RecSelected[this.COLUMN_CREATE_BOOKS]).Value.ToString()))
 				{
 					this.pgiCreateBooks.Value				= false;
 				}
 				else
 				{
-					this.pgiCreateBooks.Value				= bool.Parse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_CREATE_BOOKS]).Value.ToString());
+					this.pgiCreateBooks.Value				= bool.Parse(((ReportRecordItem)RecSelected[this.COLUMN_CREATE_BOOKS]).Value.ToString());
 				}
 
-				if (string.IsNullOrEmpty(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_CHANGE_BOOKS]).Value.ToString()))
+				if (string.IsNullOrEmpty(((ReportRecordItem)RecSelected[this.COLUMN_CHANGE_BOOKS]).Value.ToString()))
 				{
 					this.pgiChangeBooks.Value				= false;
 				}
 				else
 				{
-					this.pgiChangeBooks.Value				= bool.Parse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_CHANGE_BOOKS]).Value.ToString());
+					this.pgiChangeBooks.Value				= bool.Parse(((ReportRecordItem)RecSelected[this.COLUMN_CHANGE_BOOKS]).Value.ToString());
 				}
 
-				if (string.IsNullOrEmpty(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_DELETE_BOOKS]).Value.ToString()))
+				if (string.IsNullOrEmpty(((ReportRecordItem)RecSelected[this.COLUMN_DELETE_BOOKS]).Value.ToString()))
 				{
 					this.pgiDeleteBooks.Value				= false;
 				}
 				else
 				{
-					this.pgiDeleteBooks.Value				= bool.Parse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_DELETE_BOOKS]).Value.ToString());
+					this.pgiDeleteBooks.Value				= bool.Parse(((ReportRecordItem)RecSelected[this.COLUMN_DELETE_BOOKS]).Value.ToString());
 				}
 
-				if (string.IsNullOrEmpty(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_VIEW_CUBES]).Value.ToString()))
+				if (string.IsNullOrEmpty(((ReportRecordItem)RecSelected[this.COLUMN_VIEW_CUBES]).Value.ToString()))
 				{
 					this.pgiViewCubes.Value					= false;
 				}
 				else
 				{
-					this.pgiViewCubes.Value					= bool.Parse(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_VIEW_CUBES]).Value.ToString());
+					this.pgiViewCubes.Value					= bool.Parse(((ReportRecordItem)RecSelected[this.COLUMN_VIEW_CUBES]).Value.ToString());
 				}
 
-				bool Viewer		= string.Compare(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_VIEWER]).Value.ToString(), Helper.TransYes) == 0;
-				bool Admin		= string.Compare(((ReportRecordItem)((ReportRecord)RecSelected)[this.COLUMN_ADMINISTRATOR]).Value.ToString(), Helper.TransYes) == 0;
+				bool Viewer		= string.Compare(((ReportRecordItem)RecSelected[this.COLUMN_VIEWER]).Value.ToString(), Helper.TransYes) == 0;
+				bool Admin		= string.Compare(((ReportRecordItem)RecSelected[this.COLUMN_ADMINISTRATOR]).Value.ToString(), Helper.TransYes) == 0;
 
                 // For operators who are neither viewer nor administrator, the details stay
                 // disabled and the method returns with Loading still true, so ValidateControl
@@ -2076,10 +2076,10 @@ namespace BELMEVEL.Analytics
 
 				this.DockingPaneManager.Options.FloatingFrameCaption = Helper.Translate("Maintain Operators");
 
-				this.DockingPaneManager.FindPane(1).Title	= Helper.Translate("Details");
-				this.DockingPaneManager.FindPane(4).Title	= Helper.Translate("Templates");
-				this.DockingPaneManager.FindPane(6).Title	= Helper.Translate("Books");
-				this.DockingPaneManager.FindPane(7).Title	= Helper.Translate("Cubes");
+				this.DockingPaneManager.FindPane(CHILDPANE_DETAIL).Title	= Helper.Translate("Details");
+				this.DockingPaneManager.FindPane(CHILDPANE_OPER_TEMPLATE).Title	= Helper.Translate("Templates");
+				this.DockingPaneManager.FindPane(CHILDPANE_OPER_BOOK).Title	= Helper.Translate("Books");
+				this.DockingPaneManager.FindPane(CHILDPANE_OPER_CUBE).Title	= Helper.Translate("Cubes");
 
 
 			}

@@ -876,17 +876,15 @@ this.ResumeLayout(false);
 				barControl = (CommandBarPopup) CommandBars.ActiveMenuBar.Controls.Add((XTPControlType.xtpControlPopup), 0, Helper.Translate("&File", true), -1, false);
 				cbControls = barControl.CommandBar.Controls;
 
-				// The literal ids 100-103 must equal FILE_SAVE, FILE_APPLY, FILE_EXIT and
-				// TOOLS_RESET, or CommandBars_Execute will not dispatch the button.
-				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, 100, "&Save", true);
-				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, 101, "&Apply", false);
-				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, 102, "E&xit", true);
+				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, FILE_SAVE, "&Save", true);
+				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, FILE_APPLY, "&Apply", false);
+				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, FILE_EXIT, "E&xit", true);
 
 				// setup the tools bar
 				barControl = (CommandBarPopup) CommandBars.ActiveMenuBar.Controls.Add((XTPControlType.xtpControlPopup), 0, Helper.Translate("&Tools", true), -1, false);
 				cbControls = barControl.CommandBar.Controls;
 
-				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, 103, "&Reset settings", true);
+				Codejock.AddButton(cbControls,XTPControlType.xtpControlButton, TOOLS_RESET, "&Reset settings", true);
 
 				#endregion
 
@@ -898,9 +896,9 @@ this.ResumeLayout(false);
 				cbBar.ShowExpandButton = false;
 
 				// File
-				Codejock.AddButton(cbBar.Controls, XTPControlType.xtpControlButton, 100, string.Empty, false, "Saves the settings");
+				Codejock.AddButton(cbBar.Controls, XTPControlType.xtpControlButton, FILE_SAVE, string.Empty, false, "Saves the settings");
 
-				Codejock.AddButton(cbBar.Controls, XTPControlType.xtpControlButton, 101, "Apply settings", true, "Apply the settings");
+				Codejock.AddButton(cbBar.Controls, XTPControlType.xtpControlButton, FILE_APPLY, "Apply settings", true, "Apply the settings");
 				
 				#endregion
 			}

@@ -122,10 +122,10 @@ namespace BELMEVEL.Analytics
 			try
 			{
 				Cursor = Cursors.WaitCursor;
-				// The details pane, id 1, is created only once. AttachPaneEvent places pnlDetails
+				// The details pane is created only once. AttachPaneEvent places pnlDetails
 				// into it.
-				if (DockingPaneManager.FindPane(1) == null)
-					DockingPaneManager.CreatePane(1, 420, 210, DockingDirection.xtpPaneDockBottom, null);
+				if (DockingPaneManager.FindPane(CHILDPANE_DETAIL) == null)
+					DockingPaneManager.CreatePane(CHILDPANE_DETAIL, 420, 210, DockingDirection.xtpPaneDockBottom, null);
 				base.CreateChildControl();
 			}
 			catch (Exception ex)
@@ -210,8 +210,8 @@ namespace BELMEVEL.Analytics
 				ST = LogClass.WriteMethodStart(ClassName, mn);
 			try
 			{
-				// Only pane 1 hosts the details panel.
-				if (Item.Id == 1)
+				// Only CHILDPANE_DETAIL hosts the details panel.
+				if (Item.Id == CHILDPANE_DETAIL)
 					Item.Handle = pnlDetails.Handle.ToInt32();
 			}
 			catch (Exception ex)
@@ -329,7 +329,7 @@ namespace BELMEVEL.Analytics
 			{
 				// Location constraint value 2 is "Remote via Web service" and 1 is "Local
 				// connection". A local server always gets connection method 0.
-				Boolean webService = ((Int32)pgiLocation.Value == (Int32)2);
+				Boolean webService = ((Int32)pgiLocation.Value == 2);
 				Int32 conmet = 0;
 				if (webService)
 					conmet = pgiConnectionMethod.Value is Int32 && (Int32)pgiConnectionMethod.Value == (int)eConnectionMethod.HTTP ? (int)eConnectionMethod.HTTP : (int)eConnectionMethod.NETTCP;
@@ -549,9 +549,9 @@ namespace BELMEVEL.Analytics
 				pgiLocation.ReadOnly = false;
 				SetPgItemsState(false);
 				LoadNtServers();
-				pgiLocation.Value = (Int32)2;
+				pgiLocation.Value = 2;
 				pgiServer.Value = String.Empty;
-				pgiConnectionMethod.Value = (Int32)1;
+				pgiConnectionMethod.Value = 1;
 				// Default ports for a new remote server. They must differ, otherwise validation
 				// raises message 49.
 				pgiAdminPort.Value = "8086";
@@ -565,7 +565,7 @@ namespace BELMEVEL.Analytics
 				StoppedReason = "New server";
 				Loading = false;
 				ValidateControl(true);
-				DockingPaneManager.FindPane(1).Select();
+				DockingPaneManager.FindPane(CHILDPANE_DETAIL).Select();
 				pgiServer.Selected = true;
 				pgiServer.StartEdit();
 				SaveRequired = true;
@@ -1015,11 +1015,11 @@ namespace BELMEVEL.Analytics
 				ServerStopped = Record[COLUMN_STOPPED].Value.ToString() == Helper.TransNo ? true : false;
 				StoppedReason = Record[COLUMN_REASON].Value.ToString();
 				// Update Record
-				pgiLocation.Value = String.Compare(Record[COLUMN_LOCATION].Value.ToString(), TransLocal) == 0 ? (Int32)1 : (Int32)2;
+				pgiLocation.Value = String.Compare(Record[COLUMN_LOCATION].Value.ToString(), TransLocal) == 0 ? 1 : 2;
 				pgiServer.Value = Record[COLUMN_SERVER].Value.ToString();
 				pgiAdminPort.Value = Record[COLUMN_ADMINPORT].Value.ToString();
 				pgiBusinessPort.Value = Record[COLUMN_PORT].Value.ToString();
-				if ((Int32)pgiLocation.Value == (Int32)2)
+				if ((Int32)pgiLocation.Value == 2)
 				{
 					eConnectionMethod met = (eConnectionMethod)(Int32.Parse(Record[COLUMN_CONNECT_MET].Value.ToString()));
 					// The stored connection method is mapped onto the constraint values 1 and 2
@@ -1159,7 +1159,7 @@ namespace BELMEVEL.Analytics
 			try
 			{
 				DockingPaneManager.Options.FloatingFrameCaption = Helper.Translate("Maintain Servers");
-				DockingPaneManager.FindPane(1).Title = Helper.Translate("Server Details");
+				DockingPaneManager.FindPane(CHILDPANE_DETAIL).Title = Helper.Translate("Server Details");
 
 				TransLocal = Helper.Translate("Local");
 				TransRemote = Helper.Translate("Remote");
@@ -1348,7 +1348,7 @@ namespace BELMEVEL.Analytics
 				switch (_lItemid)
 				{
 					case ITEM_LOCATION:
-						curServer.UseWebService = (Int32)pgiLocation.Value == (Int32)2;
+						curServer.UseWebService = (Int32)pgiLocation.Value == 2;
 						LocationValueChanged(Value);
 						break;
 					case ITEM_SERVER:
@@ -1464,7 +1464,7 @@ namespace BELMEVEL.Analytics
 				Int32 val = 0;
 				// A value that does not parse becomes 0 and is handled like a remote location.
 				Int32.TryParse(NewValue.ToString(), out val);
-				if (val == (Int32)1)
+				if (val == 1)
 				{
 					ClearDetails();
 					// A local connection always uses this machine's name.

@@ -498,13 +498,11 @@ namespace BELMEVEL.Analytics
             if (LogClass.LogRequired) lStartTime = LogClass.WriteMethodStart(ClassName, sMethodName);
             try
             {
-                var Exists = false;
                 var Result = ServerUtilityTasks.CheckValidSqlDatabase(lServerName, lUseNtSecurity, lLoginId, lPassword, lDatabaseName, "");
                 Helper.CheckBusinessLayerError(Result, true, true, this, MsgClass.Item(Messages.MSG_1402_MSTR_DATABASE_NOT_FOUND2, lDatabaseName));
                 // The comparison ignores case, and any result other than "TRUE" counts as not
                 // existing. Errors have already thrown above.
-                Exists = string.Compare(Result, "TRUE", true) == 0;
-                return Exists;
+                return string.Compare(Result, "TRUE", true) == 0;
             }
             catch (Exception ex)
             {
@@ -939,10 +937,10 @@ namespace BELMEVEL.Analytics
             switch (ColumnNo)
             {
                 case COLUMN_STATUS:
-                    CurrentListItem.SubItems[Convert.ToInt16(COLUMN_STATUS)].Text = Status;
+                    CurrentListItem.SubItems[COLUMN_STATUS].Text = Status;
                     break;
                 case COLUMN_ERROR:
-                    CurrentListItem.SubItems[Convert.ToInt16(COLUMN_ERROR)].Text = Status;
+                    CurrentListItem.SubItems[COLUMN_ERROR].Text = Status;
                     break;
             }
 

@@ -586,16 +586,16 @@ namespace BELMEVEL.Analytics
 
       try
       {
-        // Types 1 and 3 run the query text against the cube, and type 2 loads a saved XML layout
-        // from the same text box. Any other value does nothing and raises no error.
+        // Templates and OLAP reports run the query text against the cube, and a view loads a
+        // saved XML layout from the same text box. Any other value does nothing and raises no error.
         switch (mTypeOfCommand)
         {
-          case 1 :
-          case 3 :
+          case (int)eCommandType.Template :
+          case (int)eCommandType.OlapReport :
             ExecuteMDXCommand();
             break;
           
-          case 2 :
+          case (int)eCommandType.View :
             ExecuteBookXML();
             break;
         }

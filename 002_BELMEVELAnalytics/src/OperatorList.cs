@@ -677,8 +677,7 @@ namespace BELMEVEL.Analytics
                     {
                         if (!row.GroupRow)
                         {
-                            // Record[1] is COLUMN_OPERATOR.
-                            if (string.Compare(row.Record[1].Value.ToString(), BELMEVEL.Analytics.Classes.CurrentUser.UserCode) == 0 && State == false)
+                            if (string.Compare(row.Record[COLUMN_OPERATOR].Value.ToString(), BELMEVEL.Analytics.Classes.CurrentUser.UserCode) == 0 && State == false)
                             {
                                 // Message 55 appears only for a single-row deselect. Bulk
                                 // deselection leaves the user's row ticked without a message.

@@ -27,8 +27,7 @@ namespace BELMEVEL.Analytics.Classes
 
         /// <summary>
         /// MinSqlVer and MaxSqlVer bound both the SQL Server and the Analysis Services version
-        /// checks. MaxSqlVer is also used as the length offset in StripCDATA, so changing it
-        /// changes that method's result.
+        /// checks.
         /// </summary>
         public const Int32 MinSqlVer = 9;//SQL Server 2005
         public const Int32 MaxSqlVer = 12;//SQL Server 2014
@@ -2337,7 +2336,7 @@ namespace BELMEVEL.Analytics.Classes
                 string sReturnValue = sValue;
                 if (sValue.StartsWith("<![CDATA["))
                 {
-                    sReturnValue = sValue.Substring(sValue.LastIndexOf('[') + 1, sValue.Length - Helper.MaxSqlVer);
+                    sReturnValue = sValue.Substring(sValue.LastIndexOf('[') + 1, sValue.Length - ("<![CDATA[".Length + "]]>".Length));
                 }
                 return sReturnValue;
             }
