@@ -1380,7 +1380,7 @@ namespace BELMEVEL.Analytics
 
     public virtual void SetVisualOptions() {
       DateTime startTime = DateTime.Now;
-      string strMethodName = "SetDockingPaneOptions";
+      string strMethodName = "SetVisualOptions";
 
       if (LogClass.ServerLogRequired)
         startTime = LogClass.WriteMethodStart(ClassName, strMethodName);

@@ -77,7 +77,7 @@ namespace BELMEVEL.Analytics
         private void txtDescription_Leave(object sender, EventArgs e)
         {
             DateTime dtMethod = DateTime.Now;
-            string method = "FormBook_FormClosing";
+            string method = "txtDescription_Leave";
             // When server logging is on, the start time comes from the log call so that
             // WriteMethodEnd can time the method.
             if (LogClass.ServerLogRequired) dtMethod = LogClass.WriteMethodStart(ClassName, method);
@@ -97,7 +97,7 @@ namespace BELMEVEL.Analytics
         private void txtDescription_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
             DateTime dtMethod = DateTime.Now;
-            string method = "FormBook_PreviewKeyDown";
+            string method = "txtDescription_PreviewKeyDown";
 
             try
             {
@@ -116,7 +116,7 @@ namespace BELMEVEL.Analytics
         private void txtPassword_Leave(object sender, EventArgs e)
         {
             DateTime dtMethod = DateTime.Now;
-            string method = "FormBook_FormClosing";
+            string method = "txtPassword_Leave";
             if (LogClass.ServerLogRequired) dtMethod = LogClass.WriteMethodStart(ClassName, method);
 
             try
@@ -134,7 +134,7 @@ namespace BELMEVEL.Analytics
         private void txtPassword_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
             DateTime dtMethod = DateTime.Now;
-            string method = "FormBook_PreviewKeyDown";
+            string method = "txtPassword_PreviewKeyDown";
 
             try
             {
@@ -169,7 +169,7 @@ namespace BELMEVEL.Analytics
         private void txtRepeatPassword_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
             DateTime dtMethod = DateTime.Now;
-            string method = "FormBook_PreviewKeyDown";
+            string method = "txtRepeatPassword_PreviewKeyDown";
 
             try
             {

@@ -181,7 +181,7 @@ namespace BELMEVEL.Analytics
         {
             InitializeComponent();
             DateTime MethodStart = System.DateTime.Now;
-            string MethodName = "FormVariables";
+            string MethodName = "FormDiagnostics";
             
             try
             {
@@ -317,7 +317,7 @@ namespace BELMEVEL.Analytics
         private void ScriptBars_GetClientBordersWidth(object sender, AxXtremeCommandBars._DCommandBarsEvents_GetClientBordersWidthEvent e)
         {
             DateTime MethodStart = System.DateTime.Now;
-            string MethodName = "TemplateBars_GetClientBordersWidth";
+            string MethodName = "ScriptBars_GetClientBordersWidth";
 
             try
             {

@@ -712,7 +712,7 @@ namespace BELMEVEL.Analytics
         {
             //set up class specific logging variables
             DateTime EntryTime = DateTime.Now;
-            string thisMethodName = "SetDockingPaneOptions";
+            string thisMethodName = "SetVisualOptions";
             if (LogClass.ServerLogRequired)
                 EntryTime = LogClass.WriteMethodStart(ClassName, thisMethodName);
             try

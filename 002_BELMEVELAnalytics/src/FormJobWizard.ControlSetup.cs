@@ -136,7 +136,7 @@ namespace BELMEVEL.Analytics
     private void SetupReportControls()
     {
       DateTime StartTime = DateTime.Now;
-      string MethodName = "SetupDetailsPanel";
+      string MethodName = "SetupReportControls";
 
       if (LogClass.LogRequired == true)
       {
@@ -272,7 +272,7 @@ namespace BELMEVEL.Analytics
     public virtual void SetVisualOptions()
     {
       DateTime StartTime = DateTime.Now;
-      string MethodName = "SetDockingPaneOptions";
+      string MethodName = "SetVisualOptions";
 
       // This method checks the server logging flag, unlike the other methods here.
       if (LogClass.ServerLogRequired == true)

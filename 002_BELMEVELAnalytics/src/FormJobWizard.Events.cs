@@ -31,7 +31,7 @@ namespace BELMEVEL.Analytics
         private void FormJobWizard_Load(object sender, EventArgs e)
         {
             DateTime dtStart = DateTime.Now;
-            string sMethodName = "FormSiteWizard_Load";
+            string sMethodName = "FormJobWizard_Load";
             if (LogClass.LogRequired)
             {
                 dtStart = LogClass.WriteMethodStart(ClassName, sMethodName);
@@ -68,7 +68,7 @@ namespace BELMEVEL.Analytics
         private void FormJobWizard_FormClosing(object sender, FormClosingEventArgs e)
         {
             DateTime dtStart = DateTime.Now;
-            string sMethodName = "FormSiteWizard_FormClosing";
+            string sMethodName = "FormJobWizard_FormClosing";
             if (LogClass.LogRequired)
             {
                 dtStart = LogClass.WriteMethodStart(ClassName, sMethodName);

@@ -360,7 +360,7 @@ namespace BELMEVEL.Analytics
 		private void HistoryBars_GetClientBordersWidth(object sender, _DCommandBarsEvents_GetClientBordersWidthEvent e)
 		{
 			DateTime StartTime = DateTime.Now;
-			const string FUNCTION = "TemplateBars_GetClientBordersWidth";
+			const string FUNCTION = "HistoryBars_GetClientBordersWidth";
 			try
 			{
 				int Left;
@@ -2128,7 +2128,7 @@ namespace BELMEVEL.Analytics
 		private string GetFormattedDateTime(string InputDate)
 		{
 			DateTime StartTime = DateTime.Now;
-			const string FUNCTION = "GetFormattedDate";
+			const string FUNCTION = "GetFormattedDateTime";
 			if (LogClass.LogRequired)
 				StartTime = LogClass.WriteMethodStart(ClassName, FUNCTION, InputDate);
 			try
@@ -2531,7 +2531,7 @@ namespace BELMEVEL.Analytics
 		private void ShowSelectedJobsHistory(string SelectedJobName)
 		{
 			DateTime StartTime = DateTime.Now;
-			const string FUNCTION = "ShowSelectedJobsSchedules";
+			const string FUNCTION = "ShowSelectedJobsHistory";
 			if (LogClass.LogRequired)
 				StartTime = LogClass.WriteMethodStart(ClassName, FUNCTION, SelectedJobName);
 

@@ -783,7 +783,7 @@ namespace BELMEVEL.Analytics
         private void ChangeOptions()
         {
             DateTime dateStart = DateTime.Now;
-            string MethodName = "ApplyOptions";
+            string MethodName = "ChangeOptions";
 
             if (LogClass.LogRequired)
                 dateStart = LogClass.WriteMethodStart(ClassName, MethodName);

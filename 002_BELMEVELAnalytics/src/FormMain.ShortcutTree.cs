@@ -252,7 +252,7 @@ namespace BELMEVEL.Analytics
         private void LoadViewerMenuItems(bool ReloadOptions)
         {
             System.DateTime dt1 = System.DateTime.Now;
-            string strMethodName = "LoadGlobalVariables";
+            string strMethodName = "LoadViewerMenuItems";
 
             if (LogClass.LogRequired)
                 dt1 = LogClass.WriteMethodStart(ClassName, strMethodName);

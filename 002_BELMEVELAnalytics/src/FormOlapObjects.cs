@@ -1430,7 +1430,7 @@ namespace BELMEVEL.Analytics
 		private void AddDimensionsLinkedItems(ReportRecord ParentRecord, int objectId, string objectName)
 		{
 			DateTime StartTime = DateTime.Now;
-			string MethodName = "AddDimensionsLinkedCubes";
+			string MethodName = "AddDimensionsLinkedItems";
 
 			if (LogClass.LogRequired)
 				StartTime = LogClass.WriteMethodStart(ClassName, MethodName, objectId, objectName);
@@ -2153,7 +2153,7 @@ namespace BELMEVEL.Analytics
 		private int AddAnalysisObjects(ReportRecord ParentRecord)
 		{
 			DateTime StartTime = DateTime.Now;
-			string MethodName = "AddViews";
+			string MethodName = "AddAnalysisObjects";
 
 			if (LogClass.LogRequired)
 				StartTime = LogClass.WriteMethodStart(ClassName, MethodName);
@@ -2253,7 +2253,7 @@ namespace BELMEVEL.Analytics
 		private void AddProcsLinkedItems(ReportRecord ParentRecord, int objectId, string objectName)
 		{
 			DateTime StartTime = DateTime.Now;
-			string MethodName = "AddProcsLinkedIntems";
+			string MethodName = "AddProcsLinkedItems";
 
 			if (LogClass.LogRequired)
 				StartTime = LogClass.WriteMethodStart(ClassName, MethodName, objectId, objectName);
@@ -2323,7 +2323,7 @@ namespace BELMEVEL.Analytics
 		private void AddFuncsLinkedItems(ReportRecord ParentRecord, int objectId, string objectName)
 		{
 			DateTime StartTime = DateTime.Now;
-			string MethodName = "AddFuncsLinkeditems";
+			string MethodName = "AddFuncsLinkedItems";
 
 			if (LogClass.LogRequired)
 				StartTime = LogClass.WriteMethodStart(ClassName, MethodName, objectId, objectName);

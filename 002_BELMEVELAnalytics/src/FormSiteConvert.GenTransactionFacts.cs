@@ -18,7 +18,7 @@ namespace BELMEVEL.Analytics
     private string SQLScriptInsertIntoTmpGenTransaction(dbColumnItem aColumn, dbCompanyKeyItem CompanyKeys, int CustomColumnCount)
     {
       DateTime dtStart = DateTime.Now;
-      string sMethodName = "SQLScriptInsertIntoTmpInvMovements";
+      string sMethodName = "SQLScriptInsertIntoTmpGenTransaction";
       try
       {
         string resultString = string.Empty;

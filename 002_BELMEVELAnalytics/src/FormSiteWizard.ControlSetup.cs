@@ -277,7 +277,7 @@ namespace BELMEVEL.Analytics
       var methodStart = DateTime.Now;
       // This name is written to the log for this method, so log entries appear under it.
       const string
-        methodName = "SetDockingPaneOptions";
+        methodName = "SetVisualOptions";
 
       if (LogClass.ServerLogRequired) { methodStart = LogClass.WriteMethodStart(ClassName, methodName); }
 

@@ -2907,7 +2907,7 @@ namespace BELMEVEL.Analytics
 		public DialogResult DisplaySiteDeleteQuery()
 		{
 			DateTime start = DateTime.Now;
-			string methodName = "DisplayQuery";
+			string methodName = "DisplaySiteDeleteQuery";
 
 			if (LogClass.LogRequired) { start = LogClass.WriteMethodStart(ClassName, methodName); }
 			try
@@ -2945,7 +2945,7 @@ namespace BELMEVEL.Analytics
 		public void DisplayCompanyDeleteQuery(DataSet DatabaseCompanyList, DataTable CurrentCompanyTable)
 		{
 			DateTime start = DateTime.Now;
-			string methodName = "DisplayQuery";
+			string methodName = "DisplayCompanyDeleteQuery";
 
 			if (LogClass.LogRequired) { start = LogClass.WriteMethodStart(ClassName, methodName); }
 			try

@@ -191,7 +191,7 @@ namespace BELMEVEL.Analytics.Classes
         public static bool CheckAnalysisObject(string Name, string Description, string PackageName, List<string> CubeList, List<string> DimensionList, out string NewName, out int OldObjectId)
         {
             DateTime _MethodStart = System.DateTime.Now;
-            string _MethodName = "CheckImportName";
+            string _MethodName = "CheckAnalysisObject";
             if (LogClass.LogRequired == true) { _MethodStart = LogClass.WriteMethodStart(Helper.ClassName, _MethodName, Name, Description, PackageName); }
 
             try
@@ -337,7 +337,7 @@ namespace BELMEVEL.Analytics.Classes
         public static bool CheckAssemblyVersions(Form ParentForm, string AdminServicePath)
         {
             DateTime _MethodStart = System.DateTime.Now;
-            string _MethodName = "FormSiteWizard_Load";
+            string _MethodName = "CheckAssemblyVersions";
             if (LogClass.LogRequired == true) { _MethodStart = LogClass.WriteMethodStart(Helper.ClassName, _MethodName, AdminServicePath); }
 
             try
@@ -566,7 +566,7 @@ namespace BELMEVEL.Analytics.Classes
         public static string CheckOLAPServerVersion(string UtilitiesServicePath, string ServerName, out string VersionString, out Int32 OlapVersion)
         {
             DateTime _MethodStart = System.DateTime.Now;
-            string _MethodName = "CheckSQLServerVersion";
+            string _MethodName = "CheckOLAPServerVersion";
             if (LogClass.LogRequired == true) { _MethodStart = LogClass.WriteMethodStart(Helper.ClassName, _MethodName, ServerName); }
 
             try
@@ -2022,7 +2022,7 @@ namespace BELMEVEL.Analytics.Classes
         public static ErrorBlinkStyle SelectedBlinkStyle()
         {
             DateTime _MethodStart = System.DateTime.Now;
-            string _MethodName = "ErrorBlinkStyle";
+            string _MethodName = "SelectedBlinkStyle";
 
             try
             {
