@@ -2427,7 +2427,7 @@ namespace BELMEVEL.Analytics
 								if (ServerUtilityTasks.CheckConnection(AnalyticsServerEx.UtilitiesServicePath))
 								{
 									// Add Unique server
-									retval.Add(new ServerItem(SqlServer, UseNTSecurity, SqlLoginId, SqlPassword, SqlDatabase, SiteWebService));
+									retval.Add(new ServerItem(SqlServer, UseNTSecurity, SqlLoginId, SqlPassword, SqlDatabase, AnalyticsServerEx.UtilitiesServicePath));
 								}
 							}
 							catch (Exception ex)

@@ -904,7 +904,7 @@ namespace BELMEVEL.Analytics
                     if (level == 3)
                         mySelection = 2;
 
-                    if (level == 2)
+                    if (level == 2 && String.Compare(trvShortCut.SelectedNode.Parent.Tag.ToString(), "olapdatabase", true) == 0)
                         mySelection = 3;
 
                     if (mySelection != 0 && this.ViewerControl != null)

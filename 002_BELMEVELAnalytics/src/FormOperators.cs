@@ -1866,8 +1866,8 @@ namespace BELMEVEL.Analytics
 					// empty while disabled.
 					ClearDetails();
 
-					this.SetDetailState(false);
 					this.SetControlState();
+					this.SetDetailState(false);
 
 					return;
 				}

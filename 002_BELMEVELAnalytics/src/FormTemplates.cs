@@ -1081,17 +1081,16 @@ namespace BELMEVEL.Analytics
 
 			        // When the id changed (standard saved as custom, or a new template), every
 			        // measure row is sent as new so that it is inserted under the new template id
-			        // instead of updating or deleting rows that belong to the old one.
+			        // instead of updating or deleting rows that belong to the old one. A measure
+			        // deleted from the old template is skipped, so it is not copied.
 			        if (OldTemplateId != TemplateId)
-				        Type = eMeasureType.New;
+				        Type = Type == eMeasureType.Deleted ? eMeasureType.Existing : eMeasureType.New;
 
 			        MeasureId = int.Parse(((object)Record[COLUMN_MEASURE_ID].Value).ToString());
 			        MeasureName = ((object)Record[COLUMN_MEASURE_NAME].Value).ToString();
 			        MeasureExpression = ((object)Record[COLUMN_MEASURE_EXPRESSION].Value).ToString();
 
-			        // An id of -1 makes the definitions update insert a row; a record still marked
-			        // Deleted but now treated as New is reinserted, since the type was overridden
-			        // above.
+			        // An id of -1 makes the definitions update insert a row.
 			        if (Type == eMeasureType.New)
 				        MeasureId = -1;
 

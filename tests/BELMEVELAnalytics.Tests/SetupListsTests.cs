@@ -164,6 +164,16 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal(new object[] { false }, Granted(Mdb.User.Cube.SelectByUser(user), site));
         }
 
+        [Fact]
+        public void F6_Operator_FilterToggled_SaveOffWithNoSelection()
+        {
+            Viewer();
+            Open<FormOperators>(ControlType.Operators);
+            Pick(r => Text(r, 1) == "VIEWER");
+            Cmd(110);
+            Assert.False(((CommandBarControl)Get("btnSave")).Enabled);
+        }
+
         private void SaveViewer(Action edit)
         {
             Open<FormOperators>(ControlType.Operators);
@@ -353,6 +363,20 @@ namespace BELMEVEL.Analytics.Tests
             Assert.Equal("Sales values and margin", rows.Single(r => (short)r["Template_Standard"] == 1)["Template_Target"]);
             DataRow copy = rows.Single(r => (string)r["Template_Target"] == "Copy " + tag);
             Assert.Equal(new[] { "Margin", "Sales Value" }, Measures((int)copy["Template_Id"]).Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void I3_Template_StandardOneWithAMeasureDeleted_CopyLeavesItOut()
+        {
+            Open<FormTemplates>(ControlType.Templates);
+            Pick(r => Text(r, 1) == "Sales Analysis" && Text(r, 3) == "Standard");
+            Set("pgiDescription", "Copy " + tag);
+            Rep("repMeasures").Rows.Cast<ReportRow>().Single(r => Text(r.Record, 1) == "Margin").Selected = true;
+            Cmd(102, "MeasureBars_Execute");
+            Cmd(101);
+            DataRow[] rows = Rows(Mdb.Template.SelectAll()).Where(r => (string)r["Template_Name"] == "Sales Analysis").ToArray();
+            Assert.Equal(new[] { "Margin", "Sales Value" }, Measures((int)rows.Single(r => (short)r["Template_Standard"] == 1)["Template_Id"]).Keys.OrderBy(k => k));
+            Assert.Equal(new[] { "Sales Value" }, Measures((int)rows.Single(r => (string)r["Template_Target"] == "Copy " + tag)["Template_Id"]).Keys);
         }
 
         [Fact]
